@@ -1,0 +1,43 @@
+using Unity.Entities;
+using Unity.NetCode;
+
+/// <summary>
+/// Backed by byte so the property converts to and from MineralTypeByte without loss.
+/// </summary>
+public enum MineralType : byte
+{
+    Iron,
+    Crystal,
+    Gold,
+    Uranium
+}
+
+[GhostComponent]
+public struct MineralResource : IComponentData
+{
+    // Cheia unică care definește tipul acestei resurse de pe planetă
+    [GhostField] public int ResourceId; 
+    
+    // Cantitatea de minerale disponibilă și capacitatea maximă
+    [GhostField] public long AvailableMinerals;
+    [GhostField] public long MaxMinerals;
+    
+    // Stocat ca byte pentru a putea fi GhostField, iar UI-ul citește ca enum
+    [GhostField] public byte MineralTypeByte; 
+    
+    [GhostField] public int CrystalCount;
+
+    // Helper pentru a obține MineralType ca enum
+    public MineralType MineralType
+    {
+        // The cast does not validate, so a byte above 3 gives a MineralType with no named member.
+        get => (MineralType)MineralTypeByte;
+        set => MineralTypeByte = (byte)value;
+    }
+}
+
+// Componentă pentru datele meshului real al planetei (triunghiuri vizibile)
+public class SurfaceMeshData : IComponentData
+{
+    public UnityEngine.Mesh Mesh;
+}

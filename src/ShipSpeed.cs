@@ -1,0 +1,10 @@
+using Unity.Entities;
+using Unity.NetCode;
+
+public struct ShipSpeed : IComponentData
+{
+    /// <summary>
+    /// A single scalar, with no direction.
+    /// </summary>
+    public float Value;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ShipVisualData : MonoBehaviour
+{
+    public MeshFilter meshFilter;
+    public string shipID;
+}
