@@ -12,6 +12,7 @@ public partial class BoardingSystem : MonoBehaviour
     public float interactionRange = 20f;
 
     public static bool IsControllingShip = false;
+    public static BoardingSystem LocalInstance;
 
     private Entity shipEntity = Entity.Null;
     private World clientWorld;
@@ -40,6 +41,7 @@ public partial class BoardingSystem : MonoBehaviour
             return;
         }
 
+        LocalInstance = this;
         FindClientWorld();
         FindMovementSystem();
         FindComponents();
@@ -257,6 +259,13 @@ public partial class BoardingSystem : MonoBehaviour
             ToggleShipControl();
     }
 
+    public bool isOnShip { get => isBoarded; set => isBoarded = value; }
+
+    public void ShowShipControls(bool show)
+    {
+        if (isControllingShipLocal != show) ToggleShipControl();
+    }
+
     void ToggleShipControl()
     {
         if (isControllingShipLocal)
@@ -406,6 +415,26 @@ public partial class BoardingSystem : MonoBehaviour
             { playerEntity = entities[i]; entities.Dispose(); owners.Dispose(); query.Dispose(); return; }
         }
         entities.Dispose(); owners.Dispose(); query.Dispose();
+    }
+
+    void FindNearbyShip()
+    {
+        if (clientWorld == null) return;
+        var em = clientWorld.EntityManager;
+        float3 playerPos = em.GetComponentData<LocalTransform>(playerEntity).Position;
+        var query = em.CreateEntityQuery(ComponentType.ReadOnly<ShipOwner>(), ComponentType.ReadOnly<LocalTransform>());
+        var entities = query.ToEntityArray(Allocator.Temp);
+        var transforms = query.ToComponentDataArray<LocalTransform>(Allocator.Temp);
+        Entity nearest = Entity.Null;
+        float nearestDistSq = interactionRange * interactionRange;
+        for (int i = 0; i < entities.Length; i++)
+        {
+            float distSq = math.distancesq(playerPos, transforms[i].Position);
+            if (distSq <= nearestDistSq) { nearest = entities[i]; nearestDistSq = distSq; }
+        }
+        entities.Dispose(); transforms.Dispose(); query.Dispose();
+        shipEntity = nearest;
+        playerInRange = nearest != Entity.Null;
     }
 
     int GetLocalNetworkId(EntityManager em)

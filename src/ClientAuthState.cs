@@ -1,6 +1,14 @@
 using Unity.Entities;
 using Unity.Collections;
 
+public static class AuthStatus
+{
+    public const byte NotStarted = 0;
+    public const byte Requesting = 1;
+    public const byte Authenticated = 2;
+    public const byte Unauthenticated = 3;
+}
+
 /// <summary>
 /// Tracks the client
 /// authentication state

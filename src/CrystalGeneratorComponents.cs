@@ -13,6 +13,10 @@ public struct CrystalAuthoringRef : IComponentData
     public int ObjectID;
 }
 
+public struct NeedRegeneration : IComponentData
+{
+}
+
 /// <summary>
 /// Every field is a GhostField, so all of these settings replicate with the ghost.
 /// </summary>

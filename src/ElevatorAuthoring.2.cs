@@ -5,6 +5,10 @@ using UnityEngine;
 
 #region Components
 
+public struct ElevatorTag : IComponentData
+{
+}
+
 /// <summary>
 /// Configuration for multi-stop elevator behavior
 /// </summary>

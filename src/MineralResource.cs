@@ -1,17 +1,6 @@
 using Unity.Entities;
 using Unity.NetCode;
 
-/// <summary>
-/// Backed by byte so the property converts to and from MineralTypeByte without loss.
-/// </summary>
-public enum MineralType : byte
-{
-    Iron,
-    Crystal,
-    Gold,
-    Uranium
-}
-
 [GhostComponent]
 public struct MineralResource : IComponentData
 {

@@ -31,6 +31,10 @@ public enum NPCQuestStatus : byte
     Completed = 2
 }
 
+public struct AdminAccessCheckRpc : IRpcCommand
+{
+}
+
 public struct AdminCommandRpc : IRpcCommand
 {
     public AdminCommandType Command;
@@ -70,6 +74,10 @@ public struct ChatMessageRequest : IRpcCommand
     public FixedString64Bytes Message;
 }
 
+public struct CheckMiningRangeRpc : IRpcCommand
+{
+}
+
 public struct ClaimItemRpc : IRpcCommand
 {
     public ItemType ItemType;
@@ -79,6 +87,7 @@ public struct ConfirmEnterShipRpc : IRpcCommand
 {
     public FixedString64Bytes ShipID;
     public float3 Position;
+    public bool Entered;
 }
 
 public struct DeleteAccountRequestRpc : IRpcCommand
@@ -129,6 +138,10 @@ public struct JoinGameError : IRpcCommand
     public FixedString64Bytes ErrorMessage;
 }
 
+public struct JoinSuccessRpc : IRpcCommand
+{
+}
+
 [GhostComponent]
 public struct MineralTransactionResponse : IRpcCommand
 {
@@ -173,6 +186,10 @@ public struct NameTakenErrorRpc : IRpcCommand
     public FixedString64Bytes Message;
 }
 
+public struct PlantTreeRequestRpc : IRpcCommand
+{
+}
+
 public struct PlantTreeResultRpc : IRpcCommand
 {
     public byte Result;
@@ -205,6 +222,17 @@ public struct PlayerExistsResponse : IRpcCommand
     public int Emerald;
     public int Uranium;
     public int Titanium;
+}
+
+public struct ShipEnterPositionRpc : IRpcCommand
+{
+    public FixedString64Bytes ShipID;
+}
+
+public struct ShipExitPositionRpc : IRpcCommand
+{
+    public FixedString64Bytes ShipID;
+    public float3 ExitPosition;
 }
 
 #endregion

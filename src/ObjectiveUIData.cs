@@ -10,3 +10,12 @@ public class ObjectiveUIData
     public int requiredAmount;
     public bool isComplete;
 }
+
+public class ObjectiveData
+{
+    public string objectiveId;
+    public string description;
+    public int requiredAmount;
+    public string eventType;
+    public string targetId;
+}

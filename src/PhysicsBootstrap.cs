@@ -1,6 +1,7 @@
 using Unity.Entities;
 using Unity.Physics;
 using UnityEngine;
+using Collider = Unity.Physics.Collider;
 
 public static class PhysicsBootstrap
 {

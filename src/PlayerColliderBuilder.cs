@@ -3,6 +3,8 @@ using Unity.Mathematics;
 using Unity.Physics;
 using UnityEngine;
 using RaycastHit = Unity.Physics.RaycastHit;
+using Collider = Unity.Physics.Collider;
+using CapsuleCollider = Unity.Physics.CapsuleCollider;
 
 public static class PlayerColliderBuilder
 {

@@ -3,6 +3,10 @@ using Unity.NetCode;
 using Unity.Collections;
 using Unity.Mathematics;
 
+public struct AdminAuthorization : IComponentData
+{
+}
+
 public struct AssignedToPlayer : IComponentData
 {
     public Entity PlayerEntity;
@@ -27,6 +31,16 @@ public struct AuthenticatedAccount : IComponentData
 public struct AvailableQuest : IBufferElementData
 {
     public FixedString64Bytes QuestId;
+}
+
+public struct BoardingPad : IComponentData
+{
+}
+
+public struct BoardingState : IComponentData
+{
+    public byte IsControlling;
+    public Entity ShipEntity;
 }
 
 /// <summary>
@@ -64,6 +78,10 @@ public struct GamePrefabs : IComponentData
     public Entity GhostPrefab;
 }
 
+public struct InventoryInitialized : IComponentData
+{
+}
+
 [GhostComponent]
 public struct IsInShip : IComponentData
 {
@@ -95,4 +113,56 @@ public struct MiningTrigger : IComponentData
     [GhostField] public int MinMinerals;
     [GhostField] public int MaxMinerals;
     [GhostField] public float CurrentCooldown;
+}
+
+public struct NeedsQuestSave : IComponentData
+{
+}
+
+public struct NeedsSave : IComponentData
+{
+}
+
+public struct PendingAuthRequest : IComponentData
+{
+}
+
+public struct PlantableGround : IComponentData
+{
+}
+
+public struct PlayerReadyToSpawn : IComponentData
+{
+}
+
+public struct PlayerRegisteredTag : IComponentData
+{
+}
+
+public struct PlayerSpawned : IComponentData
+{
+}
+
+public struct PlayerVisualSpawned : IComponentData
+{
+}
+
+public struct QuestDataLoaded : IComponentData
+{
+}
+
+public struct Ship : IComponentData
+{
+}
+
+public struct TerrainTag : IComponentData
+{
+}
+
+public struct TreeRegistry : IComponentData
+{
+}
+
+public struct UnboardingPad : IComponentData
+{
 }

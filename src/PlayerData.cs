@@ -9,7 +9,6 @@ using Unity.NetCode.LowLevel.Unsafe;
 using UnityEngine;
 using Unity.Physics;
 using Unity.Physics.Systems;
-using Logger = Game.Logging.Logger;
 
 #region Messages
 /// <summary>
@@ -59,6 +58,10 @@ public struct AuthTokenRpc : IRpcCommand
 public struct AuthFailureEvent : IComponentData
 {
     public FixedString64Bytes ErrorMessage;
+}
+
+public struct AuthSuccessEvent : IComponentData
+{
 }
 
 public struct AdminAccessResultRpc : IRpcCommand

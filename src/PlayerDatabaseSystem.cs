@@ -556,4 +556,78 @@ public partial class PlayerDatabaseSystem : SystemBase
                 return true;
         return false;
     }
+
+    public bool IsNameTaken(FixedString64Bytes characterName, FixedString64Bytes accountId)
+    {
+        // A name still held by an account pending deletion counts as taken.
+        if (IsCharacterDeleting(characterName)) return true;
+        return _nameToAccountId.TryGetValue(characterName, out var ownerId) && !ownerId.Equals(accountId);
+    }
+
+    public bool TryGetDeletingCharacterName(FixedString64Bytes accountId, out string characterName)
+    {
+        characterName = null;
+        try
+        {
+            // The marker is read with the same rules as in OnCreate: the id, then the name or
+            // __NO_CHARACTER__.
+            var lines = File.ReadAllLines(Path.Combine(_deletionPath, $"{accountId}.pending"));
+            if (lines.Length != 2 || lines[0] != accountId.ToString() || string.IsNullOrWhiteSpace(lines[1]))
+                return false;
+            characterName = lines[1];
+            return true;
+        }
+        catch (Exception)
+        {
+            return false;
+        }
+    }
+
+    public bool BeginAccountDeletion(FixedString64Bytes accountId)
+    {
+        string id = accountId.ToString();
+        if (string.IsNullOrWhiteSpace(id) || id.Contains("..") || id.EndsWith(".") || id.EndsWith(" ") ||
+            id.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || id.Contains("\\"))
+        {
+            Debug.LogError($"[Database] Invalid account id for deletion marker: {id}");
+            return false;
+        }
+        // A readable marker already in place is kept, so its character name is not lost.
+        if (IsAccountDeleting(accountId) && TryGetDeletingCharacterName(accountId, out _))
+            return true;
+        string characterName = TryGetPlayer(accountId, out var player) && !player.CharacterName.IsEmpty
+            ? player.CharacterName.ToString() : "__NO_CHARACTER__";
+        try
+        {
+            File.WriteAllLines(Path.Combine(_deletionPath, $"{id}.pending"), new[] { id, characterName });
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError($"[Database] Cannot write deletion marker {id}: {ex.Message}");
+            return false;
+        }
+        _deletingAccounts.Add(accountId);
+        Debug.Log($"[Database] Deletion marker written: {id}");
+        return true;
+    }
+
+    public int DestroyActivePlayerEntities(FixedString64Bytes accountId)
+    {
+        if (accountId.IsEmpty) return -1;
+
+        // Connections carry CharacterSelectionData too; only the spawned characters are destroyed.
+        var toDestroy = new List<Entity>();
+        foreach (var (selection, entity) in SystemAPI.Query<RefRO<CharacterSelectionData>>()
+                     .WithNone<NetworkStreamConnection>().WithEntityAccess())
+        {
+            if (selection.ValueRO.AccountId.Equals(accountId))
+                toDestroy.Add(entity);
+        }
+
+        foreach (var entity in toDestroy)
+            EntityManager.DestroyEntity(entity);
+
+        Debug.Log($"[Database] Destroyed {toDestroy.Count} player entities for: {accountId}");
+        return toDestroy.Count;
+    }
 }

@@ -205,6 +205,34 @@ SendQuestSyncRpc(ecb, entity, playerName);
         // for it.
         _ecbSystem.AddJobHandleForProducer(Dependency);
     }
+
+    // Mirrors the saved active quest into the HUD fields, as GrantQuest does for a granted quest.
+    // Restored quest entities are still pending in ecb, so the save is read again.
+    private void UpdatePlayerQuestData(EntityCommandBuffer ecb, Entity playerEntity, string playerName)
+    {
+        var savedData = _saveSystem.LoadQuestsForCharacter(playerName);
+        var completedIds = new HashSet<string>();
+        foreach (var saved in savedData.CompletedQuests)
+            completedIds.Add(saved.QuestId);
+
+        // With no saved active quest, the fields keep what GrantQuest wrote. Otherwise the last
+        // one wins, as with successive grants.
+        var selectionData = EntityManager.GetComponentData<CharacterSelectionData>(playerEntity);
+        foreach (var saved in savedData.ActiveQuests)
+        {
+            if ((QuestState)saved.State != QuestState.Active || completedIds.Contains(saved.QuestId) ||
+                !QuestDefinitions.TryGet(new FixedString64Bytes(saved.QuestId), out var definition))
+                continue;
+            selectionData.ActiveQuestId = new FixedString128Bytes(definition.QuestId);
+            selectionData.ActiveQuestName = new FixedString128Bytes(definition.QuestName);
+            selectionData.ActiveQuestObjectiveCurrent = saved.Objectives.Length > 0 ? saved.Objectives[0].CurrentAmount : 0;
+            selectionData.ActiveQuestObjectiveRequired = saved.Objectives.Length > 0 ? saved.Objectives[0].RequiredAmount : 0;
+            selectionData.ActiveQuestObjectiveDesc = definition.Objectives.Length > 0
+                ? new FixedString128Bytes(definition.Objectives[0].Description)
+                : new FixedString128Bytes("");
+        }
+        EntityManager.SetComponentData(playerEntity, selectionData);
+    }
     
     // Sends initial quest data to the connecting client
     private void SendQuestSyncRpc(EntityCommandBuffer ecb, Entity playerEntity, string playerName)

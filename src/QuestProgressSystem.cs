@@ -28,6 +28,49 @@ public partial class QuestProgressSystem : SystemBase
         _questGiver = World.GetExistingSystemManaged<QuestGiverSystem>();
     }
 
+    protected override void OnUpdate()
+    {
+        var ecb = _ecbSystem.CreateCommandBuffer();
+
+        foreach (var (evt, eventEntity) in SystemAPI.Query<RefRO<QuestEvent>>().WithEntityAccess())
+        {
+            Entity playerEntity = evt.ValueRO.SourceEntity;
+            string eventType = evt.ValueRO.EventType.ToString();
+            string targetId = evt.ValueRO.TargetId.ToString();
+
+            foreach (var (quest, objectives, assigned, questEntity) in
+                SystemAPI.Query<RefRW<Quest>, DynamicBuffer<QuestObjective>, RefRO<AssignedToPlayer>>()
+                .WithEntityAccess())
+            {
+                if (assigned.ValueRO.PlayerEntity != playerEntity || quest.ValueRO.State != QuestState.Active)
+                    continue;
+
+                for (int i = 0; i < objectives.Length; i++)
+                {
+                    var o = objectives[i];
+                    if (o.IsComplete || o.EventType.ToString() != eventType || o.TargetId.ToString() != targetId)
+                        continue;
+                    o.CurrentAmount = math.min(o.CurrentAmount + evt.ValueRO.Amount, o.RequiredAmount);
+                    o.IsComplete = o.CurrentAmount >= o.RequiredAmount;
+                    objectives[i] = o;
+                }
+
+                if (AllObjectivesComplete(objectives))
+                {
+                    // Completed now, so a later event in this frame does not reward it again.
+                    quest.ValueRW.State = QuestState.Completed;
+                    GiveQuestRewards(ecb, playerEntity, questEntity, quest.ValueRO,
+                        quest.ValueRO.OwnerCharacterName.ToString());
+                    Debug.Log($"[QuestProgress] Quest {quest.ValueRO.QuestId} completed by {quest.ValueRO.OwnerCharacterName}");
+                }
+            }
+
+            ecb.DestroyEntity(eventEntity);
+        }
+
+        _ecbSystem.AddJobHandleForProducer(Dependency);
+    }
+
     /// <summary>
     /// An empty objectives buffer counts as complete, because the loop never runs.
     /// </summary>

@@ -71,6 +71,41 @@ public partial class ServerAccountDeletionSystem : SystemBase
         ecb.Dispose();
     }
 
+    private bool HasActiveAccountConnection(FixedString64Bytes accountId)
+    {
+        foreach (var account in
+            SystemAPI.Query<RefRO<AuthenticatedAccount>>().WithAll<NetworkStreamConnection>())
+        {
+            if (account.ValueRO.Username.Equals(accountId))
+                return true;
+        }
+        return false;
+    }
+
+    private void DestroyAccountShips(FixedString64Bytes characterName)
+    {
+        var ecb = new EntityCommandBuffer(Allocator.Temp);
+        foreach (var (owner, entity) in
+            SystemAPI.Query<RefRO<ShipOwner>>().WithEntityAccess())
+        {
+            if (owner.ValueRO.OwnerCharName.Equals(characterName))
+                ecb.DestroyEntity(entity);
+        }
+        // Played back at once so that HasAccountShips sees the ships gone.
+        ecb.Playback(EntityManager);
+        ecb.Dispose();
+    }
+
+    private bool HasAccountShips(FixedString64Bytes characterName)
+    {
+        foreach (var owner in SystemAPI.Query<RefRO<ShipOwner>>())
+        {
+            if (owner.ValueRO.OwnerCharName.Equals(characterName))
+                return true;
+        }
+        return false;
+    }
+
     /// <summary>
     /// Returns true only when every step succeeds. On false the account stays marked and is tried
     /// again later.

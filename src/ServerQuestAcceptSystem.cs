@@ -94,7 +94,7 @@ public partial class ServerQuestAcceptSystem : SystemBase
                     continue;
 
                 if (!npcData.ValueRO.Interactable ||
-                    npcData.ValueRO.NPCType != (byte)NPCType.QuestGiver)
+                    npcData.ValueRO.NPCType != (byte)NPCInteract.NPCType.QuestGiver)
                     break;
 
                 if (npcData.ValueRO.QuestId.ToString() != requestedQuestId)

@@ -66,24 +66,20 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
             // Get NPC string ID from RPC
             string npcIdStr = rpcData.ValueRO.NPCId.ToString();
             
-            // Find NPC entity by converting string ID back to entity
-            Entity npcEntity = ServerQuestNpcManager.GetNpcEntityById(npcIdStr);
-            if (npcEntity == Entity.Null)
+            // Find NPC entity by its NPCQuestData.NPCId
+            Entity npcEntity = Entity.Null;
+            var npcEntities = _npcQuery.ToEntityArray(Allocator.Temp);
+            for (int n = 0; n < npcEntities.Length; n++)
             {
-                // Fallback: search all NPCs if not found in registry
-                var npcEntities = _npcQuery.ToEntityArray(Allocator.Temp);
-                for (int n = 0; n < npcEntities.Length; n++)
+                var npcEnt = npcEntities[n];
+                string currentNpcId = em.GetComponentData<NPCQuestData>(npcEnt).NPCId.ToString();
+                if (currentNpcId == npcIdStr)
                 {
-                    var npcEnt = npcEntities[n];
-                    string currentNpcId = ServerQuestNpcManager.GetNpcIdFromEntity(npcEnt);
-                    if (currentNpcId == npcIdStr)
-                    {
-                        npcEntity = npcEnt;
-                        break;
-                    }
+                    npcEntity = npcEnt;
+                    break;
                 }
-                npcEntities.Dispose();
             }
+            npcEntities.Dispose();
             if (npcEntity == Entity.Null || !em.Exists(npcEntity))
             {
                 Debug.LogWarning($"[QUEST NPC STATUS] NPC entity not found for ID {npcIdStr}");
@@ -91,90 +87,57 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
                 continue;
             }
 
-            // Check if NPC has the QuestLinker pointing to a valid NPC component
-            if (!em.HasComponent<QuestLinker>(npcEntity))
-            {
-                Debug.LogWarning($"[QUEST NPC STATUS] NPC entity {npcIdStr} has no QuestLinker");
-                ecb.DestroyEntity(entity);
-                continue;
-            }
-            
-            var questLinker = em.GetComponentData<QuestLinker>(npcEntity);
-            if (questLinker.NPCEntity == Entity.Null || !em.Exists(questLinker.NPCEntity))
-            {
-                Debug.LogWarning($"[QUEST NPC STATUS] NPC entity {npcIdStr} QuestLinker points to invalid entity");
-                ecb.DestroyEntity(entity);
-                continue;
-            }
-            
-            // Get NPC data from the linked NPC component
-            if (!em.HasComponent<NPCQuestData>(questLinker.NPCEntity))
-            {
-                Debug.LogWarning($"[QUEST NPC STATUS] NPC entity {npcIdStr} QuestLinker points to entity without NPCQuestData");
-                ecb.DestroyEntity(entity);
-                continue;
-            }
-            
-            var npcData = em.GetComponentData<NPCQuestData>(questLinker.NPCEntity);
+            var npcData = em.GetComponentData<NPCQuestData>(npcEntity);
             
             // Determine task status for this player
-            byte taskStatus = (byte)npcData.BaseTaskState;
-            string activeQuestId = npcData.BaseRequiredQuestId.ToString();
-            string completedDisplayText = npcData.BaseDialogText.ToString();
+            NPCQuestStatus taskStatus = NPCQuestStatus.Available;
+            string activeQuestId = npcData.QuestId.ToString();
 
-            // Loop through all quest definitions to find requirements
-            foreach (var (questRef, questEntity) in
-                SystemAPI.Query<RefRO<Quest>>()
-                    .WithEntityAccess())
+            // Quests the player has finished are kept in the CompletedQuest buffer
+            if (em.HasBuffer<CompletedQuest>(playerEntity))
             {
-                var questDef = questRef.ValueRO;
-                string questId = ServerQuestManager.GetQuestIdFromEntity(questEntity);
-
-                if (string.IsNullOrEmpty(questId)) continue;
-
-                // Check if quest requires task complete at this NPC
-                if (npcData.BaseCompleteTaskQuestRequired != QuestRequirementType.None)
+                foreach (var completed in em.GetBuffer<CompletedQuest>(playerEntity))
                 {
-                    string requiredId = questDef.RequiredTaskId.ToString();
-                    if (string.Equals(requiredId, npcIdStr, System.StringComparison.OrdinalIgnoreCase))
-                    {
-                        // Check if player completed this quest
-                        if (AreAllQuestObjectivesComplete(em, playerEntity, questId))
-                        {
-                            byte requirementType = (byte)questDef.RequirementType;
-                            if (requirementType != (byte)QuestRequirementType.None)
-                            {
-                                taskStatus = requirementType;
-                                activeQuestId = questId;
-                                completedDisplayText = questDef.NextTaskDialogText.ToString();
-
-                                Debug.Log($"[QUEST NPC STATUS] NPC={npcIdStr}, Player={playerEntity.Index}, Quest={questId}, TaskComplete=true");
-                            }
-                        }
-                        else
-                        {
-                            Debug.Log($"[QUEST NPC STATUS] NPC={npcIdStr}, Player={playerEntity.Index}, Quest={questId} not all objectives complete - no requirement");
-                        }
-                    }
+                    if (completed.QuestId.ToString() == activeQuestId)
+                        taskStatus = NPCQuestStatus.Completed;
                 }
             }
 
-            bool isSeen = true;
-            
+            // Loop through the quests assigned to this player
+            foreach (var (questRef, assigned, questEntity) in
+                SystemAPI.Query<RefRO<Quest>, RefRO<AssignedToPlayer>>()
+                    .WithEntityAccess())
+            {
+                var questDef = questRef.ValueRO;
+                string questId = questDef.QuestId.ToString();
+
+                if (assigned.ValueRO.PlayerEntity != playerEntity || questId != activeQuestId) continue;
+
+                // Check if player completed this quest
+                if (AreAllQuestObjectivesComplete(em, playerEntity, questId))
+                {
+                    taskStatus = NPCQuestStatus.Completed;
+
+                    Debug.Log($"[QUEST NPC STATUS] NPC={npcIdStr}, Player={playerEntity.Index}, Quest={questId}, TaskComplete=true");
+                }
+                else if (questDef.State == QuestState.Active)
+                {
+                    taskStatus = NPCQuestStatus.Active;
+                    Debug.Log($"[QUEST NPC STATUS] NPC={npcIdStr}, Player={playerEntity.Index}, Quest={questId} not all objectives complete");
+                }
+            }
+
             // Send response to client
             var responseRpc = new QuestNpcStatusResponseRpc
             {
                 NPCId = npcIdStr,
-                TaskStatus = taskStatus,
-                IsSeenByPlayer = isSeen ? (byte)1 : (byte)0,
-                ActiveQuestId = activeQuestId,
-                CompletedDisplayText = completedDisplayText
+                QuestId = activeQuestId,
+                Status = taskStatus
             };
 
             var responseEntity = ecb.CreateEntity();
             ecb.AddComponent(responseEntity, responseRpc);
-            ecb.AddComponent<SendRpcCommandRequest>(responseEntity);
-            ecb.AddComponent(responseEntity, new TargetConnection { Value = sourceConnection });
+            ecb.AddComponent(responseEntity, new SendRpcCommandRequest { TargetConnection = sourceConnection });
 
             // Destroy the request RPC
             ecb.DestroyEntity(entity);
@@ -184,44 +147,29 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
     private bool AreAllQuestObjectivesComplete(EntityManager em, Entity playerEntity, string questId)
     {
         Quest questDef = default;
+        Entity questEntity = Entity.Null;
         bool found = false;
 
-        foreach (var (q, qEntity) in SystemAPI.Query<RefRO<Quest>>().WithEntityAccess())
+        foreach (var (q, assigned, qEntity) in
+            SystemAPI.Query<RefRO<Quest>, RefRO<AssignedToPlayer>>().WithEntityAccess())
         {
-            if (ServerQuestManager.GetQuestIdFromEntity(qEntity) == questId)
+            if (assigned.ValueRO.PlayerEntity == playerEntity && q.ValueRO.QuestId.ToString() == questId)
             {
                 questDef = q.ValueRO;
+                questEntity = qEntity;
                 found = true;
                 break;
             }
         }
 
-        if (!found) return false; // Quest definition missing
+        if (!found) return false; // Quest missing
 
-        if (!em.HasBuffer<QuestLogEntry>(playerEntity)) return false;
-
-        var log = em.GetBuffer<QuestLogEntry>(playerEntity);
-        bool foundLog = false;
-        QuestLogEntry logEntry = default;
-
-        // Loop dynamic buffer for quest progress
-        foreach (var entry in log)
-        {
-            if (ServerQuestManager.GetQuestIdFromHash(entry.QuestId) == questId)
-            {
-                logEntry = entry;
-                foundLog = true;
-                break;
-            }
-        }
-
-        if (!foundLog) return false;
-
-        if (logEntry.State != QuestState.Active &&
-            logEntry.State != QuestState.ReadyToTurnIn)
+        if (questDef.State != QuestState.Active)
             return false;
 
-        var buffer = em.GetBuffer<ObjectiveProgress>(playerEntity);
+        if (!em.HasBuffer<QuestObjective>(questEntity)) return false;
+
+        var buffer = em.GetBuffer<QuestObjective>(questEntity);
 
         // Mark objectives that reached their required amount as completed
         bool allComplete = true;
@@ -229,13 +177,13 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
         {
             var o = buffer[i];
 
-            if (o.IsCompleted) continue;
+            if (o.IsComplete) continue;
 
             bool isComplete = o.CurrentAmount >= o.RequiredAmount;
 
             if (isComplete)
             {
-                o.IsCompleted = true;
+                o.IsComplete = true;
                 buffer[i] = o;
             }
             else

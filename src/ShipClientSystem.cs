@@ -84,6 +84,66 @@ public partial class ShipClientSystem : SystemBase
         return cachedCount;
     }
 
+    // The cached ship IDs as strings
+    public string[] GetShipIDs()
+    {
+        var data = GetShipData();
+        var ids = new string[data.Length];
+        for (int i = 0; i < data.Length; i++)
+            ids[i] = data[i].ToString();
+        return ids;
+    }
+
+    // Every owned ship can be recalled to the landing pad, the active one included
+    public string[] GetRecallableShips()
+    {
+        return GetShipIDs();
+    }
+
+    public int GetRecallableShipCount()
+    {
+        return GetRecallableShips().Length;
+    }
+
+    // The owned ship that the local character has out in the world; empty if none
+    public string GetActiveShipID()
+    {
+        var netQuery = EntityManager.CreateEntityQuery(ComponentType.ReadOnly<NetworkId>());
+        if (netQuery.IsEmptyIgnoreFilter)
+            return "";
+        int localId = netQuery.GetSingleton<NetworkId>().Value;
+
+        FixedString64Bytes charName = default;
+        var playerQuery = EntityManager.CreateEntityQuery(
+            ComponentType.ReadOnly<GhostOwner>(), ComponentType.ReadOnly<CharacterSelectionData>());
+        using (var owners = playerQuery.ToComponentDataArray<GhostOwner>(Allocator.Temp))
+        using (var selections = playerQuery.ToComponentDataArray<CharacterSelectionData>(Allocator.Temp))
+        {
+            for (int i = 0; i < owners.Length; i++)
+                if (owners[i].NetworkId == localId)
+                    charName = selections[i].CharacterName;
+        }
+        if (charName.IsEmpty)
+            return "";
+
+        var ownedIDs = GetShipIDs();
+        var shipQuery = EntityManager.CreateEntityQuery(ComponentType.ReadOnly<ShipOwner>());
+        using var ships = shipQuery.ToComponentDataArray<ShipOwner>(Allocator.Temp);
+        foreach (var ship in ships)
+        {
+            string shipID = ship.ShipID.ToString();
+            if (ship.OwnerCharName.Equals(charName) && System.Array.IndexOf(ownedIDs, shipID) >= 0)
+                return shipID;
+        }
+        return "";
+    }
+
+    // Null when the ID is unknown or the database is missing
+    public ShipDefinition GetShipDefinition(string shipID)
+    {
+        return ShipDatabase.Instance != null ? ShipDatabase.Instance.GetShipByID(shipID) : null;
+    }
+
     // Call this when done consuming data
     public void ClearData()
     {

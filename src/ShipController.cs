@@ -253,7 +253,7 @@ public class ShipController : MonoBehaviour
         );
     }
     
-    private int GetLocalNetworkId(EntityManager em)
+    public static int GetLocalNetworkId(EntityManager em)
     {
         // GetSingleton below throws if more than one NetworkId exists in the world.
         var query = em.CreateEntityQuery(typeof(NetworkId));

@@ -99,22 +99,23 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                         // the player at (12,1,5); after a 90° turn about Y the offset becomes
                         // (0,1,-2).
                         var offset = new Unity.Mathematics.float3(2f, 1f, 0f);
-                        var rotatedOffset = math.mul(owner.ShipRotation, offset);
-                        playerTransform.Position = owner.ShipPosition + rotatedOffset;
-                        playerTransform.Rotation = owner.ShipRotation;
+                        var shipTransform = entityManager.GetComponentData<LocalTransform>(entities[j]);
+                        var rotatedOffset = math.mul(shipTransform.Rotation, offset);
+                        playerTransform.Position = shipTransform.Position + rotatedOffset;
+                        playerTransform.Rotation = shipTransform.Rotation;
 
                         entityManager.SetComponentData(localPlayerEntity, playerTransform);
                         Debug.Log($"[ShipEnterConfirmationSystem] 📍 Player teleported to: {playerTransform.Position}");
                         
                         // ✅ Dezactivează PlayerMove pentru jucătorul local
                         var ghostOwner = entityManager.GetComponentData<GhostOwner>(localPlayerEntity);
-                        if (ghostOwner.NetworkId == GetLocalNetworkId(entityManager))
+                        if (ghostOwner.NetworkId == ShipController.GetLocalNetworkId(entityManager))
                         {
-                            if (PlayerMove.LocalInstance != null)
+                            if (BoardingSystem.LocalInstance != null)
                             {
                                 // Switches the local player from walking to ship controls.
-                                PlayerMove.LocalInstance.isOnShip = true;
-                                PlayerMove.LocalInstance.ShowShipControls(true);
+                                BoardingSystem.LocalInstance.isOnShip = true;
+                                BoardingSystem.LocalInstance.ShowShipControls(true);
                                 Debug.Log($"[ShipEnterConfirmationSystem] ✅ PlayerMove deactivated for local player");
                             }
                         }
@@ -188,7 +189,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                 }
 
                 // 2️⃣ RESTAUREAZĂ PlayerMove
-                if (PlayerMove.LocalInstance != null)
+                if (BoardingSystem.LocalInstance != null)
                 {
                     var playerEntity = GetLocalPlayerEntity();
                     if (playerEntity != Entity.Null && entityManager.Exists(playerEntity))
@@ -202,8 +203,8 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                         entityManager.SetComponentData(playerEntity, playerTransform);
                         
                         // ✅ RESTAUREAZĂ PlayerMove
-                        PlayerMove.LocalInstance.isOnShip = false;
-                        PlayerMove.LocalInstance.ShowShipControls(false);
+                        BoardingSystem.LocalInstance.isOnShip = false;
+                        BoardingSystem.LocalInstance.ShowShipControls(false);
                         
                         Debug.Log($"[ShipEnterConfirmationSystem] ✅ Player exited to position: {exactPosition}");
                     }

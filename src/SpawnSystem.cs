@@ -7,6 +7,7 @@ using Unity.Mathematics;
 using Unity.Burst;
 using Unity.Collections;
 using UnityEngine;
+using Collider = Unity.Physics.Collider;
 
 [WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation)]
 [UpdateInGroup(typeof(SimulationSystemGroup))]

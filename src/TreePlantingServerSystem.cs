@@ -67,7 +67,7 @@ public partial struct TreePlantingServerSystem : ISystem
                     target.targetEntity);
 
             // 🔥 Check if player has saplings
-            short saplings =
+            int saplings =
                 PlayerInventorySystem.GetSaplings(target.targetEntity, ref state);
 
             // This runs before the raycast, so a player without saplings gets code 2 even on bad

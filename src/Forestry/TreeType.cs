@@ -9,6 +9,10 @@ namespace Forestry
         [GhostField] public TreeTypeEnum Value;
     }
 
+    public struct TreeTag : IComponentData
+    {
+    }
+
     /// <summary>
     /// Byte-backed and sent by index, so new sizes must go at the end.
     /// </summary>

@@ -24,4 +24,12 @@ namespace NPCSystem
         public float IdleTimer;
         public byte HasDestination;
     }
+
+    public struct NPCRoamer : IComponentData
+    {
+    }
+
+    public struct NPCStatic : IComponentData
+    {
+    }
 }

@@ -1,0 +1,322 @@
+// Engine stand-in: Unity.Collections FixedString32Bytes/64Bytes/128Bytes/512Bytes: unmanaged UTF-8 strings of fixed size
+// (a ushort byte length and the bytes, one kept for the terminating zero), so they copy as bytes.
+using System;
+
+namespace Unity.Collections
+{
+    public struct FixedString32Bytes : IEquatable<FixedString32Bytes>, IComparable<FixedString32Bytes>
+    {
+        internal ushort utf8LengthInBytes;
+        internal FixedBytes30 bytes;
+
+        public static int UTF8MaxLengthInBytes => 29;
+
+        public FixedString32Bytes(string source)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Encode(bytes, 29, source, nameof(FixedString32Bytes));
+        }
+
+        public FixedString32Bytes(in FixedString64Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 29, FixedString64Bytes.Utf8(in other), nameof(FixedString32Bytes));
+        }
+
+        public FixedString32Bytes(in FixedString128Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 29, FixedString128Bytes.Utf8(in other), nameof(FixedString32Bytes));
+        }
+
+        public FixedString32Bytes(in FixedString512Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 29, FixedString512Bytes.Utf8(in other), nameof(FixedString32Bytes));
+        }
+
+        internal static ReadOnlySpan<byte> Utf8(in FixedString32Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
+
+        public int Length
+        {
+            readonly get => utf8LengthInBytes;
+            set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 29, utf8LengthInBytes, value);
+        }
+
+        public readonly int Capacity => 29;
+
+        public readonly bool IsEmpty => utf8LengthInBytes == 0;
+
+        public byte this[int index]
+        {
+            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
+            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
+        }
+
+        public void Clear() => Length = 0;
+
+        public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
+
+        public override int GetHashCode() => FixedStringUtility.Hash(Utf8(in this));
+
+        public bool Equals(FixedString32Bytes other) => Utf8(in this).SequenceEqual(Utf8(in other));
+
+        public override bool Equals(object obj) => obj switch
+        {
+            FixedString32Bytes o => Equals(o),
+            string str => ToString() == str,
+            FixedString64Bytes o => Utf8(in this).SequenceEqual(FixedString64Bytes.Utf8(in o)),
+            FixedString128Bytes o => Utf8(in this).SequenceEqual(FixedString128Bytes.Utf8(in o)),
+            FixedString512Bytes o => Utf8(in this).SequenceEqual(FixedString512Bytes.Utf8(in o)),
+            _ => false
+        };
+
+        public int CompareTo(FixedString32Bytes other) => FixedStringUtility.Compare(Utf8(in this), Utf8(in other));
+
+        public static bool operator ==(in FixedString32Bytes a, in FixedString32Bytes b) => Utf8(in a).SequenceEqual(Utf8(in b));
+
+        public static bool operator !=(in FixedString32Bytes a, in FixedString32Bytes b) => !(a == b);
+
+        public static implicit operator FixedString32Bytes(string b) => new FixedString32Bytes(b);
+
+        public static implicit operator FixedString64Bytes(in FixedString32Bytes fs) => new FixedString64Bytes(in fs);
+
+        public static implicit operator FixedString128Bytes(in FixedString32Bytes fs) => new FixedString128Bytes(in fs);
+
+        public static implicit operator FixedString512Bytes(in FixedString32Bytes fs) => new FixedString512Bytes(in fs);
+    }
+
+    public struct FixedString64Bytes : IEquatable<FixedString64Bytes>, IComparable<FixedString64Bytes>
+    {
+        internal ushort utf8LengthInBytes;
+        internal FixedBytes62 bytes;
+
+        public static int UTF8MaxLengthInBytes => 61;
+
+        public FixedString64Bytes(string source)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Encode(bytes, 61, source, nameof(FixedString64Bytes));
+        }
+
+        public FixedString64Bytes(in FixedString32Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 61, FixedString32Bytes.Utf8(in other), nameof(FixedString64Bytes));
+        }
+
+        public FixedString64Bytes(in FixedString128Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 61, FixedString128Bytes.Utf8(in other), nameof(FixedString64Bytes));
+        }
+
+        public FixedString64Bytes(in FixedString512Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 61, FixedString512Bytes.Utf8(in other), nameof(FixedString64Bytes));
+        }
+
+        internal static ReadOnlySpan<byte> Utf8(in FixedString64Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
+
+        public int Length
+        {
+            readonly get => utf8LengthInBytes;
+            set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 61, utf8LengthInBytes, value);
+        }
+
+        public readonly int Capacity => 61;
+
+        public readonly bool IsEmpty => utf8LengthInBytes == 0;
+
+        public byte this[int index]
+        {
+            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
+            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
+        }
+
+        public void Clear() => Length = 0;
+
+        public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
+
+        public override int GetHashCode() => FixedStringUtility.Hash(Utf8(in this));
+
+        public bool Equals(FixedString64Bytes other) => Utf8(in this).SequenceEqual(Utf8(in other));
+
+        public override bool Equals(object obj) => obj switch
+        {
+            FixedString64Bytes o => Equals(o),
+            string str => ToString() == str,
+            FixedString32Bytes o => Utf8(in this).SequenceEqual(FixedString32Bytes.Utf8(in o)),
+            FixedString128Bytes o => Utf8(in this).SequenceEqual(FixedString128Bytes.Utf8(in o)),
+            FixedString512Bytes o => Utf8(in this).SequenceEqual(FixedString512Bytes.Utf8(in o)),
+            _ => false
+        };
+
+        public int CompareTo(FixedString64Bytes other) => FixedStringUtility.Compare(Utf8(in this), Utf8(in other));
+
+        public static bool operator ==(in FixedString64Bytes a, in FixedString64Bytes b) => Utf8(in a).SequenceEqual(Utf8(in b));
+
+        public static bool operator !=(in FixedString64Bytes a, in FixedString64Bytes b) => !(a == b);
+
+        public static implicit operator FixedString64Bytes(string b) => new FixedString64Bytes(b);
+
+        public static implicit operator FixedString128Bytes(in FixedString64Bytes fs) => new FixedString128Bytes(in fs);
+
+        public static implicit operator FixedString512Bytes(in FixedString64Bytes fs) => new FixedString512Bytes(in fs);
+    }
+
+    public struct FixedString128Bytes : IEquatable<FixedString128Bytes>, IComparable<FixedString128Bytes>
+    {
+        internal ushort utf8LengthInBytes;
+        internal FixedBytes126 bytes;
+
+        public static int UTF8MaxLengthInBytes => 125;
+
+        public FixedString128Bytes(string source)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Encode(bytes, 125, source, nameof(FixedString128Bytes));
+        }
+
+        public FixedString128Bytes(in FixedString32Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 125, FixedString32Bytes.Utf8(in other), nameof(FixedString128Bytes));
+        }
+
+        public FixedString128Bytes(in FixedString64Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 125, FixedString64Bytes.Utf8(in other), nameof(FixedString128Bytes));
+        }
+
+        public FixedString128Bytes(in FixedString512Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 125, FixedString512Bytes.Utf8(in other), nameof(FixedString128Bytes));
+        }
+
+        internal static ReadOnlySpan<byte> Utf8(in FixedString128Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
+
+        public int Length
+        {
+            readonly get => utf8LengthInBytes;
+            set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 125, utf8LengthInBytes, value);
+        }
+
+        public readonly int Capacity => 125;
+
+        public readonly bool IsEmpty => utf8LengthInBytes == 0;
+
+        public byte this[int index]
+        {
+            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
+            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
+        }
+
+        public void Clear() => Length = 0;
+
+        public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
+
+        public override int GetHashCode() => FixedStringUtility.Hash(Utf8(in this));
+
+        public bool Equals(FixedString128Bytes other) => Utf8(in this).SequenceEqual(Utf8(in other));
+
+        public override bool Equals(object obj) => obj switch
+        {
+            FixedString128Bytes o => Equals(o),
+            string str => ToString() == str,
+            FixedString32Bytes o => Utf8(in this).SequenceEqual(FixedString32Bytes.Utf8(in o)),
+            FixedString64Bytes o => Utf8(in this).SequenceEqual(FixedString64Bytes.Utf8(in o)),
+            FixedString512Bytes o => Utf8(in this).SequenceEqual(FixedString512Bytes.Utf8(in o)),
+            _ => false
+        };
+
+        public int CompareTo(FixedString128Bytes other) => FixedStringUtility.Compare(Utf8(in this), Utf8(in other));
+
+        public static bool operator ==(in FixedString128Bytes a, in FixedString128Bytes b) => Utf8(in a).SequenceEqual(Utf8(in b));
+
+        public static bool operator !=(in FixedString128Bytes a, in FixedString128Bytes b) => !(a == b);
+
+        public static implicit operator FixedString128Bytes(string b) => new FixedString128Bytes(b);
+
+        public static implicit operator FixedString512Bytes(in FixedString128Bytes fs) => new FixedString512Bytes(in fs);
+    }
+
+    public struct FixedString512Bytes : IEquatable<FixedString512Bytes>, IComparable<FixedString512Bytes>
+    {
+        internal ushort utf8LengthInBytes;
+        internal FixedBytes510 bytes;
+
+        public static int UTF8MaxLengthInBytes => 509;
+
+        public FixedString512Bytes(string source)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Encode(bytes, 509, source, nameof(FixedString512Bytes));
+        }
+
+        public FixedString512Bytes(in FixedString32Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 509, FixedString32Bytes.Utf8(in other), nameof(FixedString512Bytes));
+        }
+
+        public FixedString512Bytes(in FixedString64Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 509, FixedString64Bytes.Utf8(in other), nameof(FixedString512Bytes));
+        }
+
+        public FixedString512Bytes(in FixedString128Bytes other)
+        {
+            this = default;
+            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 509, FixedString128Bytes.Utf8(in other), nameof(FixedString512Bytes));
+        }
+
+        internal static ReadOnlySpan<byte> Utf8(in FixedString512Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
+
+        public int Length
+        {
+            readonly get => utf8LengthInBytes;
+            set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 509, utf8LengthInBytes, value);
+        }
+
+        public readonly int Capacity => 509;
+
+        public readonly bool IsEmpty => utf8LengthInBytes == 0;
+
+        public byte this[int index]
+        {
+            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
+            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
+        }
+
+        public void Clear() => Length = 0;
+
+        public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
+
+        public override int GetHashCode() => FixedStringUtility.Hash(Utf8(in this));
+
+        public bool Equals(FixedString512Bytes other) => Utf8(in this).SequenceEqual(Utf8(in other));
+
+        public override bool Equals(object obj) => obj switch
+        {
+            FixedString512Bytes o => Equals(o),
+            string str => ToString() == str,
+            FixedString32Bytes o => Utf8(in this).SequenceEqual(FixedString32Bytes.Utf8(in o)),
+            FixedString64Bytes o => Utf8(in this).SequenceEqual(FixedString64Bytes.Utf8(in o)),
+            FixedString128Bytes o => Utf8(in this).SequenceEqual(FixedString128Bytes.Utf8(in o)),
+            _ => false
+        };
+
+        public int CompareTo(FixedString512Bytes other) => FixedStringUtility.Compare(Utf8(in this), Utf8(in other));
+
+        public static bool operator ==(in FixedString512Bytes a, in FixedString512Bytes b) => Utf8(in a).SequenceEqual(Utf8(in b));
+
+        public static bool operator !=(in FixedString512Bytes a, in FixedString512Bytes b) => !(a == b);
+
+        public static implicit operator FixedString512Bytes(string b) => new FixedString512Bytes(b);
+    }
+}
