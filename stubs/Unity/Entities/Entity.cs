@@ -26,6 +26,8 @@ namespace Unity.Entities
 
     /// <summary>Marks a prefab entity: queries skip it unless asked.</summary>
     public struct Prefab : IComponentData { }
+    /// <summary>Marks an entity that is simulated this frame.</summary>
+    public struct Simulate : IComponentData, IEnableableComponent { }
     /// <summary>Marks a disabled entity: queries skip it unless asked.</summary>
     public struct Disabled : IComponentData { }
 

@@ -160,6 +160,8 @@ namespace Unity.Entities
         public bool Equals(EntityManager other) => ReferenceEquals(Store, other.Store);
         public override bool Equals(object obj) => obj is EntityManager m && Equals(m);
         public override int GetHashCode() => Store?.GetHashCode() ?? 0;
+        public static bool operator ==(EntityManager a, EntityManager b) => a.Equals(b);
+        public static bool operator !=(EntityManager a, EntityManager b) => !a.Equals(b);
 
         public Entity CreateEntity() => Store.Create();
         public Entity CreateEntity(params ComponentType[] types)

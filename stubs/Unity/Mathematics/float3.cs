@@ -20,8 +20,6 @@ namespace Unity.Mathematics
 
         public static implicit operator float3(float v) => new float3(v);
 
-        public float2 xy { get => new float2(x, y); set { x = value.x; y = value.y; } }
-        public float2 xz { get => new float2(x, z); set { x = value.x; z = value.y; } }
 
         public float this[int index]
         {

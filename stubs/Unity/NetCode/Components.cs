@@ -80,8 +80,6 @@ namespace Unity.NetCode
         public uint spawnTick;
     }
 
-    public struct Simulate : IComponentData { }
-
     [Flags]
     public enum GhostPrefabType
     {

@@ -168,6 +168,9 @@ namespace Unity.NetCode
                 .ToEntityArray(Allocator.Temp).ToArray().FirstOrDefault(p => em.GetComponentData<GhostType>(p).Value == ghostType);
             var e = prefab != Entity.Null ? em.Instantiate(prefab) : em.CreateEntity();
             em.AddComponentData(e, new GhostInstance { ghostId = ghostId, ghostType = ghostType });
+            // Interpolated ghosts follow the server's snapshots; the client's physics does not move them.
+            if (em.HasComponent<Unity.Physics.PhysicsVelocity>(e))
+                em.AddComponentData(e, new Unity.Physics.PhysicsMassOverride { IsKinematic = 1, SetVelocityToZero = 1 });
             return e;
         }
 

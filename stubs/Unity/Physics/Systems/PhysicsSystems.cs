@@ -19,8 +19,7 @@ namespace Unity.Physics.Systems
 
         protected override void OnCreate()
         {
-            SingletonEntity = EntityManager.CreateEntity();
-            EntityManager.AddComponentData(SingletonEntity, new PhysicsWorldSingleton());
+            SingletonEntity = Entity.Null;
             Rebuild();
         }
 
@@ -44,8 +43,9 @@ namespace Unity.Physics.Systems
 
             m_World.Dispose();
             m_World = new PhysicsWorld { CollisionWorld = new CollisionWorld(new NativeArray<RigidBody>(bodies.ToArray(), Allocator.Persistent), numDynamic) };
-            if (em.Exists(SingletonEntity))
-                em.SetComponentData(SingletonEntity, new PhysicsWorldSingleton { PhysicsWorld = m_World, PhysicsWorldIndex = new PhysicsWorldIndex(0) });
+            var singleton = new PhysicsWorldSingleton { PhysicsWorld = m_World, PhysicsWorldIndex = new PhysicsWorldIndex(0) };
+            if (em.Exists(SingletonEntity)) em.SetComponentData(SingletonEntity, singleton);
+            else em.AddComponentData(SingletonEntity = em.CreateEntity(), singleton);
         }
 
         static bool InWorldZero(EntityManager em, Entity e) => !em.HasComponent<PhysicsWorldIndex>(e) || em.GetSharedComponent<PhysicsWorldIndex>(e).Value == 0;

@@ -1,4 +1,4 @@
-// Engine stand-in: UnityEngine.UI Graphic, MaskableGraphic and Image (state only; there is no renderer).
+// Engine stand-in: UnityEngine.UI Graphic, MaskableGraphic, Image and RawImage (state only; there is no renderer).
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -36,5 +36,14 @@ namespace UnityEngine.UI
         public FillMethod fillMethod { get => m_FillMethod; set => m_FillMethod = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public bool preserveAspect { get => m_PreserveAspect; set => m_PreserveAspect = value; }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] Texture m_Texture;
+        [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+
+        public Texture texture { get => m_Texture; set => m_Texture = value; }
+        public Rect uvRect { get => m_UVRect; set => m_UVRect = value; }
     }
 }
