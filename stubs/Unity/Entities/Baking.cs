@@ -39,7 +39,6 @@ namespace Unity.Entities
         public void AddComponent<T>(Entity entity) where T : IComponentData => Em.AddComponent<T>(entity);
         public void AddComponent<T>(Entity entity, in T component) where T : IComponentData => Em.AddComponentData(entity, component);
         public void AddComponent(Entity entity, ComponentType type) => Em.AddComponent(entity, type);
-        public void AddComponentObject<T>(Entity entity, T component) where T : class => Em.AddComponentObject(entity, component);
         public void SetComponent<T>(Entity entity, in T component) where T : IComponentData => Em.SetComponentData(entity, component);
         public void AddSharedComponent<T>(Entity entity, in T component) where T : struct, ISharedComponentData => Em.AddSharedComponent(entity, component);
         public DynamicBuffer<T> AddBuffer<T>(Entity entity) where T : unmanaged, IBufferElementData => Em.AddBuffer<T>(entity);

@@ -21,13 +21,11 @@ namespace Unity.Entities
     public interface IComponentData : IQueryTypeParameter { }
     public interface IBufferElementData { }
     public interface ISharedComponentData { }
-    public interface ICleanupComponentData : IComponentData { }
-    public interface IEnableableComponent { }
 
     /// <summary>Marks a prefab entity: queries skip it unless asked.</summary>
     public struct Prefab : IComponentData { }
     /// <summary>Marks an entity that is simulated this frame.</summary>
-    public struct Simulate : IComponentData, IEnableableComponent { }
+    public struct Simulate : IComponentData { }
     /// <summary>Marks a disabled entity: queries skip it unless asked.</summary>
     public struct Disabled : IComponentData { }
 
@@ -44,8 +42,6 @@ namespace Unity.Entities
         public static ComponentType Exclude<T>() => new ComponentType(typeof(T), AccessMode.Exclude);
         public static ComponentType Exclude(Type type) => new ComponentType(type, AccessMode.Exclude);
         public static implicit operator ComponentType(Type type) => new ComponentType(type);
-        public Type GetManagedType() => Type;
-        public bool IsBuffer => typeof(IBufferElementData).IsAssignableFrom(Type);
         public bool Equals(ComponentType other) => Type == other.Type && AccessModeType == other.AccessModeType;
         public override bool Equals(object obj) => obj is ComponentType c && Equals(c);
         public override int GetHashCode() => Type?.GetHashCode() ?? 0;
@@ -101,35 +97,12 @@ namespace Unity.Entities
         public UpdateAfterAttribute(Type systemType) { SystemType = systemType; }
     }
 
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]
-    public sealed class CreateAfterAttribute : Attribute
-    {
-        public Type SystemType;
-        public CreateAfterAttribute(Type systemType) { SystemType = systemType; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct, AllowMultiple = true)]
-    public sealed class CreateBeforeAttribute : Attribute
-    {
-        public Type SystemType;
-        public CreateBeforeAttribute(Type systemType) { SystemType = systemType; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Assembly)]
-    public sealed class DisableAutoCreationAttribute : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct)]
-    public sealed class RequireMatchingQueriesForUpdateAttribute : Attribute { }
-
     [AttributeUsage(AttributeTargets.Struct)]
     public sealed class InternalBufferCapacityAttribute : Attribute
     {
         public int Capacity;
         public InternalBufferCapacityAttribute(int capacity) { Capacity = capacity; }
     }
-
-    [AttributeUsage(AttributeTargets.Struct)]
-    public sealed class ChunkSerializableAttribute : Attribute { }
 
     public struct Hash128 : IEquatable<Hash128>
     {

@@ -7,18 +7,15 @@ using Unity.Jobs;
 
 namespace Unity.Entities
 {
-    public enum PlaybackPolicy { SinglePlayback, MultiPlayback }
-
     public class EntityCommandBuffer : IDisposable
     {
         readonly List<Action<EntityManager, Dictionary<int, Entity>>> commands = new List<Action<EntityManager, Dictionary<int, Entity>>>();
         int nextDeferred = -1;
         bool disposed;
 
-        public EntityCommandBuffer(Allocator allocator, PlaybackPolicy playbackPolicy = PlaybackPolicy.SinglePlayback) { }
+        public EntityCommandBuffer(Allocator allocator) { }
         public bool IsCreated => !disposed;
         public bool IsEmpty => commands.Count == 0;
-        public bool ShouldPlayback { get; set; } = true;
 
         static Entity Resolve(Entity e, Dictionary<int, Entity> map) => e.Index < 0 && map.TryGetValue(e.Index, out var real) ? real : e;
 
@@ -57,7 +54,6 @@ namespace Unity.Entities
             object boxed = component;
             commands.Add((em, map) => em.Store.Add(Resolve(e, map), typeof(T), Remap(boxed, map)));
         }
-        public void AddComponentObject(Entity e, object component) => commands.Add((em, map) => em.AddComponentObject(Resolve(e, map), component));
         public void AddSharedComponent<T>(Entity e, T component) where T : struct, ISharedComponentData
             => commands.Add((em, map) => em.AddSharedComponent(Resolve(e, map), component));
         public void SetComponent<T>(Entity e, T component) where T : IComponentData
@@ -86,7 +82,6 @@ namespace Unity.Entities
             });
             return new DynamicBuffer<T>(data);
         }
-        public DynamicBuffer<T> SetBuffer<T>(Entity e) where T : unmanaged, IBufferElementData => AddBuffer<T>(e);
         public void AppendToBuffer<T>(Entity e, T element) where T : unmanaged, IBufferElementData
             => commands.Add((em, map) => new DynamicBuffer<T>(em.Store.Buffer<T>(Resolve(e, map), false)).Add(element));
 
@@ -101,19 +96,6 @@ namespace Unity.Entities
         }
 
         public void Dispose() { disposed = true; commands.Clear(); }
-
-        public ParallelWriter AsParallelWriter() => new ParallelWriter(this);
-
-        public struct ParallelWriter
-        {
-            readonly EntityCommandBuffer ecb;
-            internal ParallelWriter(EntityCommandBuffer ecb) { this.ecb = ecb; }
-            public Entity CreateEntity(int sortKey) => ecb.CreateEntity();
-            public Entity Instantiate(int sortKey, Entity prefab) => ecb.Instantiate(prefab);
-            public void DestroyEntity(int sortKey, Entity e) => ecb.DestroyEntity(e);
-            public void AddComponent<T>(int sortKey, Entity e, T component) where T : IComponentData => ecb.AddComponent(e, component);
-            public void SetComponent<T>(int sortKey, Entity e, T component) where T : IComponentData => ecb.SetComponent(e, component);
-        }
     }
 
     /// <summary>Plays back, on its update, every command buffer made from it since the last one.</summary>
@@ -136,7 +118,7 @@ namespace Unity.Entities
             pending.Clear();
             foreach (var ecb in buffers)
             {
-                try { if (ecb.IsCreated && ecb.ShouldPlayback) ecb.Playback(EntityManager); }
+                try { if (ecb.IsCreated) ecb.Playback(EntityManager); }
                 catch (Exception e) { EntitiesLog.Exception(e); }
                 ecb.Dispose();
             }

@@ -200,17 +200,13 @@ namespace Unity.Entities
             Store.Add(entity, typeof(T), data);
             return !had;
         }
-        public void AddComponentObject(Entity entity, object componentData) => Store.Add(entity, componentData.GetType(), componentData);
-        public T GetComponentObject<T>(Entity entity) => Store.Ref<T>(entity);
         public bool AddSharedComponent<T>(Entity entity, T data) where T : struct, ISharedComponentData
         {
             bool had = HasComponent<T>(entity);
             Store.Add(entity, typeof(T), data);
             return !had;
         }
-        public bool AddSharedComponentManaged<T>(Entity entity, T data) where T : struct, ISharedComponentData => AddSharedComponent(entity, data);
         public T GetSharedComponent<T>(Entity entity) where T : struct, ISharedComponentData => Store.Ref<T>(entity);
-        public void SetSharedComponent<T>(Entity entity, T data) where T : struct, ISharedComponentData => Store.Ref<T>(entity) = data;
         public bool RemoveComponent<T>(Entity entity) => RemoveComponent(entity, typeof(T));
         public bool RemoveComponent(Entity entity, ComponentType type)
         {
@@ -221,7 +217,6 @@ namespace Unity.Entities
 
         public T GetComponentData<T>(Entity entity) where T : IComponentData => Store.Ref<T>(entity);
         public void SetComponentData<T>(Entity entity, T data) where T : IComponentData => Store.Ref<T>(entity) = data;
-        public RefRW<T> GetComponentDataRW<T>(Entity entity) where T : unmanaged, IComponentData { Store.Ref<T>(entity); return new RefRW<T>(Store.Store<T>(), entity.Index); }
 
         public DynamicBuffer<T> GetBuffer<T>(Entity entity, bool isReadOnly = false) where T : unmanaged, IBufferElementData
             => new DynamicBuffer<T>(Store.Buffer<T>(entity, false));
@@ -242,8 +237,5 @@ namespace Unity.Entities
         public void SetName(Entity entity, FixedString64Bytes name) => Store.Names[entity.Index] = name.ToString();
         public void SetName(Entity entity, string name) => Store.Names[entity.Index] = name;
         public string GetName(Entity entity) => Store.Names.TryGetValue(entity.Index, out var n) ? n : "";
-        public void CompleteAllTrackedJobs() { }
-        public void CompleteDependencyBeforeRO<T>() { }
-        public void CompleteDependencyBeforeRW<T>() { }
     }
 }

@@ -90,7 +90,6 @@ namespace Unity.Entities
         }
 
         public T GetSingleton<T>() => Store.Ref<T>(Single(typeof(T)));
-        public RefRW<T> GetSingletonRW<T>() where T : unmanaged, IComponentData => new RefRW<T>(Store.Store<T>(), Single(typeof(T)).Index);
         public Entity GetSingletonEntity() => Single(all.FirstOrDefault());
         public void SetSingleton<T>(T value) => Store.Ref<T>(Single(typeof(T))) = value;
         public bool HasSingleton<T>() => CalculateEntityCount() == 1;
@@ -100,15 +99,6 @@ namespace Unity.Entities
             value = m.Count == 1 ? Store.Ref<T>(m[0]) : default;
             return m.Count == 1;
         }
-        public bool TryGetSingletonEntity<T>(out Entity value)
-        {
-            var m = Matching();
-            value = m.Count == 1 ? m[0] : Entity.Null;
-            return m.Count == 1;
-        }
-        public DynamicBuffer<T> GetSingletonBuffer<T>() where T : unmanaged, IBufferElementData
-            => new DynamicBuffer<T>(Store.Buffer<T>(Single(typeof(T)), false));
-
         public void Dispose() { }
     }
 
@@ -124,8 +114,6 @@ namespace Unity.Entities
         public EntityQueryBuilder WithAll<T1>() { Lists(); all.Add(typeof(T1)); return this; }
         public EntityQueryBuilder WithAll<T1, T2>() { Lists(); all.Add(typeof(T1)); all.Add(typeof(T2)); return this; }
         public EntityQueryBuilder WithAll<T1, T2, T3>() { Lists(); all.AddRange(new[] { typeof(T1), typeof(T2), typeof(T3) }); return this; }
-        public EntityQueryBuilder WithAllRW<T1>() => WithAll<T1>();
-        public EntityQueryBuilder WithAny<T1, T2>() { Lists(); any.Add(typeof(T1)); any.Add(typeof(T2)); return this; }
         public EntityQueryBuilder WithNone<T1>() { Lists(); none.Add(typeof(T1)); return this; }
         public EntityQueryBuilder WithNone<T1, T2>() { Lists(); none.Add(typeof(T1)); none.Add(typeof(T2)); return this; }
         public EntityQueryBuilder WithOptions(EntityQueryOptions o) { Lists(); options |= o; return this; }

@@ -37,25 +37,6 @@ namespace Unity.Entities
             return has;
         }
         public T this[Entity entity] { get => store.Ref<T>(entity); set => store.Ref<T>(entity) = value; }
-        public RefRW<T> GetRefRW(Entity entity) { store.Ref<T>(entity); return new RefRW<T>(store.Store<T>(), entity.Index); }
-        public RefRO<T> GetRefRO(Entity entity) { store.Ref<T>(entity); return new RefRO<T>(store.Store<T>(), entity.Index); }
-        public bool EntityExists(Entity entity) => store.Exists(entity);
-        public void Update(ref SystemState state) { }
-        public void Update(SystemBase system) { }
-    }
-
-    public struct BufferLookup<T> where T : unmanaged, IBufferElementData
-    {
-        readonly EntityStore store;
-        internal BufferLookup(EntityStore store) { this.store = store; }
-        public bool HasBuffer(Entity entity) => store.Has(entity, typeof(T));
-        public DynamicBuffer<T> this[Entity entity] => new DynamicBuffer<T>(store.Buffer<T>(entity, false));
-        public bool TryGetBuffer(Entity entity, out DynamicBuffer<T> buffer)
-        {
-            bool has = HasBuffer(entity);
-            buffer = has ? this[entity] : default;
-            return has;
-        }
         public void Update(ref SystemState state) { }
         public void Update(SystemBase system) { }
     }
@@ -113,7 +94,6 @@ namespace Unity.Entities
         internal QueryEnumerable(EntityStore store) { Store = store; All.Add(QueryItem<T1>.Component); }
         public QueryEnumerable<T1> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerable<T1> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerable<T1> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerable<T1> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerable<T1> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerable<T1> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -132,7 +112,6 @@ namespace Unity.Entities
         internal QueryEnumerableWithEntity(EntityStore store) { Store = store;  }
         public QueryEnumerableWithEntity<T1> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerableWithEntity<T1> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -145,7 +124,6 @@ namespace Unity.Entities
         internal QueryEnumerable(EntityStore store) { Store = store; All.Add(QueryItem<T1>.Component); All.Add(QueryItem<T2>.Component); }
         public QueryEnumerable<T1, T2> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerable<T1, T2> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -164,7 +142,6 @@ namespace Unity.Entities
         internal QueryEnumerableWithEntity(EntityStore store) { Store = store;  }
         public QueryEnumerableWithEntity<T1, T2> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerableWithEntity<T1, T2> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -177,7 +154,6 @@ namespace Unity.Entities
         internal QueryEnumerable(EntityStore store) { Store = store; All.Add(QueryItem<T1>.Component); All.Add(QueryItem<T2>.Component); All.Add(QueryItem<T3>.Component); }
         public QueryEnumerable<T1, T2, T3> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2, T3> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerable<T1, T2, T3> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2, T3> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2, T3> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2, T3> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -196,7 +172,6 @@ namespace Unity.Entities
         internal QueryEnumerableWithEntity(EntityStore store) { Store = store;  }
         public QueryEnumerableWithEntity<T1, T2, T3> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerableWithEntity<T1, T2, T3> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -209,7 +184,6 @@ namespace Unity.Entities
         internal QueryEnumerable(EntityStore store) { Store = store; All.Add(QueryItem<T1>.Component); All.Add(QueryItem<T2>.Component); All.Add(QueryItem<T3>.Component); All.Add(QueryItem<T4>.Component); }
         public QueryEnumerable<T1, T2, T3, T4> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2, T3, T4> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerable<T1, T2, T3, T4> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2, T3, T4> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2, T3, T4> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2, T3, T4> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -228,7 +202,6 @@ namespace Unity.Entities
         internal QueryEnumerableWithEntity(EntityStore store) { Store = store;  }
         public QueryEnumerableWithEntity<T1, T2, T3, T4> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerableWithEntity<T1, T2, T3, T4> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -241,7 +214,6 @@ namespace Unity.Entities
         internal QueryEnumerable(EntityStore store) { Store = store; All.Add(QueryItem<T1>.Component); All.Add(QueryItem<T2>.Component); All.Add(QueryItem<T3>.Component); All.Add(QueryItem<T4>.Component); All.Add(QueryItem<T5>.Component); }
         public QueryEnumerable<T1, T2, T3, T4, T5> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2, T3, T4, T5> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerable<T1, T2, T3, T4, T5> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2, T3, T4, T5> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerable<T1, T2, T3, T4, T5> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerable<T1, T2, T3, T4, T5> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -260,7 +232,6 @@ namespace Unity.Entities
         internal QueryEnumerableWithEntity(EntityStore store) { Store = store;  }
         public QueryEnumerableWithEntity<T1, T2, T3, T4, T5> WithAll<A>() { All.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4, T5> WithAll<A, B>() { All.Add(typeof(A)); All.Add(typeof(B)); return this; }
-        public QueryEnumerableWithEntity<T1, T2, T3, T4, T5> WithAny<A, B>() { Any.Add(typeof(A)); Any.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4, T5> WithNone<A>() { None.Add(typeof(A)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4, T5> WithNone<A, B>() { None.Add(typeof(A)); None.Add(typeof(B)); return this; }
         public QueryEnumerableWithEntity<T1, T2, T3, T4, T5> WithOptions(EntityQueryOptions options) { Options |= options; return this; }
@@ -299,23 +270,17 @@ namespace Unity.Entities
 
         static EntityQuery Single<T>() => new EntityQuery(Store, new ComponentType[] { typeof(T) });
         public static T GetSingleton<T>() => Single<T>().GetSingleton<T>();
-        public static RefRW<T> GetSingletonRW<T>() where T : unmanaged, IComponentData => Single<T>().GetSingletonRW<T>();
         public static void SetSingleton<T>(T value) => Single<T>().SetSingleton(value);
         public static bool HasSingleton<T>() => Single<T>().HasSingleton<T>();
         public static bool TryGetSingleton<T>(out T value) => Single<T>().TryGetSingleton(out value);
         public static Entity GetSingletonEntity<T>() => Single<T>().GetSingletonEntity();
-        public static bool TryGetSingletonEntity<T>(out Entity value) => Single<T>().TryGetSingletonEntity<T>(out value);
-        public static DynamicBuffer<T> GetSingletonBuffer<T>(bool isReadOnly = false) where T : unmanaged, IBufferElementData => Single<T>().GetSingletonBuffer<T>();
 
         public static bool Exists(Entity entity) => Store.Exists(entity);
         public static bool HasComponent<T>(Entity entity) => Store.Has(entity, typeof(T));
         public static T GetComponent<T>(Entity entity) => Store.Ref<T>(entity);
         public static void SetComponent<T>(Entity entity, T value) => Store.Ref<T>(entity) = value;
-        public static RefRW<T> GetComponentRW<T>(Entity entity) where T : unmanaged, IComponentData { Store.Ref<T>(entity); return new RefRW<T>(Store.Store<T>(), entity.Index); }
-        public static RefRO<T> GetComponentRO<T>(Entity entity) where T : unmanaged, IComponentData { Store.Ref<T>(entity); return new RefRO<T>(Store.Store<T>(), entity.Index); }
         public static bool HasBuffer<T>(Entity entity) where T : unmanaged, IBufferElementData => Store.Has(entity, typeof(T));
         public static DynamicBuffer<T> GetBuffer<T>(Entity entity) where T : unmanaged, IBufferElementData => new DynamicBuffer<T>(Store.Buffer<T>(entity, false));
         public static ComponentLookup<T> GetComponentLookup<T>(bool isReadOnly = false) where T : unmanaged, IComponentData => new ComponentLookup<T>(Store);
-        public static BufferLookup<T> GetBufferLookup<T>(bool isReadOnly = false) where T : unmanaged, IBufferElementData => new BufferLookup<T>(Store);
     }
 }

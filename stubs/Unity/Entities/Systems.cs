@@ -14,23 +14,6 @@ namespace Unity.Entities
         void OnDestroy(ref SystemState state) { }
     }
 
-    public interface ISystemStartStop
-    {
-        void OnStartRunning(ref SystemState state);
-        void OnStopRunning(ref SystemState state);
-    }
-
-    public struct SystemHandle : IEquatable<SystemHandle>
-    {
-        internal SystemState State;
-        public bool Equals(SystemHandle other) => ReferenceEquals(State, other.State);
-        public override bool Equals(object obj) => obj is SystemHandle h && Equals(h);
-        public override int GetHashCode() => State?.GetHashCode() ?? 0;
-        public static bool operator ==(SystemHandle a, SystemHandle b) => a.Equals(b);
-        public static bool operator !=(SystemHandle a, SystemHandle b) => !a.Equals(b);
-        public static SystemHandle Null => default;
-    }
-
     /// <summary>The state of one system, managed or unmanaged; passed by ref to ISystem methods.</summary>
     public class SystemState
     {
@@ -60,9 +43,6 @@ namespace Unity.Entities
         public WorldUnmanaged WorldUnmanaged => world.Unmanaged;
         public bool Enabled { get; set; } = true;
         public JobHandle Dependency { get; set; }
-        public SystemHandle SystemHandle => new SystemHandle { State = this };
-        public uint LastSystemVersion => 0;
-        public void CompleteDependency() { }
 
         public void RequireForUpdate<T>() => RequireForUpdate(new EntityQuery(world.EntityManager.Store, new ComponentType[] { typeof(T) }));
         public void RequireForUpdate(EntityQuery query) => RequiredQueries.Add(query);
@@ -70,7 +50,6 @@ namespace Unity.Entities
         public EntityQuery GetEntityQuery(params EntityQueryDesc[] desc) => new EntityQuery(world.EntityManager.Store, desc);
         public EntityQuery GetEntityQuery(in EntityQueryBuilder builder) => builder.Build(world.EntityManager);
         public ComponentLookup<T> GetComponentLookup<T>(bool isReadOnly = false) where T : unmanaged, IComponentData => new ComponentLookup<T>(world.EntityManager.Store);
-        public BufferLookup<T> GetBufferLookup<T>(bool isReadOnly = false) where T : unmanaged, IBufferElementData => new BufferLookup<T>(world.EntityManager.Store);
 
         internal bool ShouldRun() => Enabled && RequiredQueries.All(q => !q.IsEmpty);
 
@@ -101,7 +80,6 @@ namespace Unity.Entities
         {
             Running = start;
             if (Managed != null) { if (start) Managed.InternalStart(); else Managed.InternalStop(); }
-            else if (Unmanaged is ISystemStartStop ss) { if (start) ss.OnStartRunning(ref Self); else ss.OnStopRunning(ref Self); }
         }
 
         /// <summary>Runs the system's update if its required queries match; an exception is logged, as Unity does.</summary>
@@ -136,14 +114,12 @@ namespace Unity.Entities
         public WorldUnmanaged WorldUnmanaged => m_State.WorldUnmanaged;
         public bool Enabled { get => m_State.Enabled; set => m_State.Enabled = value; }
         public ref SystemState CheckedStateRef => ref m_State.Self;
-        public SystemHandle SystemHandle => m_State.SystemHandle;
 
         protected virtual void OnCreate() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnStartRunning() { }
         protected virtual void OnStopRunning() { }
         public virtual void Update() => m_State.Run();
-        public bool ShouldRunSystem() => m_State.ShouldRun();
 
         internal void InternalCreate() => OnCreate();
         internal void InternalDestroy() => OnDestroy();
@@ -156,14 +132,12 @@ namespace Unity.Entities
         protected internal void RequireForUpdate<T>() => m_State.RequireForUpdate<T>();
         protected internal void RequireForUpdate(EntityQuery query) => m_State.RequireForUpdate(query);
         public ComponentLookup<T> GetComponentLookup<T>(bool isReadOnly = false) where T : unmanaged, IComponentData => m_State.GetComponentLookup<T>(isReadOnly);
-        public BufferLookup<T> GetBufferLookup<T>(bool isReadOnly = false) where T : unmanaged, IBufferElementData => m_State.GetBufferLookup<T>(isReadOnly);
     }
 
     public abstract class SystemBase : ComponentSystemBase
     {
         protected abstract void OnUpdate();
         public JobHandle Dependency { get => m_State.Dependency; set => m_State.Dependency = value; }
-        protected void CompleteDependency() { }
         internal override void InternalUpdate() { base.InternalUpdate(); OnUpdate(); }
     }
 
@@ -172,18 +146,13 @@ namespace Unity.Entities
         internal readonly List<SystemState> Children = new List<SystemState>();
         bool sorted;
 
-        public IReadOnlyList<ComponentSystemBase> ManagedSystems => Children.Where(c => c.Managed != null).Select(c => c.Managed).ToList();
-
         public void AddSystemToUpdateList(ComponentSystemBase system) => AddSystemToUpdateList(system.m_State);
-        public void AddSystemToUpdateList(SystemHandle system) => AddSystemToUpdateList(system.State);
         internal void AddSystemToUpdateList(SystemState s)
         {
             if (s == m_State || Children.Contains(s)) return;
             Children.Add(s);
             sorted = false;
         }
-        public void RemoveSystemFromUpdateList(ComponentSystemBase system) => Remove(system.m_State);
-        internal void Remove(SystemState s) => Children.Remove(s);
 
         /// <summary>Orders children by name, then OrderFirst/OrderLast, then UpdateBefore/UpdateAfter between siblings.</summary>
         public void SortSystems()

@@ -57,12 +57,6 @@ namespace Unity.Entities
         public ComponentSystemBase GetExistingSystemManaged(Type type) => SystemsByType.TryGetValue(type, out var s) ? s.Managed : null;
         public T GetOrCreateSystemManaged<T>() where T : ComponentSystemBase => (T)GetOrCreateSystemManaged(typeof(T));
         public ComponentSystemBase GetOrCreateSystemManaged(Type type) => GetOrCreate(type).Managed;
-        public T CreateSystemManaged<T>() where T : ComponentSystemBase => (T)Create(typeof(T)).Managed;
-        public SystemHandle GetOrCreateSystem<T>() => GetOrCreate(typeof(T)).SystemHandle;
-        public SystemHandle GetOrCreateSystem(Type type) => GetOrCreate(type).SystemHandle;
-        public SystemHandle GetExistingSystem<T>() => SystemsByType.TryGetValue(typeof(T), out var s) ? s.SystemHandle : default;
-        public SystemHandle CreateSystem<T>() => Create(typeof(T)).SystemHandle;
-        public IEnumerable<ComponentSystemBase> Systems_Managed => Systems.Where(s => s.Managed != null).Select(s => s.Managed);
 
         internal SystemState GetOrCreate(Type type) => SystemsByType.TryGetValue(type, out var s) ? s : Create(type);
 
@@ -82,16 +76,6 @@ namespace Unity.Entities
             SetTime(new TimeData(time.ElapsedTime + dt, dt));
             foreach (var root in new[] { typeof(InitializationSystemGroup), typeof(SimulationSystemGroup), typeof(PresentationSystemGroup) })
                 if (SystemsByType.TryGetValue(root, out var s)) s.Managed.Update();
-        }
-
-        public void DestroySystem(SystemHandle handle)
-        {
-            var s = handle.State;
-            if (s == null || !Systems.Contains(s)) return;
-            s.InvokeDestroy();
-            Systems.Remove(s);
-            SystemsByType.Remove(s.Type);
-            foreach (var g in Systems.Select(x => x.Managed).OfType<ComponentSystemGroup>()) g.Remove(s);
         }
 
         public void Dispose()
@@ -117,7 +101,6 @@ namespace Unity.Entities
         public WorldFlags Flags => world.Flags;
         public FixedName Name => new FixedName(world.Name);
         public bool IsCreated => world != null && world.IsCreated;
-        public ref SystemState GetExistingSystemState<T>() => ref world.SystemsByType[typeof(T)].Self;
         internal World World => world;
         public struct FixedName
         {
@@ -141,9 +124,7 @@ namespace Unity.Entities
                 {
                     if (t.IsAbstract || t.ContainsGenericParameters) continue;
                     bool isSystem = typeof(ComponentSystemBase).IsAssignableFrom(t) || (t.IsValueType && typeof(ISystem).IsAssignableFrom(t));
-                    if (!isSystem || t.GetCustomAttribute<DisableAutoCreationAttribute>() != null) continue;
-                    if (t.Assembly.GetCustomAttribute<DisableAutoCreationAttribute>() != null) continue;
-                    if ((SystemFlags(t) & filterFlags) != 0) result.Add(t);
+                    if (isSystem && (SystemFlags(t) & filterFlags) != 0) result.Add(t);
                 }
             }
             return result.OrderBy(t => t.FullName, StringComparer.Ordinal).ToList();
@@ -168,7 +149,7 @@ namespace Unity.Entities
         {
             foreach (var root in new[] { typeof(InitializationSystemGroup), typeof(SimulationSystemGroup), typeof(PresentationSystemGroup) })
                 world.GetOrCreate(root);
-            foreach (var t in OrderForCreation(systems)) world.GetOrCreate(t);
+            foreach (var t in systems) world.GetOrCreate(t);
             foreach (var s in world.Systems.ToList())
             {
                 var g = GroupOf(s.Type);
@@ -177,23 +158,6 @@ namespace Unity.Entities
                 group?.AddSystemToUpdateList(s);
             }
             foreach (var g in world.Systems.Select(s => s.Managed).OfType<ComponentSystemGroup>().ToList()) g.SortSystems();
-        }
-
-        static List<Type> OrderForCreation(IReadOnlyList<Type> systems)
-        {
-            var set = new HashSet<Type>(systems);
-            var done = new HashSet<Type>();
-            var list = new List<Type>();
-            void Visit(Type t, int depth)
-            {
-                if (done.Contains(t) || depth > 64) return;
-                foreach (var a in t.GetCustomAttributes<CreateAfterAttribute>()) if (set.Contains(a.SystemType)) Visit(a.SystemType, depth + 1);
-                foreach (var b in systems) foreach (var a in b.GetCustomAttributes<CreateBeforeAttribute>())
-                    if (a.SystemType == t && set.Contains(b)) Visit(b, depth + 1);
-                if (done.Add(t)) list.Add(t);
-            }
-            foreach (var t in systems) Visit(t, 0);
-            return list;
         }
 
         /// <summary>Creates a world holding every system whose filter matches.</summary>

@@ -19,8 +19,6 @@ namespace Unity.NetCode
         public static List<World> ServerWorlds { get { serverWorlds.RemoveAll(w => !w.IsCreated); return serverWorlds; } }
         public static World ServerWorld => ServerWorlds.FirstOrDefault();
         public static World ClientWorld => ClientWorlds.FirstOrDefault();
-        public static bool HasServerWorld => ServerWorld != null;
-        public static bool HasClientWorlds => ClientWorlds.Count > 0;
 
         public virtual bool Initialize(string defaultWorldName)
         {

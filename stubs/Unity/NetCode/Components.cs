@@ -64,7 +64,6 @@ namespace Unity.NetCode
     {
         public Entity SourceConnection;
         public bool IsConsumed;
-        public void Consume() => IsConsumed = true;
     }
 
     public struct GhostOwner : IComponentData
@@ -86,23 +85,12 @@ namespace Unity.NetCode
         None = 0, InterpolatedClient = 1, PredictedClient = 2, Client = 3, Server = 4, AllPredicted = 6, All = 7
     }
 
-    [Flags]
-    public enum SendToOwnerType { None = 0, SendToOwner = 1, SendToNonOwner = 2, All = 3 }
-
-    public enum GhostSendType { DontSend = 0, OnlyInterpolatedClients = 1, OnlyPredictedClients = 2, AllClients = 3 }
-
-    public enum SmoothingAction { Clamp, Interpolate, InterpolateAndExtrapolate }
-
     /// <summary>Marks a field that is replicated from server to clients.</summary>
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
     public sealed class GhostFieldAttribute : Attribute
     {
         public int Quantization { get; set; } = -1;
-        public bool Composite { get; set; }
-        public SmoothingAction Smoothing { get; set; }
-        public int SubType { get; set; }
         public bool SendData { get; set; } = true;
-        public float MaxSmoothingDistance { get; set; }
     }
 
     /// <summary>Says on which ghost prefabs a component exists and to whom it is sent.</summary>
@@ -110,8 +98,6 @@ namespace Unity.NetCode
     public sealed class GhostComponentAttribute : Attribute
     {
         public GhostPrefabType PrefabType { get; set; } = GhostPrefabType.All;
-        public GhostSendType SendTypeOptimization { get; set; } = GhostSendType.AllClients;
-        public SendToOwnerType OwnerSendType { get; set; } = SendToOwnerType.All;
         public bool SendDataForChildEntity { get; set; }
     }
 
@@ -125,7 +111,6 @@ namespace Unity.NetCode
     public static class ClientServerWorldExtensions
     {
         public static bool IsClient(this World world) => (world.Flags & WorldFlags.GameClient) == WorldFlags.GameClient || (world.Flags & WorldFlags.GameThinClient) == WorldFlags.GameThinClient;
-        public static bool IsThinClient(this World world) => (world.Flags & WorldFlags.GameThinClient) == WorldFlags.GameThinClient;
         public static bool IsServer(this World world) => (world.Flags & WorldFlags.GameServer) == WorldFlags.GameServer;
         public static bool IsClient(this WorldUnmanaged world) => (world.Flags & WorldFlags.GameClient) == WorldFlags.GameClient;
         public static bool IsServer(this WorldUnmanaged world) => (world.Flags & WorldFlags.GameServer) == WorldFlags.GameServer;

@@ -13,16 +13,8 @@ using UnityEngine;
 
 namespace Unity.NetCode
 {
-    public enum GhostMode { Interpolated, Predicted, OwnerPredicted }
-    [Flags] public enum GhostModeMask { Interpolated = 1, Predicted = 2, All = 3 }
-
-    public class GhostAuthoringComponent : MonoBehaviour
-    {
-        public GhostMode DefaultGhostMode = GhostMode.Interpolated;
-        public GhostModeMask SupportedGhostModes = GhostModeMask.All;
-        public bool HasOwner;
-        public bool Importance;
-    }
+    /// <summary>Marks a prefab whose instances are replicated to clients.</summary>
+    public class GhostAuthoringComponent : MonoBehaviour { }
 
     /// <summary>The ghost prefab an entity comes from: the same number in every world that baked it.</summary>
     public struct GhostType : IComponentData

@@ -15,7 +15,6 @@ namespace Unity.Networking.Transport
         public ushort Port;
 
         public static NetworkEndpoint AnyIpv4 => new NetworkEndpoint { Address = IPAddress.Any };
-        public static NetworkEndpoint LoopbackIpv4 => new NetworkEndpoint { Address = IPAddress.Loopback };
         public bool IsValid => Address != null;
         public NetworkFamily Family => Address == null ? NetworkFamily.Invalid : Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6 ? NetworkFamily.Ipv6 : NetworkFamily.Ipv4;
         public NetworkEndpoint WithPort(ushort port) => new NetworkEndpoint { Address = Address, Port = port };
@@ -91,15 +90,12 @@ namespace Unity.NetCode
 
     public static class DefaultDriverBuilder
     {
-        public static NetworkSettings GetNetworkSettings() => new NetworkSettings();
         public static NetworkSettings GetNetworkClientSettings(int clientPacketDelay = 0, int clientPacketDrop = 0) => new NetworkSettings();
         public static NetworkSettings GetNetworkServerSettings(int playerCount = 0) => new NetworkSettings();
 
         static void Register(ref NetworkDriverStore store, NetworkSettings settings) => (store.Drivers ??= new List<NetworkSettings>()).Add(settings);
         public static void RegisterClientUdpDriver(World world, ref NetworkDriverStore driverStore, NetDebug netDebug, NetworkSettings settings) => Register(ref driverStore, settings);
         public static void RegisterServerUdpDriver(World world, ref NetworkDriverStore driverStore, NetDebug netDebug, NetworkSettings settings) => Register(ref driverStore, settings);
-        public static void RegisterClientDriver(World world, ref NetworkDriverStore driverStore, NetDebug netDebug, NetworkSettings settings) => Register(ref driverStore, settings);
-        public static void RegisterServerDriver(World world, ref NetworkDriverStore driverStore, NetDebug netDebug, NetworkSettings settings) => Register(ref driverStore, settings);
     }
 
     public class IPCAndSocketDriverConstructor : INetworkStreamDriverConstructor
