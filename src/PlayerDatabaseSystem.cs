@@ -559,8 +559,6 @@ public partial class PlayerDatabaseSystem : SystemBase
 
     public bool IsNameTaken(FixedString64Bytes characterName, FixedString64Bytes accountId)
     {
-        // A name still held by an account pending deletion counts as taken.
-        if (IsCharacterDeleting(characterName)) return true;
         return _nameToAccountId.TryGetValue(characterName, out var ownerId) && !ownerId.Equals(accountId);
     }
 
@@ -586,12 +584,6 @@ public partial class PlayerDatabaseSystem : SystemBase
     public bool BeginAccountDeletion(FixedString64Bytes accountId)
     {
         string id = accountId.ToString();
-        if (string.IsNullOrWhiteSpace(id) || id.Contains("..") || id.EndsWith(".") || id.EndsWith(" ") ||
-            id.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0 || id.Contains("\\"))
-        {
-            Debug.LogError($"[Database] Invalid account id for deletion marker: {id}");
-            return false;
-        }
         // A readable marker already in place is kept, so its character name is not lost.
         if (IsAccountDeleting(accountId) && TryGetDeletingCharacterName(accountId, out _))
             return true;
