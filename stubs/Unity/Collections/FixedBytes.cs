@@ -7,5 +7,4 @@ namespace Unity.Collections
     [InlineArray(62)] internal struct FixedBytes62 { private byte element; }
     [InlineArray(126)] internal struct FixedBytes126 { private byte element; }
     [InlineArray(510)] internal struct FixedBytes510 { private byte element; }
-    [InlineArray(4094)] internal struct FixedBytes4094 { private byte element; }
 }

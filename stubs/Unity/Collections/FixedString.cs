@@ -1,4 +1,4 @@
-// Engine stand-in: Unity.Collections FixedString32Bytes/64Bytes/128Bytes/512Bytes: unmanaged UTF-8 strings of fixed size
+// Engine stand-in: Unity.Collections FixedString32Bytes/64Bytes/128Bytes: unmanaged UTF-8 strings of fixed size
 // (a ushort byte length and the bytes, one kept for the terminating zero), so they copy as bytes.
 using System;
 
@@ -29,11 +29,6 @@ namespace Unity.Collections
             utf8LengthInBytes = FixedStringUtility.Copy(bytes, 29, FixedString128Bytes.Utf8(in other), nameof(FixedString32Bytes));
         }
 
-        public FixedString32Bytes(in FixedString512Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 29, FixedString512Bytes.Utf8(in other), nameof(FixedString32Bytes));
-        }
 
         internal static ReadOnlySpan<byte> Utf8(in FixedString32Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
 
@@ -67,7 +62,6 @@ namespace Unity.Collections
             string str => ToString() == str,
             FixedString64Bytes o => Utf8(in this).SequenceEqual(FixedString64Bytes.Utf8(in o)),
             FixedString128Bytes o => Utf8(in this).SequenceEqual(FixedString128Bytes.Utf8(in o)),
-            FixedString512Bytes o => Utf8(in this).SequenceEqual(FixedString512Bytes.Utf8(in o)),
             _ => false
         };
 
@@ -83,7 +77,6 @@ namespace Unity.Collections
 
         public static implicit operator FixedString128Bytes(in FixedString32Bytes fs) => new FixedString128Bytes(in fs);
 
-        public static implicit operator FixedString512Bytes(in FixedString32Bytes fs) => new FixedString512Bytes(in fs);
     }
 
     public struct FixedString64Bytes : IEquatable<FixedString64Bytes>, IComparable<FixedString64Bytes>
@@ -111,11 +104,6 @@ namespace Unity.Collections
             utf8LengthInBytes = FixedStringUtility.Copy(bytes, 61, FixedString128Bytes.Utf8(in other), nameof(FixedString64Bytes));
         }
 
-        public FixedString64Bytes(in FixedString512Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 61, FixedString512Bytes.Utf8(in other), nameof(FixedString64Bytes));
-        }
 
         internal static ReadOnlySpan<byte> Utf8(in FixedString64Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
 
@@ -149,7 +137,6 @@ namespace Unity.Collections
             string str => ToString() == str,
             FixedString32Bytes o => Utf8(in this).SequenceEqual(FixedString32Bytes.Utf8(in o)),
             FixedString128Bytes o => Utf8(in this).SequenceEqual(FixedString128Bytes.Utf8(in o)),
-            FixedString512Bytes o => Utf8(in this).SequenceEqual(FixedString512Bytes.Utf8(in o)),
             _ => false
         };
 
@@ -163,7 +150,6 @@ namespace Unity.Collections
 
         public static implicit operator FixedString128Bytes(in FixedString64Bytes fs) => new FixedString128Bytes(in fs);
 
-        public static implicit operator FixedString512Bytes(in FixedString64Bytes fs) => new FixedString512Bytes(in fs);
     }
 
     public struct FixedString128Bytes : IEquatable<FixedString128Bytes>, IComparable<FixedString128Bytes>
@@ -191,11 +177,6 @@ namespace Unity.Collections
             utf8LengthInBytes = FixedStringUtility.Copy(bytes, 125, FixedString64Bytes.Utf8(in other), nameof(FixedString128Bytes));
         }
 
-        public FixedString128Bytes(in FixedString512Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 125, FixedString512Bytes.Utf8(in other), nameof(FixedString128Bytes));
-        }
 
         internal static ReadOnlySpan<byte> Utf8(in FixedString128Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
 
@@ -229,7 +210,6 @@ namespace Unity.Collections
             string str => ToString() == str,
             FixedString32Bytes o => Utf8(in this).SequenceEqual(FixedString32Bytes.Utf8(in o)),
             FixedString64Bytes o => Utf8(in this).SequenceEqual(FixedString64Bytes.Utf8(in o)),
-            FixedString512Bytes o => Utf8(in this).SequenceEqual(FixedString512Bytes.Utf8(in o)),
             _ => false
         };
 
@@ -241,82 +221,5 @@ namespace Unity.Collections
 
         public static implicit operator FixedString128Bytes(string b) => new FixedString128Bytes(b);
 
-        public static implicit operator FixedString512Bytes(in FixedString128Bytes fs) => new FixedString512Bytes(in fs);
-    }
-
-    public struct FixedString512Bytes : IEquatable<FixedString512Bytes>, IComparable<FixedString512Bytes>
-    {
-        internal ushort utf8LengthInBytes;
-        internal FixedBytes510 bytes;
-
-        public static int UTF8MaxLengthInBytes => 509;
-
-        public FixedString512Bytes(string source)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Encode(bytes, 509, source, nameof(FixedString512Bytes));
-        }
-
-        public FixedString512Bytes(in FixedString32Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 509, FixedString32Bytes.Utf8(in other), nameof(FixedString512Bytes));
-        }
-
-        public FixedString512Bytes(in FixedString64Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 509, FixedString64Bytes.Utf8(in other), nameof(FixedString512Bytes));
-        }
-
-        public FixedString512Bytes(in FixedString128Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 509, FixedString128Bytes.Utf8(in other), nameof(FixedString512Bytes));
-        }
-
-        internal static ReadOnlySpan<byte> Utf8(in FixedString512Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
-
-        public int Length
-        {
-            readonly get => utf8LengthInBytes;
-            set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 509, utf8LengthInBytes, value);
-        }
-
-        public readonly int Capacity => 509;
-
-        public readonly bool IsEmpty => utf8LengthInBytes == 0;
-
-        public byte this[int index]
-        {
-            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
-            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
-        }
-
-        public void Clear() => Length = 0;
-
-        public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
-
-        public override int GetHashCode() => FixedStringUtility.Hash(Utf8(in this));
-
-        public bool Equals(FixedString512Bytes other) => Utf8(in this).SequenceEqual(Utf8(in other));
-
-        public override bool Equals(object obj) => obj switch
-        {
-            FixedString512Bytes o => Equals(o),
-            string str => ToString() == str,
-            FixedString32Bytes o => Utf8(in this).SequenceEqual(FixedString32Bytes.Utf8(in o)),
-            FixedString64Bytes o => Utf8(in this).SequenceEqual(FixedString64Bytes.Utf8(in o)),
-            FixedString128Bytes o => Utf8(in this).SequenceEqual(FixedString128Bytes.Utf8(in o)),
-            _ => false
-        };
-
-        public int CompareTo(FixedString512Bytes other) => FixedStringUtility.Compare(Utf8(in this), Utf8(in other));
-
-        public static bool operator ==(in FixedString512Bytes a, in FixedString512Bytes b) => Utf8(in a).SequenceEqual(Utf8(in b));
-
-        public static bool operator !=(in FixedString512Bytes a, in FixedString512Bytes b) => !(a == b);
-
-        public static implicit operator FixedString512Bytes(string b) => new FixedString512Bytes(b);
     }
 }
