@@ -9,46 +9,13 @@ namespace Unity.Collections
         internal ushort utf8LengthInBytes;
         internal FixedBytes30 bytes;
 
-        public static int UTF8MaxLengthInBytes => 29;
-
         public FixedString32Bytes(string source)
         {
             this = default;
             utf8LengthInBytes = FixedStringUtility.Encode(bytes, 29, source, nameof(FixedString32Bytes));
         }
 
-        public FixedString32Bytes(in FixedString64Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 29, FixedString64Bytes.Utf8(in other), nameof(FixedString32Bytes));
-        }
-
-        public FixedString32Bytes(in FixedString128Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 29, FixedString128Bytes.Utf8(in other), nameof(FixedString32Bytes));
-        }
-
-
         internal static ReadOnlySpan<byte> Utf8(in FixedString32Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
-
-        public int Length
-        {
-            readonly get => utf8LengthInBytes;
-            set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 29, utf8LengthInBytes, value);
-        }
-
-        public readonly int Capacity => 29;
-
-        public readonly bool IsEmpty => utf8LengthInBytes == 0;
-
-        public byte this[int index]
-        {
-            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
-            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
-        }
-
-        public void Clear() => Length = 0;
 
         public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
 
@@ -66,17 +33,6 @@ namespace Unity.Collections
         };
 
         public int CompareTo(FixedString32Bytes other) => FixedStringUtility.Compare(Utf8(in this), Utf8(in other));
-
-        public static bool operator ==(in FixedString32Bytes a, in FixedString32Bytes b) => Utf8(in a).SequenceEqual(Utf8(in b));
-
-        public static bool operator !=(in FixedString32Bytes a, in FixedString32Bytes b) => !(a == b);
-
-        public static implicit operator FixedString32Bytes(string b) => new FixedString32Bytes(b);
-
-        public static implicit operator FixedString64Bytes(in FixedString32Bytes fs) => new FixedString64Bytes(in fs);
-
-        public static implicit operator FixedString128Bytes(in FixedString32Bytes fs) => new FixedString128Bytes(in fs);
-
     }
 
     public struct FixedString64Bytes : IEquatable<FixedString64Bytes>, IComparable<FixedString64Bytes>
@@ -84,26 +40,11 @@ namespace Unity.Collections
         internal ushort utf8LengthInBytes;
         internal FixedBytes62 bytes;
 
-        public static int UTF8MaxLengthInBytes => 61;
-
         public FixedString64Bytes(string source)
         {
             this = default;
             utf8LengthInBytes = FixedStringUtility.Encode(bytes, 61, source, nameof(FixedString64Bytes));
         }
-
-        public FixedString64Bytes(in FixedString32Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 61, FixedString32Bytes.Utf8(in other), nameof(FixedString64Bytes));
-        }
-
-        public FixedString64Bytes(in FixedString128Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 61, FixedString128Bytes.Utf8(in other), nameof(FixedString64Bytes));
-        }
-
 
         internal static ReadOnlySpan<byte> Utf8(in FixedString64Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
 
@@ -113,17 +54,7 @@ namespace Unity.Collections
             set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 61, utf8LengthInBytes, value);
         }
 
-        public readonly int Capacity => 61;
-
         public readonly bool IsEmpty => utf8LengthInBytes == 0;
-
-        public byte this[int index]
-        {
-            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
-            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
-        }
-
-        public void Clear() => Length = 0;
 
         public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
 
@@ -149,7 +80,6 @@ namespace Unity.Collections
         public static implicit operator FixedString64Bytes(string b) => new FixedString64Bytes(b);
 
         public static implicit operator FixedString128Bytes(in FixedString64Bytes fs) => new FixedString128Bytes(in fs);
-
     }
 
     public struct FixedString128Bytes : IEquatable<FixedString128Bytes>, IComparable<FixedString128Bytes>
@@ -157,18 +87,10 @@ namespace Unity.Collections
         internal ushort utf8LengthInBytes;
         internal FixedBytes126 bytes;
 
-        public static int UTF8MaxLengthInBytes => 125;
-
         public FixedString128Bytes(string source)
         {
             this = default;
             utf8LengthInBytes = FixedStringUtility.Encode(bytes, 125, source, nameof(FixedString128Bytes));
-        }
-
-        public FixedString128Bytes(in FixedString32Bytes other)
-        {
-            this = default;
-            utf8LengthInBytes = FixedStringUtility.Copy(bytes, 125, FixedString32Bytes.Utf8(in other), nameof(FixedString128Bytes));
         }
 
         public FixedString128Bytes(in FixedString64Bytes other)
@@ -177,7 +99,6 @@ namespace Unity.Collections
             utf8LengthInBytes = FixedStringUtility.Copy(bytes, 125, FixedString64Bytes.Utf8(in other), nameof(FixedString128Bytes));
         }
 
-
         internal static ReadOnlySpan<byte> Utf8(in FixedString128Bytes s) => ((ReadOnlySpan<byte>)s.bytes).Slice(0, s.utf8LengthInBytes);
 
         public int Length
@@ -185,18 +106,6 @@ namespace Unity.Collections
             readonly get => utf8LengthInBytes;
             set => utf8LengthInBytes = FixedStringUtility.Resize(bytes, 125, utf8LengthInBytes, value);
         }
-
-        public readonly int Capacity => 125;
-
-        public readonly bool IsEmpty => utf8LengthInBytes == 0;
-
-        public byte this[int index]
-        {
-            get { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); return bytes[index]; }
-            set { FixedStringUtility.CheckIndex(index, utf8LengthInBytes); bytes[index] = value; }
-        }
-
-        public void Clear() => Length = 0;
 
         public override string ToString() => FixedStringUtility.Decode(Utf8(in this));
 
@@ -215,11 +124,6 @@ namespace Unity.Collections
 
         public int CompareTo(FixedString128Bytes other) => FixedStringUtility.Compare(Utf8(in this), Utf8(in other));
 
-        public static bool operator ==(in FixedString128Bytes a, in FixedString128Bytes b) => Utf8(in a).SequenceEqual(Utf8(in b));
-
-        public static bool operator !=(in FixedString128Bytes a, in FixedString128Bytes b) => !(a == b);
-
         public static implicit operator FixedString128Bytes(string b) => new FixedString128Bytes(b);
-
     }
 }

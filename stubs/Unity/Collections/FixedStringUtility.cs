@@ -47,11 +47,5 @@ namespace Unity.Collections
         }
 
         internal static int Compare(ReadOnlySpan<byte> a, ReadOnlySpan<byte> b) => a.SequenceCompareTo(b);
-
-        internal static void CheckIndex(int index, int length)
-        {
-            if ((uint)index >= (uint)length)
-                throw new IndexOutOfRangeException($"Index {index} is out of range of '{length}' Length.");
-        }
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Unity.Jobs;
 
 namespace Unity.Collections
 {
@@ -27,11 +26,6 @@ namespace Unity.Collections
         public NativeArray(T[] array, Allocator allocator) : this(array.Length, allocator)
         {
             Array.Copy(array, m_Buffer, array.Length);
-        }
-
-        public NativeArray(NativeArray<T> array, Allocator allocator) : this(array.Length, allocator)
-        {
-            array.AsReadOnlySpan().CopyTo(m_Buffer);
         }
 
         // Stand-in contract for the other engine parts: a NativeArray viewing buffer[offset..offset+length) without copying.
@@ -73,41 +67,9 @@ namespace Unity.Collections
             m_Length = 0;
         }
 
-        public JobHandle Dispose(JobHandle inputDeps)
-        {
-            Dispose();
-            return inputDeps;
-        }
-
-        public readonly Span<T> AsSpan() { CheckCreated(); return new Span<T>(m_Buffer, m_Offset, m_Length); }
-
         public readonly ReadOnlySpan<T> AsReadOnlySpan() { CheckCreated(); return new ReadOnlySpan<T>(m_Buffer, m_Offset, m_Length); }
 
         public readonly T[] ToArray() => AsReadOnlySpan().ToArray();
-
-        public void CopyFrom(T[] array)
-        {
-            if (array.Length != m_Length) throw new ArgumentException("The array lengths differ.");
-            array.CopyTo(AsSpan());
-        }
-
-        public void CopyFrom(NativeArray<T> array)
-        {
-            if (array.Length != m_Length) throw new ArgumentException("The array lengths differ.");
-            array.AsReadOnlySpan().CopyTo(AsSpan());
-        }
-
-        public readonly void CopyTo(T[] array)
-        {
-            if (array.Length != m_Length) throw new ArgumentException("The array lengths differ.");
-            AsReadOnlySpan().CopyTo(array);
-        }
-
-        public readonly void CopyTo(NativeArray<T> array)
-        {
-            if (array.Length != m_Length) throw new ArgumentException("The array lengths differ.");
-            AsReadOnlySpan().CopyTo(array.AsSpan());
-        }
 
         public readonly Enumerator GetEnumerator() => new Enumerator(this);
 

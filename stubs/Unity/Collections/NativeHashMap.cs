@@ -33,10 +33,6 @@ namespace Unity.Collections
 
         public NativeHashMap(int initialCapacity, Allocator allocator) => m_Data = HashMapStorage.Create<TKey, TValue>(initialCapacity, allocator);
 
-        public readonly bool IsCreated => m_Data != null;
-
-        public readonly bool IsEmpty => HashMapStorage.Check(m_Data).Count == 0;
-
         public readonly int Count => HashMapStorage.Check(m_Data).Count;
 
         public TValue this[TKey key]
@@ -45,17 +41,11 @@ namespace Unity.Collections
             set => HashMapStorage.Check(m_Data)[key] = value;
         }
 
-        public bool TryAdd(TKey key, TValue item) => HashMapStorage.Check(m_Data).TryAdd(key, item);
-
         public void Add(TKey key, TValue item) => HashMapStorage.Add(m_Data, key, item);
-
-        public bool Remove(TKey key) => HashMapStorage.Check(m_Data).Remove(key);
 
         public readonly bool TryGetValue(TKey key, out TValue item) => HashMapStorage.Check(m_Data).TryGetValue(key, out item);
 
         public readonly bool ContainsKey(TKey key) => HashMapStorage.Check(m_Data).ContainsKey(key);
-
-        public void Clear() => HashMapStorage.Check(m_Data).Clear();
 
         public void Dispose()
         {
@@ -74,10 +64,6 @@ namespace Unity.Collections
 
         public readonly bool IsCreated => m_Data != null;
 
-        public readonly bool IsEmpty => HashMapStorage.Check(m_Data).Count == 0;
-
-        public readonly int Count() => HashMapStorage.Check(m_Data).Count;
-
         public TValue this[TKey key]
         {
             readonly get => HashMapStorage.Get(m_Data, key);
@@ -93,8 +79,6 @@ namespace Unity.Collections
         public readonly bool TryGetValue(TKey key, out TValue item) => HashMapStorage.Check(m_Data).TryGetValue(key, out item);
 
         public readonly bool ContainsKey(TKey key) => HashMapStorage.Check(m_Data).ContainsKey(key);
-
-        public void Clear() => HashMapStorage.Check(m_Data).Clear();
 
         public void Dispose()
         {

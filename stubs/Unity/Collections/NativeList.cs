@@ -26,8 +26,6 @@ namespace Unity.Collections
             m_AllocatorLabel = allocator;
         }
 
-        public readonly bool IsCreated => m_Data != null;
-
         ListData Data => m_Data ?? throw new ObjectDisposedException("The NativeList has been deallocated or was never allocated.");
 
         public int Length
@@ -54,8 +52,6 @@ namespace Unity.Collections
             }
         }
 
-        public bool IsEmpty => Data.Length == 0;
-
         public T this[int index]
         {
             get => ElementAt(index);
@@ -77,35 +73,8 @@ namespace Unity.Collections
             data.Items[data.Length++] = value;
         }
 
-        public void RemoveAt(int index)
-        {
-            ListData data = Data;
-            ElementAt(index);
-            Array.Copy(data.Items, index + 1, data.Items, index, data.Length - index - 1);
-            data.Items[--data.Length] = default;
-        }
-
-        public void RemoveAtSwapBack(int index)
-        {
-            ListData data = Data;
-            ElementAt(index);
-            data.Items[index] = data.Items[data.Length - 1];
-            data.Items[--data.Length] = default;
-        }
-
-        public void Clear()
-        {
-            ListData data = Data;
-            Array.Clear(data.Items, 0, data.Length);
-            data.Length = 0;
-        }
-
         // Like Unity, the array views the list's memory and is valid until the list is resized or disposed.
         public NativeArray<T> AsArray() => new NativeArray<T>(Data.Items, 0, Data.Length, m_AllocatorLabel);
-
-        public T[] ToArray() => AsArray().ToArray();
-
-        public NativeArray<T> ToArray(Allocator allocator) => new NativeArray<T>(AsArray(), allocator);
 
         public void Dispose()
         {

@@ -4,12 +4,6 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-        LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17, LinuxServer = 43
-    }
-
     public static class Application
     {
         static string s_DataPath, s_PersistentDataPath;
@@ -44,15 +38,8 @@ namespace UnityEngine
         }
 
         public static bool isBatchMode => Environment.GetEnvironmentVariable("UNITY_BATCH_MODE") == "1";
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static RuntimePlatform platform => isBatchMode ? RuntimePlatform.LinuxServer : RuntimePlatform.LinuxPlayer;
         public static string companyName => "DefaultCompany";
         public static string productName => "Game";
-        public static string version => "1.0";
-        public static string unityVersion => "6000.0.0f1";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; } = true;
 
         public static event Action quitting;
 

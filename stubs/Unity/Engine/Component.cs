@@ -11,7 +11,6 @@ namespace UnityEngine
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
-        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
         public bool CompareTag(string tag) => m_GameObject.CompareTag(tag);
 
         internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
@@ -20,18 +19,10 @@ namespace UnityEngine
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
         public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
         public void GetComponents<T>(List<T> results) => m_GameObject.GetComponents(results);
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>() => m_GameObject.GetComponentsInParent<T>();
-        public T[] GetComponentsInParent<T>(bool includeInactive) => m_GameObject.GetComponentsInParent<T>(includeInactive);
 
         /// <summary>Engine components (AudioSource, ...) react to their object becoming active or inactive here.</summary>
         internal virtual void OnEngineActivated() { }
@@ -63,10 +54,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool m_Started;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) => Debug.Log(message);
-
         // ---- coroutines ----
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -80,44 +67,10 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            var m = EngineLoop.FindMethod(GetType(), methodName);
-            if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType) || m.GetParameters().Length != 0)
-            {
-                Debug.LogError($"Coroutine '{methodName}' couldn't be started!");
-                return null;
-            }
-            var c = StartCoroutine((IEnumerator)m.Invoke(this, null));
-            if (c != null) c.m_MethodName = methodName;
-            return c;
-        }
-
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCoroutines(this, c => c.m_Routine == routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.m_Done = true; }
-        public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, c => c.m_MethodName == methodName);
-        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this, c => true);
 
         // ---- Invoke ----
 
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, 0f);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            if (repeatRate <= 0.00001f) throw new UnityException("Invoke repeat rate has to be larger than 0.00001F");
-            EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke() => EngineLoop.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => EngineLoop.CancelInvokes(this, methodName);
-        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
-    }
-
-    public class UnityException : Exception
-    {
-        public UnityException() { }
-        public UnityException(string message) : base(message) { }
-        public UnityException(string message, Exception innerException) : base(message, innerException) { }
     }
 }

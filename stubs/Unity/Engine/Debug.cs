@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static bool isDebugBuild => false;
-
         static void Write(string prefix, object message) =>
             Console.Out.WriteLine(prefix + (message?.ToString() ?? "Null"));
 
@@ -22,18 +20,7 @@ namespace UnityEngine
         public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
 
-        public static void Assert(bool condition) { if (!condition) Write("Error: ", "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write("Error: ", message); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) Write("Error: ", message); }
-
         // No renderer: the debug lines are not drawn.
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
     }
 }

@@ -103,12 +103,5 @@ namespace UnityEngine
             try { return JsonConvert.DeserializeObject(json, type, s_Settings); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (string.IsNullOrWhiteSpace(json) || objectToOverwrite == null) return;
-            try { JsonConvert.PopulateObject(json, objectToOverwrite, s_Settings); }
-            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
-        }
     }
 }

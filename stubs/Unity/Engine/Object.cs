@@ -14,7 +14,6 @@ namespace UnityEngine
     }
 
     public enum FindObjectsSortMode { None = 0, InstanceID = 1 }
-    public enum FindObjectsInactive { Exclude = 0, Include = 1 }
 
     public class Object
     {
@@ -67,17 +66,8 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Clone(original, parent, instantiateInWorldSpace, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, (position, rotation));
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, (position, rotation));
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, (position, rotation));
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, (position, rotation));
 
         static Object Clone(Object original, Transform parent, bool worldStays, (Vector3 pos, Quaternion rot)? place)
         {
@@ -98,15 +88,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             if (obj is Transform) { Debug.LogError("Destroying the Transform component of a GameObject is not allowed: destroy the GameObject instead."); return; }
             EngineLoop.QueueDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNull(obj)) return;
-            if (obj is Transform) { Debug.LogError("Destroying the Transform component of a GameObject is not allowed: destroy the GameObject instead."); return; }
-            EngineLoop.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -142,16 +123,7 @@ namespace UnityEngine
         static T[] Sorted<T>(List<T> list, FindObjectsSortMode mode) where T : Object =>
             mode == FindObjectsSortMode.InstanceID ? list.OrderBy(o => o.GetInstanceID()).ToArray() : list.ToArray();
 
-        public static T FindObjectOfType<T>() where T : Object => FindAll<T>(false).FirstOrDefault();
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindAll<T>(includeInactive).FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => FindAll<T>(false).ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindAll<T>(includeInactive).ToArray();
         public static T FindFirstObjectByType<T>() where T : Object => FindAll<T>(false).FirstOrDefault();
-        public static T FindFirstObjectByType<T>(FindObjectsInactive findObjectsInactive) where T : Object => FindAll<T>(findObjectsInactive == FindObjectsInactive.Include).FirstOrDefault();
-        public static T FindAnyObjectByType<T>() where T : Object => FindAll<T>(false).FirstOrDefault();
-        public static T FindAnyObjectByType<T>(FindObjectsInactive findObjectsInactive) where T : Object => FindAll<T>(findObjectsInactive == FindObjectsInactive.Include).FirstOrDefault();
         public static T[] FindObjectsByType<T>(FindObjectsSortMode sortMode) where T : Object => Sorted(FindAll<T>(false), sortMode);
-        public static T[] FindObjectsByType<T>(FindObjectsInactive findObjectsInactive, FindObjectsSortMode sortMode) where T : Object =>
-            Sorted(FindAll<T>(findObjectsInactive == FindObjectsInactive.Include), sortMode);
     }
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
         public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_Bytes);
-        public byte[] bytes => (byte[])m_Bytes.Clone();
-        public long dataSize => m_Bytes.Length;
         public override string ToString() => text;
     }
 
@@ -30,12 +28,6 @@ namespace UnityEngine
             var so = (ScriptableObject)SerializationRules.CreateInstance(type);
             so.Register();
             return so;
-        }
-
-        public static ScriptableObject CreateInstance(string className)
-        {
-            var type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null);
-            return type != null && typeof(ScriptableObject).IsAssignableFrom(type) ? CreateInstance(type) : null;
         }
 
         /// <summary>Enters the live set and gets Awake and OnEnable, as a created or loaded asset does.</summary>
@@ -92,8 +84,6 @@ namespace UnityEngine
             }
         }
 
-        public static Object Load(string path) => Candidates(path).FirstOrDefault();
-        public static Object Load(string path, Type systemTypeInstance) => Candidates(path).FirstOrDefault(systemTypeInstance.IsInstanceOfType);
         public static T Load<T>(string path) where T : Object => Candidates(path).OfType<T>().FirstOrDefault();
 
         /// <summary>Every asset at path or in the folder path (and its subfolders) of the given type.</summary>
@@ -119,7 +109,6 @@ namespace UnityEngine
             return result.ToArray();
         }
 
-        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
         public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
     }
 }

@@ -4,11 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public sealed class TerrainLayer : Object
-    {
-        public Texture2D diffuseTexture { get; set; }
-        public Vector2 tileSize { get; set; } = new Vector2(15f, 15f);
-    }
+    public sealed class TerrainLayer : Object { }
 
     /// <summary>Heights are kept normalized (0..1 of size.y) in a [z, x] grid, as GetHeights returns them.</summary>
     public sealed class TerrainData : Object
@@ -32,8 +28,6 @@ namespace UnityEngine
         }
 
         public Vector3 size { get => m_Size; set => m_Size = value; }
-        public Vector3 heightmapScale => new Vector3(m_Size.x / (heightmapResolution - 1), m_Size.y, m_Size.z / (heightmapResolution - 1));
-        public Bounds bounds => new Bounds(m_Size * 0.5f, m_Size);
 
         public float[,] GetHeights(int xBase, int yBase, int width, int height)
         {
@@ -44,19 +38,6 @@ namespace UnityEngine
                 for (int x = 0; x < width; x++) result[z, x] = m_Heights[yBase + z, xBase + x];
             return result;
         }
-
-        public void SetHeights(int xBase, int yBase, float[,] heights)
-        {
-            int h = heights.GetLength(0), w = heights.GetLength(1);
-            if (xBase < 0 || yBase < 0 || xBase + w > heightmapResolution || yBase + h > heightmapResolution)
-                throw new ArgumentException("X or Y base out of bounds. Setting up to " + (xBase + w) + "x" + (yBase + h) + " while map size is " + heightmapResolution);
-            for (int z = 0; z < h; z++)
-                for (int x = 0; x < w; x++) m_Heights[yBase + z, xBase + x] = Mathf.Clamp01(heights[z, x]);
-        }
-
-        /// <summary>The height (in world units above the terrain's base) of the sample at (x, y).</summary>
-        public float GetHeight(int x, int y) =>
-            m_Heights[Math.Clamp(y, 0, heightmapResolution - 1), Math.Clamp(x, 0, heightmapResolution - 1)] * m_Size.y;
 
         /// <summary>Bilinear height at normalized coordinates (0..1 across the terrain), in world units.</summary>
         public float GetInterpolatedHeight(float x, float y)
@@ -112,17 +93,6 @@ namespace UnityEngine
                     for (int l = 0; l < layers; l++) result[j, i, l] = m_Alphamaps[y + j, x + i, l];
             return result;
         }
-
-        public void SetAlphamaps(int x, int y, float[,,] map)
-        {
-            int h = map.GetLength(0), w = map.GetLength(1), layers = map.GetLength(2);
-            if (layers != alphamapLayers) throw new ArgumentException("Number of splat maps does not match the number of terrain layers.");
-            if (x < 0 || y < 0 || x + w > alphamapWidth || y + h > alphamapHeight)
-                throw new ArgumentException("Trying to access out-of-bounds terrain alphamap information.");
-            for (int j = 0; j < h; j++)
-                for (int i = 0; i < w; i++)
-                    for (int l = 0; l < layers; l++) m_Alphamaps[y + j, x + i, l] = map[j, i, l];
-        }
     }
 
     public sealed class Terrain : Behaviour
@@ -130,10 +100,7 @@ namespace UnityEngine
         [SerializeField] TerrainData m_TerrainData;
         public TerrainData terrainData { get => m_TerrainData; set => m_TerrainData = value; }
 
-        public static Terrain activeTerrain => activeTerrains.FirstOrDefault();
         public static Terrain[] activeTerrains => FindAll<Terrain>(false).Where(t => t.isActiveAndEnabled).ToArray();
-
-        public Vector3 GetPosition() => transform.position;
 
         /// <summary>True when the world position lies over this terrain's area (x and z inside its size).</summary>
         internal bool Covers(Vector3 worldPosition)

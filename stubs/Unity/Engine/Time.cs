@@ -9,16 +9,11 @@ namespace UnityEngine
         static double s_Time, s_UnscaledTime;
 
         public static float time => (float)s_Time;
-        public static double timeAsDouble => s_Time;
-        public static float unscaledTime => (float)s_UnscaledTime;
         public static double unscaledTimeAsDouble => s_UnscaledTime;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float timeSinceLevelLoad => (float)s_Time;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => (float)s_Time;
         public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float realtimeSinceStartup => (float)s_Clock.Elapsed.TotalSeconds;
         public static double realtimeSinceStartupAsDouble => s_Clock.Elapsed.TotalSeconds;

@@ -34,25 +34,5 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(layerName)) return -1;
             lock (names) return Array.IndexOf(names, layerName);
         }
-
-        /// <summary>The name of a layer, or an empty string when it has none.</summary>
-        public static string LayerToName(int layer)
-        {
-            if (layer < 0 || layer >= 32) return "";
-            lock (names) return names[layer];
-        }
-
-        /// <summary>A mask with the bit of each named layer set; unknown names add nothing.</summary>
-        public static int GetMask(params string[] layerNames)
-        {
-            if (layerNames == null) throw new ArgumentNullException(nameof(layerNames));
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer != -1) mask |= 1 << layer;
-            }
-            return mask;
-        }
     }
 }

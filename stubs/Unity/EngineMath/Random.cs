@@ -37,18 +37,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Restarts the shared sequence from a seed: the same seed gives the same numbers.</summary>
-        public static void InitState(int seed)
-        {
-            lock (sync) current = Seeded(seed);
-        }
-
-        public static State state
-        {
-            get { lock (sync) return current; }
-            set { lock (sync) current = value; }
-        }
-
         /// <summary>Uniform in [0, 1], both ends included.</summary>
         public static float value => (Next() & 0x7FFFFFu) / (float)0x7FFFFF;
 
@@ -66,44 +54,5 @@ namespace UnityEngine
                 return (int)(minInclusive + Next() % (long)((long)maxExclusive - minInclusive));
             return (int)(minInclusive - Next() % (long)((long)minInclusive - maxExclusive));
         }
-
-        /// <summary>A point inside or on the circle of radius 1, uniformly distributed.</summary>
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * MathF.PI * 2f;
-                float radius = MathF.Sqrt(value);
-                return new Vector2(MathF.Cos(angle) * radius, MathF.Sin(angle) * radius);
-            }
-        }
-
-        /// <summary>A point on the sphere of radius 1, uniformly distributed.</summary>
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = value * 2f - 1f;
-                float angle = value * MathF.PI * 2f;
-                float r = MathF.Sqrt(MathF.Max(0f, 1f - z * z));
-                return new Vector3(MathF.Cos(angle) * r, MathF.Sin(angle) * r, z);
-            }
-        }
-
-        /// <summary>A point inside or on the sphere of radius 1, uniformly distributed.</summary>
-        public static Vector3 insideUnitSphere => onUnitSphere * MathF.Cbrt(value);
-
-        /// <summary>A uniformly distributed rotation.</summary>
-        public static Quaternion rotation
-        {
-            get
-            {
-                float u1 = value, u2 = value * MathF.PI * 2f, u3 = value * MathF.PI * 2f;
-                float a = MathF.Sqrt(1f - u1), b = MathF.Sqrt(u1);
-                return new Quaternion(a * MathF.Sin(u2), a * MathF.Cos(u2), b * MathF.Sin(u3), b * MathF.Cos(u3));
-            }
-        }
-
-        public static Quaternion rotationUniform => rotation;
     }
 }

@@ -12,8 +12,6 @@ namespace Unity.Mathematics
         public static readonly RigidTransform identity = new RigidTransform(quaternion.identity, float3.zero);
 
         public RigidTransform(quaternion rotation, float3 translation) { rot = rotation; pos = translation; }
-        public RigidTransform(float3x3 rotation, float3 translation) { rot = new quaternion(rotation); pos = translation; }
-        public RigidTransform(float4x4 transform) { rot = new quaternion(transform); pos = transform.c3.xyz; }
 
         public bool Equals(RigidTransform other) => rot.Equals(other.rot) && pos.Equals(other.pos);
         public override bool Equals(object obj) => obj is RigidTransform o && Equals(o);

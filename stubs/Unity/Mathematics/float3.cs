@@ -15,43 +15,16 @@ namespace Unity.Mathematics
         public static readonly float3 zero;
 
         public float3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-        public float3(float2 xy, float z) { x = xy.x; y = xy.y; this.z = z; }
         public float3(float v) { x = v; y = v; z = v; }
-
-        public static implicit operator float3(float v) => new float3(v);
-
-
-        public float this[int index]
-        {
-            get => index switch { 0 => x, 1 => y, 2 => z, _ => throw new IndexOutOfRangeException() };
-            set
-            {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException();
-                }
-            }
-        }
 
         public static float3 operator +(float3 a, float3 b) => new float3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static float3 operator -(float3 a, float3 b) => new float3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static float3 operator *(float3 a, float3 b) => new float3(a.x * b.x, a.y * b.y, a.z * b.z);
-        public static float3 operator /(float3 a, float3 b) => new float3(a.x / b.x, a.y / b.y, a.z / b.z);
         public static float3 operator *(float3 a, float s) => new float3(a.x * s, a.y * s, a.z * s);
         public static float3 operator *(float s, float3 a) => new float3(a.x * s, a.y * s, a.z * s);
         public static float3 operator /(float3 a, float s) => new float3(a.x / s, a.y / s, a.z / s);
-        public static float3 operator +(float3 a, float s) => new float3(a.x + s, a.y + s, a.z + s);
-        public static float3 operator -(float3 a, float s) => new float3(a.x - s, a.y - s, a.z - s);
         public static float3 operator -(float3 a) => new float3(-a.x, -a.y, -a.z);
         public static bool3 operator ==(float3 a, float3 b) => new bool3(a.x == b.x, a.y == b.y, a.z == b.z);
         public static bool3 operator !=(float3 a, float3 b) => new bool3(a.x != b.x, a.y != b.y, a.z != b.z);
-        public static bool3 operator <(float3 a, float3 b) => new bool3(a.x < b.x, a.y < b.y, a.z < b.z);
-        public static bool3 operator >(float3 a, float3 b) => new bool3(a.x > b.x, a.y > b.y, a.z > b.z);
-        public static bool3 operator <=(float3 a, float3 b) => new bool3(a.x <= b.x, a.y <= b.y, a.z <= b.z);
-        public static bool3 operator >=(float3 a, float3 b) => new bool3(a.x >= b.x, a.y >= b.y, a.z >= b.z);
 
         public bool Equals(float3 other) => x == other.x && y == other.y && z == other.z;
         public override bool Equals(object obj) => obj is float3 o && Equals(o);

@@ -47,17 +47,6 @@ namespace Unity.Mathematics
             value = math.normalize(new quaternion(q)).value;
         }
 
-        public quaternion(float4x4 m) : this(new float3x3(m.c0.xyz, m.c1.xyz, m.c2.xyz)) { }
-
-        public static implicit operator quaternion(float4 v) => new quaternion(v);
-
-        /// <summary>Rotation of angle radians around a unit axis.</summary>
-        public static quaternion AxisAngle(float3 axis, float angle)
-        {
-            float s = MathF.Sin(0.5f * angle), c = MathF.Cos(0.5f * angle);
-            return new quaternion(new float4(axis * s, c));
-        }
-
         public static quaternion RotateX(float angle) => new quaternion(MathF.Sin(0.5f * angle), 0f, 0f, MathF.Cos(0.5f * angle));
         public static quaternion RotateY(float angle) => new quaternion(0f, MathF.Sin(0.5f * angle), 0f, MathF.Cos(0.5f * angle));
         public static quaternion RotateZ(float angle) => new quaternion(0f, 0f, MathF.Sin(0.5f * angle), MathF.Cos(0.5f * angle));
@@ -65,13 +54,8 @@ namespace Unity.Mathematics
         /// <summary>Rotation around x, then y, then z (radians).</summary>
         public static quaternion EulerXYZ(float3 xyz) => Euler(xyz, math.RotationOrder.XYZ);
         public static quaternion EulerXYZ(float x, float y, float z) => EulerXYZ(new float3(x, y, z));
-        public static quaternion EulerXZY(float3 xyz) => Euler(xyz, math.RotationOrder.XZY);
-        public static quaternion EulerYXZ(float3 xyz) => Euler(xyz, math.RotationOrder.YXZ);
-        public static quaternion EulerYZX(float3 xyz) => Euler(xyz, math.RotationOrder.YZX);
         /// <summary>Rotation around z, then x, then y (radians): Unity's default order.</summary>
         public static quaternion EulerZXY(float3 xyz) => Euler(xyz, math.RotationOrder.ZXY);
-        public static quaternion EulerZXY(float x, float y, float z) => EulerZXY(new float3(x, y, z));
-        public static quaternion EulerZYX(float3 xyz) => Euler(xyz, math.RotationOrder.ZYX);
 
         public static quaternion Euler(float3 xyz, math.RotationOrder order = math.RotationOrder.ZXY)
         {
@@ -87,16 +71,6 @@ namespace Unity.Mathematics
                 math.RotationOrder.ZYX => math.mul(qx, math.mul(qy, qz)),
                 _ => identity
             };
-        }
-
-        public static quaternion Euler(float x, float y, float z, math.RotationOrder order = math.RotationOrder.ZXY) =>
-            Euler(new float3(x, y, z), order);
-
-        /// <summary>View rotation from a unit forward and a unit up that are not collinear.</summary>
-        public static quaternion LookRotation(float3 forward, float3 up)
-        {
-            float3 right = math.normalize(math.cross(up, forward));
-            return new quaternion(new float3x3(right, math.cross(forward, right), forward));
         }
 
         /// <summary>Like LookRotation, but normalizes its inputs and gives identity when they are degenerate or collinear.</summary>

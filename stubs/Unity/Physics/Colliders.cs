@@ -13,9 +13,6 @@ namespace Unity.Physics
         public int GroupIndex;
 
         public static readonly CollisionFilter Default = new CollisionFilter { BelongsTo = 0xffffffff, CollidesWith = 0xffffffff, GroupIndex = 0 };
-        public static readonly CollisionFilter Zero = new CollisionFilter { BelongsTo = 0, CollidesWith = 0, GroupIndex = 0 };
-
-        public bool IsEmpty => BelongsTo == 0 || CollidesWith == 0;
 
         /// <summary>A shared positive group always collides, a shared negative group never does; otherwise each side's BelongsTo must meet the other's CollidesWith.</summary>
         public static bool IsCollisionEnabled(CollisionFilter filterA, CollisionFilter filterB)
@@ -38,7 +35,6 @@ namespace Unity.Physics
     {
         internal ColliderShape Shape;
 
-        public ColliderType Type => Shape.Type;
         public CollisionFilter GetCollisionFilter() => Shape.Filter;
         public void SetCollisionFilter(CollisionFilter filter) => Shape.Filter = filter;
     }
@@ -64,8 +60,6 @@ namespace Unity.Physics
 
     public struct CapsuleCollider
     {
-        public static BlobAssetReference<Collider> Create(CapsuleGeometry geometry) => Create(geometry, CollisionFilter.Default);
-
         public static BlobAssetReference<Collider> Create(CapsuleGeometry geometry, CollisionFilter filter)
         {
             if (!(geometry.Radius >= 0f) || !float.IsFinite(geometry.Radius)) throw new ArgumentException("Invalid capsule radius", nameof(geometry));

@@ -31,7 +31,6 @@ namespace Unity.Physics
         public RigidTransform WorldFromBody;
         public float Scale;
         public Entity Entity;
-        public byte CustomTags;
 
         internal BodyPose Pose => new BodyPose { Position = WorldFromBody.pos, Rotation = WorldFromBody.rot, Scale = Scale };
 
@@ -71,14 +70,6 @@ namespace Unity.Physics
         public NativeArray<RigidBody> Bodies => m_Bodies;
         public int NumBodies => m_Bodies.IsCreated ? m_Bodies.Length : 0;
         public int NumDynamicBodies => m_NumDynamicBodies;
-        public int NumStaticBodies => NumBodies - m_NumDynamicBodies;
-
-        public int GetRigidBodyIndex(Entity entity)
-        {
-            for (int i = 0; i < NumBodies; i++)
-                if (m_Bodies[i].Entity == entity) return i;
-            return -1;
-        }
 
         public bool CastRay(RaycastInput input) => CastRay(input, out _);
 
@@ -106,11 +97,7 @@ namespace Unity.Physics
         public CollisionWorld CollisionWorld;
 
         public NativeArray<RigidBody> Bodies => CollisionWorld.Bodies;
-        public int NumBodies => CollisionWorld.NumBodies;
         public int NumDynamicBodies => CollisionWorld.NumDynamicBodies;
-        public int NumStaticBodies => CollisionWorld.NumStaticBodies;
-        public int GetRigidBodyIndex(Entity entity) => CollisionWorld.GetRigidBodyIndex(entity);
-        public bool CastRay(RaycastInput input) => CollisionWorld.CastRay(input);
         public bool CastRay(RaycastInput input, out RaycastHit closestHit) => CollisionWorld.CastRay(input, out closestHit);
 
         public void Dispose()
@@ -129,11 +116,6 @@ namespace Unity.Physics
 
         public CollisionWorld CollisionWorld => PhysicsWorld.CollisionWorld;
         public NativeArray<RigidBody> Bodies => PhysicsWorld.Bodies;
-        public int NumBodies => PhysicsWorld.NumBodies;
-        public int NumDynamicBodies => PhysicsWorld.NumDynamicBodies;
-        public int NumStaticBodies => PhysicsWorld.NumStaticBodies;
-        public int GetRigidBodyIndex(Entity entity) => PhysicsWorld.GetRigidBodyIndex(entity);
-        public bool CastRay(RaycastInput input) => PhysicsWorld.CastRay(input);
         public bool CastRay(RaycastInput input, out RaycastHit closestHit) => PhysicsWorld.CastRay(input, out closestHit);
     }
 }

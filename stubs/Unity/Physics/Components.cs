@@ -16,7 +16,6 @@ namespace Unity.Physics
     {
         public float3 Linear;
         public float3 Angular;
-        public static readonly PhysicsVelocity Zero = new PhysicsVelocity();
     }
 
     public struct MassDistribution
@@ -48,11 +47,7 @@ namespace Unity.Physics
         public float3 InverseInertia;
         public float AngularExpansionFactor;
 
-        public float3 CenterOfMass { get => Transform.pos; set => Transform.pos = value; }
         public quaternion InertiaOrientation { get => Transform.rot; set => Transform.rot = value; }
-        public bool HasInfiniteMass => InverseMass == 0f;
-        public bool HasInfiniteInertia => InverseInertia.x == 0f && InverseInertia.y == 0f && InverseInertia.z == 0f;
-        public bool IsKinematic => HasInfiniteMass && HasInfiniteInertia;
 
         public static PhysicsMass CreateDynamic(MassProperties massProperties, float mass)
         {

@@ -10,14 +10,12 @@ namespace UnityEngine.AI
         public Quaternion rotation { get; set; } = Quaternion.identity;
         public Bounds sourceBounds { get; set; }
         public NavMeshData() { }
-        public NavMeshData(int agentTypeID) { }
     }
 
     public struct NavMeshDataInstance
     {
         internal int m_Id;
         public bool valid => m_Id != 0 && NavMesh.s_Loaded.ContainsKey(m_Id);
-        public Object owner { get; set; }
         public void Remove() => NavMesh.RemoveNavMeshData(this);
     }
 
@@ -55,7 +53,6 @@ namespace UnityEngine.AI
         }
 
         public static void RemoveNavMeshData(NavMeshDataInstance handle) => s_Loaded.Remove(handle.m_Id);
-        public static void RemoveAllNavMeshData() => s_Loaded.Clear();
 
         /// <summary>
         /// The walkable point under sourcePosition: on a Terrain that covers it, the terrain surface there;

@@ -10,9 +10,6 @@ namespace UnityEngine.SceneManagement
 
         public int handle => m_Handle;
         public bool IsValid() => m_Handle != 0;
-        public bool isLoaded => IsValid();
-        public string name => m_Handle == SceneManager.ActiveHandle ? SceneManager.ActiveName : m_Handle == SceneManager.DontDestroyOnLoadHandle ? "DontDestroyOnLoad" : null;
-        public int buildIndex => m_Handle == SceneManager.ActiveHandle ? 0 : -1;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -20,10 +17,6 @@ namespace UnityEngine.SceneManagement
             return EngineLoop.s_GameObjects.Where(g => !g.m_Destroyed && ReferenceEquals(g.transform.m_Parent, null) && g.m_SceneHandle == h).ToArray();
         }
 
-        public int rootCount => GetRootGameObjects().Length;
-
-        public static bool operator ==(Scene a, Scene b) => a.m_Handle == b.m_Handle;
-        public static bool operator !=(Scene a, Scene b) => a.m_Handle != b.m_Handle;
         public override bool Equals(object other) => other is Scene s && s.m_Handle == m_Handle;
         public override int GetHashCode() => m_Handle;
     }
@@ -31,9 +24,7 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         internal const int ActiveHandle = 1, DontDestroyOnLoadHandle = 2;
-        internal const string ActiveName = "Main";
 
-        public static int sceneCount => 1;
         public static Scene GetActiveScene() => new Scene(ActiveHandle);
 
         public static void MoveGameObjectToScene(GameObject go, Scene scene)

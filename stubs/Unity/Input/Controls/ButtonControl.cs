@@ -22,7 +22,6 @@ namespace UnityEngine.InputSystem.Controls
 
         public ButtonControl(string name, InputDevice device) : base(name, device) { }
 
-        public float pressPoint => 0.5f;
         public bool isPressed => m_Pressed;
         public bool wasPressedThisFrame => m_PressedThisFrame;
         public bool wasReleasedThisFrame => m_ReleasedThisFrame;

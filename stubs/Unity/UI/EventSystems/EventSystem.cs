@@ -24,7 +24,6 @@ namespace UnityEngine.EventSystems
 
         GameObject m_CurrentSelected;
         public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
 
         public GameObject currentSelectedGameObject => m_CurrentSelected;
         public bool alreadySelecting { get; private set; }

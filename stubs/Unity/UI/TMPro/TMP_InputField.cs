@@ -1,4 +1,4 @@
-// Engine stand-in: TextMeshPro TMP_InputField (text with its events, focus, submit/cancel from the keyboard).
+// Engine stand-in: TextMeshPro TMP_InputField (text, focus, submit/cancel from the keyboard).
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,19 +9,17 @@ using UnityEngine.UI;
 namespace TMPro
 {
     /// <summary>
-    /// Single-line input field. Setting text fires onValueChanged; ActivateInputField focuses the
-    /// field at the next LateUpdate (as in Unity, isFocused is still false in the frame it is asked);
-    /// while focused and selected, Enter submits (onSubmit, then onEndEdit) and Escape cancels
-    /// (restores the text it had when focused, then onEndEdit). The text component shows the text,
-    /// masked for passwords, and the placeholder shows only while the text is empty.
+    /// Single-line input field. ActivateInputField focuses the field at the next LateUpdate (as in
+    /// Unity, isFocused is still false in the frame it is asked); while focused and selected, Enter
+    /// submits (onSubmit) and Escape cancels (restores the text it had when focused). The text
+    /// component shows the text, masked for passwords, and the placeholder shows only while the text
+    /// is empty.
     /// </summary>
     public class TMP_InputField : Selectable, IPointerClickHandler, IUpdateSelectedHandler
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
 
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class SelectionEvent : UnityEvent<string> { }
 
         [SerializeField] protected TMP_Text m_TextComponent;
         [SerializeField] protected Graphic m_Placeholder;
@@ -30,52 +28,26 @@ namespace TMPro
         [SerializeField] int m_CharacterLimit;
         [SerializeField] char m_AsteriskChar = '*';
         [SerializeField] bool m_RestoreOriginalTextOnEscape = true;
-        [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
         [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
-        [SerializeField] SelectionEvent m_OnSelect = new SelectionEvent();
-        [SerializeField] SelectionEvent m_OnDeselect = new SelectionEvent();
 
         bool m_AllowInput;
         bool m_ShouldActivateNextUpdate;
         bool m_WasCanceled;
         string m_OriginalText = "";
-        int m_CaretPosition;
 
-        public OnChangeEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-        public SubmitEvent onEndEdit { get => m_OnEndEdit; set => m_OnEndEdit = value; }
         public SubmitEvent onSubmit { get => m_OnSubmit; set => m_OnSubmit = value; }
-        public SelectionEvent onSelect { get => m_OnSelect; set => m_OnSelect = value; }
-        public SelectionEvent onDeselect { get => m_OnDeselect; set => m_OnDeselect = value; }
-
-        public TMP_Text textComponent { get => m_TextComponent; set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get => m_Placeholder; set { m_Placeholder = value; UpdateLabel(); } }
-        public ContentType contentType { get => m_ContentType; set { m_ContentType = value; UpdateLabel(); } }
-        public char asteriskChar { get => m_AsteriskChar; set { m_AsteriskChar = value; UpdateLabel(); } }
-        public bool restoreOriginalTextOnEscape { get => m_RestoreOriginalTextOnEscape; set => m_RestoreOriginalTextOnEscape = value; }
-        public int characterLimit { get => m_CharacterLimit; set => m_CharacterLimit = Math.Max(0, value); }
 
         public bool isFocused => m_AllowInput;
 
-        public int caretPosition
-        {
-            get => Math.Min(m_CaretPosition, m_Text.Length);
-            set => m_CaretPosition = Mathf.Clamp(value, 0, m_Text.Length);
-        }
+        public string text { get => m_Text; set => SetText(value); }
 
-        public string text { get => m_Text; set => SetText(value, true); }
-
-        public void SetTextWithoutNotify(string input) => SetText(input, false);
-
-        protected virtual void SetText(string value, bool sendCallback)
+        protected virtual void SetText(string value)
         {
             value ??= "";
             if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
             if (value == m_Text) return;
             m_Text = value;
-            if (m_CaretPosition > m_Text.Length) m_CaretPosition = m_Text.Length;
             UpdateLabel();
-            if (sendCallback) m_OnValueChanged.Invoke(m_Text);
         }
 
         protected override void Start() { base.Start(); UpdateLabel(); }
@@ -106,7 +78,6 @@ namespace TMPro
             m_AllowInput = true;
             m_WasCanceled = false;
             m_OriginalText = m_Text;
-            m_CaretPosition = m_Text.Length;
             var es = EventSystem.current;
             if (es != null && es.currentSelectedGameObject != gameObject && !es.alreadySelecting) es.SetSelectedGameObject(gameObject);
         }
@@ -118,7 +89,6 @@ namespace TMPro
             m_AllowInput = false;
             if (m_WasCanceled && m_RestoreOriginalTextOnEscape) text = m_OriginalText;
             m_WasCanceled = false;
-            m_OnEndEdit.Invoke(m_Text);
             var es = EventSystem.current;
             if (clearSelection && es != null && es.currentSelectedGameObject == gameObject && !es.alreadySelecting) es.SetSelectedGameObject(null);
         }
@@ -126,7 +96,6 @@ namespace TMPro
         public override void OnSelect(BaseEventData eventData)
         {
             base.OnSelect(eventData);
-            m_OnSelect.Invoke(m_Text);
             ActivateInputField();
         }
 
@@ -134,7 +103,6 @@ namespace TMPro
         {
             DeactivateInputField();
             base.OnDeselect(eventData);
-            m_OnDeselect.Invoke(m_Text);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)

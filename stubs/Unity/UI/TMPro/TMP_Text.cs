@@ -46,16 +46,12 @@ namespace TMPro
         [SerializeField] protected float m_fontSize = 36f;
         [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
         [SerializeField] protected bool m_isRichText = true;
-        [SerializeField] protected bool m_enableWordWrapping = true;
 
         public virtual string text { get => m_text; set => m_text = value ?? ""; }
         public TMP_FontAsset font { get => m_fontAsset; set => m_fontAsset = value; }
         public float fontSize { get => m_fontSize; set => m_fontSize = value; }
         public TextAlignmentOptions alignment { get => m_textAlignment; set => m_textAlignment = value; }
         public bool richText { get => m_isRichText; set => m_isRichText = value; }
-        public bool enableWordWrapping { get => m_enableWordWrapping; set => m_enableWordWrapping = value; }
-
-        public void SetText(string sourceText) => text = sourceText;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

@@ -8,10 +8,8 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, ISelectHandler, IDeselectHandler
     {
         [SerializeField] bool m_Interactable = true;
-        [SerializeField] Graphic m_TargetGraphic;
 
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
 
         /// <summary>Interactable itself and not blocked by a CanvasGroup above it (up to one that ignores its parents).</summary>
         public virtual bool IsInteractable()
@@ -38,7 +36,7 @@ namespace UnityEngine.UI
         public virtual void OnDeselect(BaseEventData eventData) { }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
@@ -57,7 +55,5 @@ namespace UnityEngine.UI
             if (eventData != null && eventData.button != PointerEventData.InputButton.Left) return;
             Press();
         }
-
-        public virtual void OnSubmit(BaseEventData eventData) => Press();
     }
 }

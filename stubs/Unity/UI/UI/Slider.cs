@@ -16,20 +16,11 @@ namespace UnityEngine.UI
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
-        // Changing a bound or wholeNumbers re-applies the current value, which may move it (and notify).
+        // Changing a bound re-applies the current value, which may move it (and notify).
         public float minValue { get => m_MinValue; set { if (m_MinValue != value) { m_MinValue = value; Set(m_Value, true); } } }
         public float maxValue { get => m_MaxValue; set { if (m_MaxValue != value) { m_MaxValue = value; Set(m_Value, true); } } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { if (m_WholeNumbers != value) { m_WholeNumbers = value; Set(m_Value, true); } } }
 
         public virtual float value { get => ClampValue(m_Value); set => Set(value, true); }
-
-        public float normalizedValue
-        {
-            get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0f : Mathf.InverseLerp(m_MinValue, m_MaxValue, value);
-            set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
-        }
-
-        public virtual void SetValueWithoutNotify(float input) => Set(input, false);
 
         float ClampValue(float input)
         {
