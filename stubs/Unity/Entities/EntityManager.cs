@@ -117,10 +117,13 @@ namespace Unity.Entities
         {
             Check(e);
             var store = Store(type);
-            if (value != null || !store.Has[e.Index]) store.SetBoxed(e.Index, value ?? (type.IsValueType ? null : DefaultOf(type)));
+            if (value != null || !store.Has[e.Index]) store.SetBoxed(e.Index, value ?? DefaultOf(type));
         }
 
-        static object DefaultOf(Type type) => typeof(IBufferElementData).IsAssignableFrom(type) ? null : (type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : null);
+        /// <summary>A new component's value: an empty buffer, a new managed object, or null for a struct's default.</summary>
+        static object DefaultOf(Type type) =>
+            typeof(IBufferElementData).IsAssignableFrom(type) ? Activator.CreateInstance(typeof(BufferData<>).MakeGenericType(type))
+            : type.IsValueType || type.GetConstructor(Type.EmptyTypes) == null ? null : Activator.CreateInstance(type);
 
         public BufferData<T> Buffer<T>(Entity e, bool create) where T : unmanaged, IBufferElementData
         {
