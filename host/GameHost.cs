@@ -7,14 +7,20 @@ using System.Globalization;
 using System.Linq;
 using System.Threading;
 using Unity.Entities;
+using TMPro;
 using Unity.NetCode;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
 
 public class GameHost
 {
     public const float FrameTime = 1f / 60f;
     public bool Running { get; private set; }
-    float waitRemaining;
+    float waitRemaining, holdRemaining;
+    Key[] heldKeys = new Key[0];
+    int heldButton = -1;
 
     /// <summary>mode: "--server", "--client", or anything else for client and server in one process.</summary>
     public void Start(string mode)
@@ -31,18 +37,28 @@ public class GameHost
                 if (world.IsCreated) world.Update();
         };
         EngineLoop.RunInitializeOnLoadMethods(game, true);
+        if (ClientServerBootstrap.ClientWorld != null) Scene.BuildClient();
         Running = true;
     }
 
     public void RunFrame()
     {
+        InputStandIn.BeginFrame();
         EngineLoop.RunFrame(FrameTime);
         if (waitRemaining > 0) waitRemaining -= FrameTime;
+        if (holdRemaining > 0 && (holdRemaining -= FrameTime) <= 0.0001f)
+        {
+            foreach (var key in heldKeys) InputStandIn.SetKey(key, false);
+            if (heldButton >= 0) InputStandIn.SetMouseButton(heldButton, false);
+            heldKeys = new Key[0];
+            heldButton = -1;
+            holdRemaining = 0;
+        }
         if (EngineLoop.QuitRequested) Running = false;
     }
 
-    /// <summary>True while a `wait` is still running: the next command waits for it.</summary>
-    public bool Busy => waitRemaining > 0;
+    /// <summary>True while a `wait` or a held key is still running: the next command waits for it.</summary>
+    public bool Busy => waitRemaining > 0 || holdRemaining > 0;
 
     public void Execute(string line)
     {
@@ -53,8 +69,80 @@ public class GameHost
         {
             case "wait": waitRemaining = float.Parse(arg, CultureInfo.InvariantCulture); break;
             case "quit": Running = false; break;
+            case "type": Type(arg); break;
+            case "click": Click(arg); break;
+            case "key": Press(arg); break;
+            case "mouse": Mouse(arg); break;
+            case "show": Console.Write(Show()); break;
             default: Console.WriteLine($"[host] Unknown command: {line}"); break;
         }
+    }
+
+    static T Control<T>(string path) where T : Component
+    {
+        var control = Scene.Find(path)?.GetComponent<T>();
+        if (control == null) Console.WriteLine($"[host] No {typeof(T).Name} at {path}");
+        return control;
+    }
+
+    /// <summary>type PATH TEXT: focuses the input field and sets its text as typing would.</summary>
+    void Type(string arg)
+    {
+        var parts = arg.Split(' ', 2);
+        var field = Control<TMP_InputField>(parts[0]);
+        if (field == null || !field.IsActive() || !field.IsInteractable()) return;
+        EventSystem.current?.SetSelectedGameObject(field.gameObject);
+        field.text = parts.Length > 1 ? parts[1] : "";
+    }
+
+    /// <summary>click PATH: the button's onClick, only while it is active and interactable.</summary>
+    static void Click(string path) =>
+        Control<Button>(path)?.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+
+    static Key KeyNamed(string name) => name.ToLowerInvariant() switch
+    {
+        "ctrl" => Key.LeftCtrl,
+        "shift" => Key.LeftShift,
+        "alt" => Key.LeftAlt,
+        var n => Enum.Parse<Key>(n, true),
+    };
+
+    /// <summary>key KEY[+KEY…] [SECONDS]: presses the keys, holds them that long (else one frame) and releases them.</summary>
+    void Press(string arg)
+    {
+        var parts = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        try { heldKeys = parts[0].Split('+').Select(KeyNamed).ToArray(); }
+        catch (ArgumentException) { Console.WriteLine($"[host] Unknown key: {parts[0]}"); return; }
+        foreach (var key in heldKeys) InputStandIn.SetKey(key, true);
+        holdRemaining = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : FrameTime;
+    }
+
+    /// <summary>mouse X Y [left|right]: moves the pointer there, and clicks there if a button is named.</summary>
+    void Mouse(string arg)
+    {
+        var parts = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        InputStandIn.SetMousePosition(new Vector2(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture)));
+        if (parts.Length < 3) return;
+        heldButton = parts[2] == "right" ? 1 : 0;
+        InputStandIn.SetMouseButton(heldButton, true);
+        holdRemaining = FrameTime;
+    }
+
+    /// <summary>What a screen would show: each active text, input field and button with its path and text.</summary>
+    public static string Show()
+    {
+        var text = new System.Text.StringBuilder();
+        foreach (var t in UnityEngine.Object.FindObjectsByType<TMP_Text>(FindObjectsSortMode.InstanceID))
+        {
+            var parent = t.transform.parent;
+            if (parent != null && (parent.GetComponent<Button>() != null || parent.GetComponent<TMP_InputField>() != null)) continue;
+            if (t.text != "") text.AppendLine($"  text   {Scene.PathOf(t.transform)}: {t.text}");
+        }
+        foreach (var f in UnityEngine.Object.FindObjectsByType<TMP_InputField>(FindObjectsSortMode.InstanceID))
+            text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
+        foreach (var b in UnityEngine.Object.FindObjectsByType<Button>(FindObjectsSortMode.InstanceID))
+            text.AppendLine($"  button {Scene.PathOf(b.transform)}: {b.GetComponentInChildren<TMP_Text>()?.text}{(b.interactable ? "" : "  (disabled)")}");
+        return "[show]\n" + text;
     }
 
     public void Stop()

@@ -28,10 +28,10 @@ namespace UnityEngine
         {
             get
             {
-                if (s_PersistentDataPath != null) return s_PersistentDataPath;
                 var env = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
                 var path = !string.IsNullOrEmpty(env) ? env
                     : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".config", "unity3d", companyName, productName);
+                if (path == s_PersistentDataPath) return path;
                 Directory.CreateDirectory(path);
                 return s_PersistentDataPath = path;
             }

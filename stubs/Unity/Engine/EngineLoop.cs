@@ -85,7 +85,7 @@ namespace UnityEngine
         /// </summary>
         public static GameObject CreatePrefab(string name) => new GameObject(name, 0);
 
-        /// <summary>Raises Application.quitting, sends OnApplicationQuit, then disables and destroys every live object.</summary>
+        /// <summary>Raises Application.quitting, sends OnApplicationQuit, then disables and destroys every live object and clears the loop.</summary>
         public static void Shutdown()
         {
             if (s_ShutDown) return;
@@ -96,6 +96,12 @@ namespace UnityEngine
             foreach (var go in s_GameObjects.ToArray())
                 if (!go.m_Destroyed && !go.IsAsset && ReferenceEquals(go.transform.m_Parent, null)) DestroyNow(go);
             foreach (var so in s_ScriptableObjects.ToArray()) DestroyNow(so);
+            // The next run in this process (a test's next host) starts from a fresh player loop.
+            s_Coroutines.Clear();
+            s_Invokes.Clear();
+            s_Destroys.Clear();
+            QuitRequested = false;
+            s_ShutDown = false;
         }
 
         // ---- messages ----

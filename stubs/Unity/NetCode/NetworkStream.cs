@@ -126,6 +126,13 @@ namespace Unity.NetCode
             GhostRules.EnsureRegistered();
         }
 
+        protected override void OnDestroy()
+        {
+            listener?.Stop();
+            foreach (var link in Links) try { link.Client?.Close(); } catch (Exception) { }
+            Links.Clear();
+        }
+
         internal Link LinkOf(Entity connection) => Links.FirstOrDefault(l => l.Entity == connection);
 
         protected override void OnUpdate()

@@ -39,6 +39,8 @@ namespace TMPro
 
         public bool isFocused => m_AllowInput;
 
+        public TMP_Text textComponent { get => m_TextComponent; set => m_TextComponent = value; }
+
         public string text { get => m_Text; set => SetText(value); }
 
         protected virtual void SetText(string value)
