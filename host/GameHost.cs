@@ -30,7 +30,10 @@ public class GameHost
         if (mode == "--server") Environment.SetEnvironmentVariable("UNITY_BATCH_MODE", "1");
         var game = typeof(ServerListenSystem).Assembly;
         EngineLoop.RunInitializeOnLoadMethods(game, false);
+        Scene.ProjectSettings();
         new ClientServerBootstrap().Initialize("Default World");
+        foreach (var world in World.All.ToList())
+            if (world.IsServer() || world.IsClient()) Scene.LoadSubscene(world);
         EngineLoop.WorldsUpdate = () =>
         {
             foreach (var world in World.All.ToList())
@@ -142,6 +145,21 @@ public class GameHost
             text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
         foreach (var b in UnityEngine.Object.FindObjectsByType<Button>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  button {Scene.PathOf(b.transform)}: {b.GetComponentInChildren<TMP_Text>()?.text}{(b.interactable ? "" : "  (disabled)")}");
+        var world = ClientServerBootstrap.ClientWorld;
+        if (world != null && world.IsCreated)
+        {
+            var em = world.EntityManager;
+            using var ids = em.CreateEntityQuery(typeof(NetworkId)).ToComponentDataArray<NetworkId>(Unity.Collections.Allocator.Temp);
+            int me = ids.Length == 1 ? ids[0].Value : -1;
+            foreach (var e in em.CreateEntityQuery(typeof(GhostInstance), typeof(Unity.Transforms.LocalTransform)).ToEntityArray(Unity.Collections.Allocator.Temp))
+            {
+                var p = em.GetComponentData<Unity.Transforms.LocalTransform>(e).Position;
+                string what = em.HasComponent<CharacterSelectionData>(e) ? "player " + em.GetComponentData<CharacterSelectionData>(e).CharacterName
+                    : em.GetName(e);
+                bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
+                text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) {what}{(mine ? "  (you)" : "")}"));
+            }
+        }
         return "[show]\n" + text;
     }
 
