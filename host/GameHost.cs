@@ -120,13 +120,23 @@ public class GameHost
         holdRemaining = parts.Length > 1 ? float.Parse(parts[1], CultureInfo.InvariantCulture) : FrameTime;
     }
 
-    /// <summary>mouse X Y [left|right]: moves the pointer there, and clicks there if a button is named.</summary>
+    /// <summary>
+    /// mouse X Y [left|right [down|up] | scroll AMOUNT]: moves the pointer there, and clicks there if a
+    /// button is named; down presses it and holds it across later commands until up; scroll turns the wheel.
+    /// </summary>
     void Mouse(string arg)
     {
         var parts = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         InputStandIn.SetMousePosition(new Vector2(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture)));
         if (parts.Length < 3) return;
-        heldButton = parts[2] == "right" ? 1 : 0;
+        if (parts[2] == "scroll")
+        {
+            InputStandIn.AddScroll(new Vector2(0f, float.Parse(parts[3], CultureInfo.InvariantCulture)));
+            return;
+        }
+        int button = parts[2] == "right" ? 1 : 0;
+        if (parts.Length > 3) { InputStandIn.SetMouseButton(button, parts[3] == "down"); return; }
+        heldButton = button;
         InputStandIn.SetMouseButton(heldButton, true);
         holdRemaining = FrameTime;
     }
@@ -145,6 +155,16 @@ public class GameHost
             text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
         foreach (var b in UnityEngine.Object.FindObjectsByType<Button>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  button {Scene.PathOf(b.transform)}: {b.GetComponentInChildren<TMP_Text>()?.text}{(b.interactable ? "" : "  (disabled)")}");
+        var camera = Camera.main;
+        if (camera != null)
+            text.AppendLine(FormattableString.Invariant($"  camera ({camera.transform.position.x:F1}, {camera.transform.position.y:F1}, {camera.transform.position.z:F1}) looking {camera.transform.forward}"));
+        foreach (var visual in UnityEngine.Object.FindObjectsByType<EntityPositionFollower>(FindObjectsSortMode.InstanceID))
+        {
+            var animator = visual.GetComponent<Animator>();
+            var audio = visual.GetComponent<AudioSource>();
+            if (animator == null) continue;
+            text.AppendLine(FormattableString.Invariant($"  visual {visual.name}: Speed {animator.GetFloat("Speed"):F2} IsRunning {animator.GetBool("IsRunning")} IsJumping {animator.GetBool("IsJumping")} IsGrounded {animator.GetBool("IsGrounded")} Emote1 {animator.GetBool("Emote1")}; footsteps {(audio != null && audio.isPlaying ? audio.clip.name : "silent")}"));
+        }
         var world = ClientServerBootstrap.ClientWorld;
         if (world != null && world.IsCreated)
         {
@@ -153,11 +173,15 @@ public class GameHost
             int me = ids.Length == 1 ? ids[0].Value : -1;
             foreach (var e in em.CreateEntityQuery(typeof(GhostInstance), typeof(Unity.Transforms.LocalTransform)).ToEntityArray(Unity.Collections.Allocator.Temp))
             {
-                var p = em.GetComponentData<Unity.Transforms.LocalTransform>(e).Position;
+                var t = em.GetComponentData<Unity.Transforms.LocalTransform>(e);
+                var p = t.Position;
+                var forward = Unity.Mathematics.math.forward(t.Rotation);
+                float yaw = Unity.Mathematics.math.degrees(Unity.Mathematics.math.atan2(forward.x, forward.z));
+                var screen = camera != null ? camera.WorldToScreenPoint((Vector3)p + Vector3.up) : Vector3.zero;
                 string what = em.HasComponent<CharacterSelectionData>(e) ? "player " + em.GetComponentData<CharacterSelectionData>(e).CharacterName
                     : em.GetName(e);
                 bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
-                text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) {what}{(mine ? "  (you)" : "")}"));
+                text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));
             }
         }
         return "[show]\n" + text;

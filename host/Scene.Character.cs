@@ -35,6 +35,7 @@ public static partial class Scene
         var prefab = EngineLoop.CreatePrefab(name);
         prefab.tag = "Player";
         prefab.layer = LayerMask.NameToLayer("Player");
+        VisualMovementParts(prefab);
         return prefab;
     }
 

@@ -22,6 +22,7 @@ public class PlayerAnimationStateAuthoring : MonoBehaviour
                 IsJumping = (byte)(authoring.IsJumping ? 1 : 0),
                 IsGrounded = (byte)(authoring.IsGrounded ? 1 : 0)
             });
+            AddComponent(entity, PlayerStats.Default);
         }
     }
 }

@@ -15,7 +15,7 @@ public struct PlayerStats : IComponentData
     public float BackwardSpeed;
     public float RotateSpeed;
     public float JumpForce;
-    public byte IsRunning;
+    [GhostField] public byte IsRunning;
     public byte RunToggle;
 
     /// <summary>

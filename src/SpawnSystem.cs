@@ -216,6 +216,8 @@ public partial class SpawnSystem : SystemBase
             ecb.AddComponent(characterEntity, playerPhysicsMass);
             ecb.AddComponent(characterEntity, new PhysicsGravityFactor { Value = 1f });
             ecb.AddComponent(characterEntity, new PhysicsDamping { Linear = 0.05f, Angular = 0.05f });
+            ecb.AddComponent(characterEntity, new PhysicsCollider { Value = _capsuleCollider });
+            ecb.AddSharedComponent(characterEntity, new PhysicsWorldIndex());
             // Points the connection's commands at the new character.
             ecb.SetComponent(requestEntity, new CommandTarget { targetEntity = characterEntity });
             ecb.AddComponent<PlayerSpawned>(requestEntity);

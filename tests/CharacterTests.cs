@@ -24,8 +24,8 @@ public class CharacterTests
 
         var player = game.LocalPlayer();
         Assert.Equal("Ranger", game.Client<PlayerVisualData>(player).VisualName.ToString());
-        Assert.True(game.Until(() => Object.FindObjectsByType<EntityPositionFollower>(FindObjectsSortMode.None).Any(f => f.Entity == player)));
-        var visual = Object.FindObjectsByType<EntityPositionFollower>(FindObjectsSortMode.None).First(f => f.Entity == player);
+        var visual = game.Visual();
+        Assert.Equal("Ranger(Clone)", visual.name);
         game.Do("key w 1", "wait 0.2");
         Assert.True(Vector3.Distance(visual.transform.position, game.Client<LocalTransform>(player).Position) < 0.01f);
         Assert.True(game.Client<LocalTransform>(player).Position.z > Scene.SpawnPoint.z + 1f);

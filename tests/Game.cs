@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
@@ -61,7 +62,66 @@ public sealed class Game : IDisposable
     public T Client<T>(Unity.Entities.Entity e) where T : unmanaged, Unity.Entities.IComponentData =>
         Unity.NetCode.ClientServerBootstrap.ClientWorld.EntityManager.GetComponentData<T>(e);
 
+    /// <summary>The local player's visual, once it is spawned.</summary>
+    public EntityPositionFollower Visual()
+    {
+        EntityPositionFollower visual = null;
+        Until(() => (visual = UnityEngine.Object.FindObjectsByType<EntityPositionFollower>(UnityEngine.FindObjectsSortMode.None)
+            .FirstOrDefault(f => f.Entity == LocalPlayer() && f.Entity != Unity.Entities.Entity.Null)) != null);
+        return visual;
+    }
+
     public static string TextAt(string path) => Scene.Find(path).GetComponent<TMPro.TMP_Text>().text;
+
+    /// <summary>
+    /// Another player in this process: a second client world (as another client process would have,
+    /// without its UI), logged in and joined through the game's own auth and join requests.
+    /// </summary>
+    public Unity.Entities.World OtherPlayer(string user, string password, string name, string visual = "Knight")
+    {
+        var world = Unity.NetCode.ClientServerBootstrap.CreateClientWorld("ClientWorld" + Unity.NetCode.ClientServerBootstrap.ClientWorlds.Count);
+        Scene.LoadSubscene(world);
+        // The keyboard, mouse and UI on this machine belong to the first client.
+        foreach (var system in new[] { typeof(ClientInputSystem), typeof(TargetingSystem), typeof(PlayerUISystem) })
+            world.GetExistingSystemManaged(system).Enabled = false;
+        var em = world.EntityManager;
+        em.AddComponentData(em.CreateEntity(), new AuthCredentials { Username = user, Password = password });
+        Assert(Until(() => em.CreateEntityQuery(typeof(ClientAuthState)).ToComponentDataArray<ClientAuthState>(Unity.Collections.Allocator.Temp)
+            .ToArray().Any(s => s.Status == AuthStatus.Authenticated)), "other player logged in");
+        var connection = em.CreateEntityQuery(typeof(Unity.NetCode.NetworkId)).GetSingletonEntity();
+        em.AddComponent<Unity.NetCode.NetworkStreamInGame>(connection);
+        var request = em.CreateEntity();
+        em.AddComponentData(request, new GoInGameRequest { PlayerName = name, AccountId = user, VisualName = visual });
+        em.AddComponentData(request, new Unity.NetCode.SendRpcCommandRequest { TargetConnection = connection });
+        Assert(Until(() => em.CreateEntityQuery(typeof(CharacterSelectionData)).CalculateEntityCount() > 0), "other player joined");
+        return world;
+    }
+
+    static void Assert(bool condition, string what)
+    {
+        if (!condition) throw new Exception("Failed: " + what);
+    }
+
+    /// <summary>The server's character entity of that character name.</summary>
+    public static Unity.Entities.Entity ServerCharacter(string name)
+    {
+        var em = Unity.NetCode.ClientServerBootstrap.ServerWorld.EntityManager;
+        foreach (var e in em.CreateEntityQuery(typeof(CharacterSelectionData), typeof(Unity.Transforms.LocalTransform)).ToEntityArray(Unity.Collections.Allocator.Temp))
+            if (em.GetComponentData<CharacterSelectionData>(e).CharacterName.ToString() == name) return e;
+        return Unity.Entities.Entity.Null;
+    }
+
+    public static T Server<T>(Unity.Entities.Entity e) where T : unmanaged, Unity.Entities.IComponentData =>
+        Unity.NetCode.ClientServerBootstrap.ServerWorld.EntityManager.GetComponentData<T>(e);
+
+    /// <summary>Logs in a new account and joins with a new character.</summary>
+    public void JoinAs(string user, string password, string name)
+    {
+        Login(user, password);
+        Assert(Until(() => Scene.Find("Character").activeSelf), "character screen");
+        Join(name);
+        Assert(Until(() => LocalPlayer() != Unity.Entities.Entity.Null), "joined");
+    }
 
     public void Dispose() => Host.Stop();
 }

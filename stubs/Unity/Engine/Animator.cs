@@ -32,6 +32,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => m_Params[StringToHash(name)] = value;
         public float GetFloat(string name) => m_Params.TryGetValue(StringToHash(name), out var v) ? v : 0f;
         public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value ? 1f : 0f;
+        public bool GetBool(string name) => m_Params.TryGetValue(StringToHash(name), out var v) && v != 0f;
 
         /// <summary>Nothing changes state here, so the controller's default state (its first clip) is the current one.</summary>
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)

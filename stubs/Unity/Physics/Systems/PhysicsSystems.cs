@@ -48,7 +48,8 @@ namespace Unity.Physics.Systems
             else em.AddComponentData(SingletonEntity = em.CreateEntity(), singleton);
         }
 
-        static bool InWorldZero(EntityManager em, Entity e) => !em.HasComponent<PhysicsWorldIndex>(e) || em.GetSharedComponent<PhysicsWorldIndex>(e).Value == 0;
+        // As in Unity, only entities with a PhysicsWorldIndex (the bakers add it to bodies) are in a physics world.
+        static bool InWorldZero(EntityManager em, Entity e) => em.HasComponent<PhysicsWorldIndex>(e) && em.GetSharedComponent<PhysicsWorldIndex>(e).Value == 0;
 
         static RigidBody Body(EntityManager em, Entity e)
         {
@@ -133,7 +134,8 @@ namespace Unity.Physics.Systems
                     float3 oldLow = shape != null ? shape.LowestPoint(oldPose) : oldPose.Position;
                     float3 newLow = shape != null ? shape.LowestPoint(newPose) : newPose.Position;
                     float horizontal = System.MathF.Sqrt((newLow.x - oldLow.x) * (newLow.x - oldLow.x) + (newLow.z - oldLow.z) * (newLow.z - oldLow.z));
-                    float top = System.MathF.Max(oldLow.y, newLow.y) + StepAllowance + horizontal * ClimbPerHorizontalUnit;
+                    // A body sunk into the ground below its origin (as one spawned on it) is pushed back out, as the solver does.
+                    float top = System.MathF.Max(System.MathF.Max(oldLow.y, newLow.y) + StepAllowance + horizontal * ClimbPerHorizontalUnit, newPose.Position.y + StepAllowance);
                     var ground = new RaycastInput
                     {
                         Start = new float3(newLow.x, top, newLow.z),
