@@ -333,7 +333,7 @@ public partial class ServerAccountDeletionSystem : SystemBase
                 || result.OperationId != pending.OperationId)
             {
                 Debug.LogWarning(
-                    $"[AccountDeletion] Node did not confirm deletion: {pending.AccountId}");
+                    $"[AccountDeletion] Node did not confirm deletion: {pending.AccountId} ({result.Error})");
                 _accountsInProgress.Remove(pending.AccountId);
                 continue;
             }
