@@ -115,6 +115,16 @@ public partial struct ClientMiningSystem : ISystem
             ecb2.DestroyEntity(entity);
         }
 
+        foreach (var (result, entity) in SystemAPI
+            .Query<RefRO<MiningResultRpc>>()
+            .WithEntityAccess())
+        {
+            InteractionPrompt.Instance?.ShowPrompt(result.ValueRO.Success
+                ? $"Mined {result.ValueRO.MineralsMined} {result.ValueRO.MineralType}"
+                : $"No {result.ValueRO.MineralType} left");
+            ecb2.DestroyEntity(entity);
+        }
+
         ecb2.Playback(state.EntityManager);
         ecb2.Dispose();
 

@@ -54,7 +54,7 @@ public partial class MineralServerSystem : SystemBase
             int entitiesProcessed = 0;
             // Găsim toate gazdele/crystal generatorii pentru a ști a se putea regenera
             foreach (var (mineral, entity) in SystemAPI.Query<RefRW<MineralResource>>()
-                         .WithAll<CrystalGeneratorData>()
+                         .WithAll<CrystalAuthoringRef>()
                          .WithEntityAccess())
             {
                 if (mineral.ValueRO.AvailableMinerals < mineral.ValueRO.MaxMinerals)
