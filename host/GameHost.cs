@@ -40,6 +40,7 @@ public class GameHost
                 if (world.IsCreated) world.Update();
         };
         EngineLoop.RunInitializeOnLoadMethods(game, true);
+        if (ClientServerBootstrap.ServerWorld != null) Scene.BuildServer();
         if (ClientServerBootstrap.ClientWorld != null) Scene.BuildClient();
         Running = true;
     }
@@ -131,7 +132,7 @@ public class GameHost
         holdRemaining = FrameTime;
     }
 
-    /// <summary>What a screen would show: each active text, input field and button with its path and text.</summary>
+    /// <summary>What a screen would show: each active text, input field and button with its path and text, and the ghosts where they stand.</summary>
     public static string Show()
     {
         var text = new System.Text.StringBuilder();
@@ -155,6 +156,8 @@ public class GameHost
             {
                 var p = em.GetComponentData<Unity.Transforms.LocalTransform>(e).Position;
                 string what = em.HasComponent<CharacterSelectionData>(e) ? "player " + em.GetComponentData<CharacterSelectionData>(e).CharacterName
+                    : em.HasComponent<NPCStats>(e) ? "npc " + em.GetComponentData<NPCStats>(e).NPCName
+                    : em.HasComponent<Forestry.TreeGrowthState>(e) ? FormattableString.Invariant($"tree, scale {em.GetComponentData<Unity.Transforms.LocalTransform>(e).Scale:F2}")
                     : em.GetName(e);
                 bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
                 text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) {what}{(mine ? "  (you)" : "")}"));

@@ -15,6 +15,7 @@ public static partial class Scene
         var terrain = Authoring(subscene, "Terrain", new Vector3(0f, Ground, 0f));
         terrain.AddComponent<Terrain>().terrainData = FlatTerrain();
         terrain.AddComponent<TerrainAuthoring>();
+        terrain.AddComponent<PlantableGroundAuthoring>();
     }
 
     static partial void ClientMovement()

@@ -47,6 +47,7 @@ public class NPCStatsAuthoring : MonoBehaviour
             {
                 Value = capsule
             });
+            AddSharedComponent(colliderEntity, new PhysicsWorldIndex());
         }
     }
 }

@@ -111,6 +111,7 @@ public partial struct TreePlantingServerSystem : ISystem
 
                 if (state.EntityManager.HasComponent<PlantableGround>(hitEntity))
                 {
+                    PlayerInventorySystem.SpendSapling(target.targetEntity, ref state);
                     var spawnPosition = hit.Position;
 
                     // The upper bound is exclusive. With 3 prefabs, the index is 0 to 2.
