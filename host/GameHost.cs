@@ -77,6 +77,7 @@ public class GameHost
             case "click": Click(arg); break;
             case "key": Press(arg); break;
             case "mouse": Mouse(arg); break;
+            case "slide": Slide(arg); break;
             case "show": Console.Write(Show()); break;
             default: Console.WriteLine($"[host] Unknown command: {line}"); break;
         }
@@ -102,6 +103,14 @@ public class GameHost
     /// <summary>click PATH: the button's onClick, only while it is active and interactable.</summary>
     static void Click(string path) =>
         Control<Button>(path)?.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+
+    /// <summary>slide PATH VALUE: drags the slider to that value, only while it is active and interactable.</summary>
+    static void Slide(string arg)
+    {
+        var parts = arg.Split(' ', 2);
+        var slider = Control<Slider>(parts[0]);
+        if (slider != null && slider.IsActive() && slider.IsInteractable()) slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
+    }
 
     static Key KeyNamed(string name) => name.ToLowerInvariant() switch
     {
@@ -182,6 +191,7 @@ public class GameHost
                 string what = em.HasComponent<CharacterSelectionData>(e) ? "player " + em.GetComponentData<CharacterSelectionData>(e).CharacterName
                     : em.HasComponent<NPCStats>(e) ? "npc " + em.GetComponentData<NPCStats>(e).NPCName
                     : em.HasComponent<Forestry.TreeGrowthState>(e) ? FormattableString.Invariant($"tree, scale {em.GetComponentData<Unity.Transforms.LocalTransform>(e).Scale:F2}")
+                    : em.HasComponent<MineralResource>(e) ? Deposit(em.GetComponentData<MineralResource>(e))
                     : em.GetName(e);
                 bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
                 text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));
@@ -189,6 +199,8 @@ public class GameHost
         }
         return "[show]\n" + text;
     }
+
+    static string Deposit(MineralResource r) => $"deposit {r.ResourceId}, {r.MineralType} {r.AvailableMinerals}/{r.MaxMinerals}";
 
     public void Stop()
     {
