@@ -243,7 +243,14 @@ namespace Unity.Entities
     {
         [ThreadStatic] static SystemState current;
 
-        internal static SystemState CurrentState => current ?? throw new InvalidOperationException("SystemAPI may only be used inside a system's update.");
+        internal static SystemState CurrentState => current ?? Caller() ?? throw new InvalidOperationException("SystemAPI may only be used inside a system's methods.");
+
+        /// <summary>Outside an update, a system's own method (called from a MonoBehaviour) uses that system, as the
+        /// generated code does: the nearest calling system type, in the first world that has one.</summary>
+        static SystemState Caller() => new System.Diagnostics.StackTrace().GetFrames()
+            .Select(f => f.GetMethod()?.DeclaringType).Where(t => t != null && typeof(ComponentSystemBase).IsAssignableFrom(t))
+            .SelectMany(t => World.All.Where(w => w.IsCreated && w.SystemsByType.ContainsKey(t)).Select(w => w.SystemsByType[t]))
+            .FirstOrDefault();
         static EntityStore Store => CurrentState.EntityManager.Store;
 
         internal static IDisposable Enter(SystemState state)
