@@ -139,7 +139,9 @@ public class GameHost
         {
             var parent = t.transform.parent;
             if (parent != null && (parent.GetComponent<Button>() != null || parent.GetComponent<TMP_InputField>() != null)) continue;
-            if (t.text != "") text.AppendLine($"  text   {Scene.PathOf(t.transform)}: {t.text}");
+            // Rich text shows without its tags (what is inside <noparse> shows as written).
+            string shown = t.richText ? System.Text.RegularExpressions.Regex.Replace(t.text, "<noparse>(.*?)</noparse>|<[^>]*>", m => m.Groups[1].Value) : t.text;
+            if (shown != "") text.AppendLine($"  text   {Scene.PathOf(t.transform)}: {shown}");
         }
         foreach (var f in UnityEngine.Object.FindObjectsByType<TMP_InputField>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
