@@ -19,21 +19,6 @@ public class ChatAdminTests
         Assert.True(game.Until(() => Player(name) != Entity.Null && Scene.Find("Player").activeSelf));
     }
 
-    /// <summary>The other player: a second client world in this process, logged in and joined through the game's
-    /// own systems and RPCs (the scene's UI belongs to the first client world).</summary>
-    static World SecondPlayer(Game game, string user, string password, string name)
-    {
-        var world = ClientServerBootstrap.CreateClientWorld("ClientWorld2");
-        Scene.LoadSubscene(world);
-        var em = world.EntityManager;
-        em.AddComponentData(em.CreateEntity(), new AuthCredentials { Username = user, Password = password });
-        Assert.True(game.Until(() => em.CreateEntityQuery(typeof(ClientAuthState)).TryGetSingleton(out ClientAuthState s) && s.Status == AuthStatus.Authenticated));
-        em.AddComponent<NetworkStreamInGame>(em.CreateEntityQuery(typeof(NetworkId)).GetSingletonEntity());
-        Send(world, new GoInGameRequest { PlayerName = name, AccountId = user, VisualName = "Knight" });
-        Assert.True(game.Until(() => Player(name) != Entity.Null));
-        return world;
-    }
-
     static void Send<T>(World world, T rpc) where T : unmanaged, IRpcCommand
     {
         var em = world.EntityManager;
@@ -42,13 +27,7 @@ public class ChatAdminTests
         em.AddComponentData(e, new SendRpcCommandRequest { TargetConnection = em.CreateEntityQuery(typeof(NetworkId)).GetSingletonEntity() });
     }
 
-    /// <summary>The server's character of that name.</summary>
-    static Entity Player(string name)
-    {
-        var em = ClientServerBootstrap.ServerWorld.EntityManager;
-        return em.CreateEntityQuery(typeof(CharacterSelectionData), typeof(LocalTransform)).ToEntityArray(Allocator.Temp).ToArray()
-            .FirstOrDefault(e => em.GetComponentData<CharacterSelectionData>(e).CharacterName.ToString() == name);
-    }
+    static Entity Player(string name) => Game.ServerCharacter(name);
 
     static float3 At(string name) => ClientServerBootstrap.ServerWorld.EntityManager.GetComponentData<LocalTransform>(Player(name)).Position;
 
@@ -62,7 +41,7 @@ public class ChatAdminTests
         using var game = new Game();
         game.Login("player_one", "pilot123");
         Join(game, "pilot");
-        var other = SecondPlayer(game, "player_two", "miner123", "miner");
+        var other = game.OtherPlayer("player_two", "miner123", "miner");
         // The other client's broadcasts stay in its world for the test to read (its receive system would show them
         // on the one chat box of this process).
         other.GetExistingSystemManaged<ChatClientReceiveSystem>().Enabled = false;
@@ -137,7 +116,7 @@ public class ChatAdminTests
     public void TeleportMovesTheAdminBringMovesThePlayerBringAllMovesEveryone()
     {
         using var game = AdminWithPanel();
-        SecondPlayer(game, "player_one", "pilot123", "pilot");
+        game.OtherPlayer("player_one", "pilot123", "pilot");
         game.Do("key w 2", "wait 0.5");
         var right = new float3(2f, 0f, 0f);
         Assert.False(Near(At("boss"), At("pilot") + right));
@@ -154,7 +133,7 @@ public class ChatAdminTests
     public void AnUnknownNameFailsAndANonAdminsCommandIsRefused()
     {
         using var game = AdminWithPanel();
-        var other = SecondPlayer(game, "player_one", "pilot123", "pilot");
+        var other = game.OtherPlayer("player_one", "pilot123", "pilot");
         var log = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(TextWriter.Synchronized(log));

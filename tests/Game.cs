@@ -93,7 +93,7 @@ public sealed class Game : IDisposable
         var request = em.CreateEntity();
         em.AddComponentData(request, new GoInGameRequest { PlayerName = name, AccountId = user, VisualName = visual });
         em.AddComponentData(request, new Unity.NetCode.SendRpcCommandRequest { TargetConnection = connection });
-        Assert(Until(() => em.CreateEntityQuery(typeof(CharacterSelectionData)).CalculateEntityCount() > 0), "other player joined");
+        Assert(Until(() => ServerCharacter(name.ToLower()) != Unity.Entities.Entity.Null), "other player joined");
         return world;
     }
 
