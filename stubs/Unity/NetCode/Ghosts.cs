@@ -1,6 +1,6 @@
 // Engine stand-in: Unity.NetCode ghosts. Server entities instantiated from a prefab baked with
 // GhostAuthoringComponent appear in every in-game client world, are updated each tick, and disappear
-// with the server entity.
+// with the server entity. A ghost placed in the subscene is matched with the client's own baked copy.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -158,7 +158,10 @@ namespace Unity.NetCode
             var em = EntityManager;
             var prefab = em.CreateEntityQuery(new EntityQueryDesc { All = new ComponentType[] { typeof(GhostType), typeof(Prefab) } })
                 .ToEntityArray(Allocator.Temp).ToArray().FirstOrDefault(p => em.GetComponentData<GhostType>(p).Value == ghostType);
-            var e = prefab != Entity.Null ? em.Instantiate(prefab) : em.CreateEntity();
+            // A ghost placed in the subscene (pre-spawned) is already in this world: that copy becomes the ghost.
+            var prespawned = em.CreateEntityQuery(typeof(GhostType)).ToEntityArray(Allocator.Temp).ToArray()
+                .FirstOrDefault(p => em.GetComponentData<GhostType>(p).Value == ghostType && !em.HasComponent<GhostInstance>(p));
+            var e = prespawned != Entity.Null ? prespawned : prefab != Entity.Null ? em.Instantiate(prefab) : em.CreateEntity();
             em.AddComponentData(e, new GhostInstance { ghostId = ghostId, ghostType = ghostType });
             // Interpolated ghosts follow the server's snapshots; the client's physics does not move them.
             if (em.HasComponent<Unity.Physics.PhysicsVelocity>(e))
