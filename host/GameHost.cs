@@ -131,7 +131,7 @@ public class GameHost
         holdRemaining = FrameTime;
     }
 
-    /// <summary>What a screen would show: each active text, input field and button with its path and text.</summary>
+    /// <summary>What a screen would show: each active text, input field and button with its path and text, the fog's density.</summary>
     public static string Show()
     {
         var text = new System.Text.StringBuilder();
@@ -145,6 +145,8 @@ public class GameHost
             text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
         foreach (var b in UnityEngine.Object.FindObjectsByType<Button>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  button {Scene.PathOf(b.transform)}: {b.GetComponentInChildren<TMP_Text>()?.text}{(b.interactable ? "" : "  (disabled)")}");
+        foreach (var fog in UnityEngine.Object.FindObjectsByType<VolumetricFogVolume>(FindObjectsSortMode.InstanceID))
+            text.AppendLine(FormattableString.Invariant($"  fog    {Scene.PathOf(fog.transform)}: density {fog.density:F3}"));
         var world = ClientServerBootstrap.ClientWorld;
         if (world != null && world.IsCreated)
         {
