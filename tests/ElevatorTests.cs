@@ -19,7 +19,8 @@ public class ElevatorTests
         var server = ClientServerBootstrap.ServerWorld;
         var client = ClientServerBootstrap.ClientWorld;
         game.Login("player_one", "pilot123");
-        game.Do("wait 2", "type Character/PlayerName Ava", "click Character/JoinButton", "wait 2");
+        game.Join("Ava");
+        Assert.True(game.Until(() => server.EntityManager.CreateEntityQuery(typeof(PlayerStats)).CalculateEntityCount() == 1));
         var player = Single<PlayerStats>(server);
         var elevator = Single<ElevatorState>(server);
         Func<Entity[]> riders = () => server.EntityManager.GetBuffer<ElevatorPlayer>(elevator).Select(r => r.Player).ToArray();

@@ -14,7 +14,7 @@ public class FogTests
             using var game = new Game();
             var fog = Scene.Find("FogVolume").GetComponent<VolumetricFogVolume>();
             game.Login("player_two", "miner123");
-            game.Do("wait 2", "type Character/PlayerName Bo", "click Character/JoinButton");
+            game.Join("Bo");
             Assert.True(game.Until(() => RealTimeDayNightCycle.Instance.HasServerTime));
             var densities = new float[(int)seconds];
             for (int i = 0; i < densities.Length; i++)

@@ -45,5 +45,13 @@ public sealed class Game : IDisposable
     public void Login(string user, string password) =>
         Do($"type Login/User {user}", $"type Login/Password {password}", "click Login/LoginButton");
 
+    /// <summary>On the character screen: names a new character and joins, until the player's screen is up.</summary>
+    public void Join(string name)
+    {
+        if (!Until(() => Scene.Find("Character").activeSelf)) throw new TimeoutException("no character screen");
+        Do($"type Character/PlayerName {name}", "click Character/JoinButton");
+        if (!Until(() => Scene.Find("Player").activeSelf)) throw new TimeoutException("not in game");
+    }
+
     public void Dispose() => Host.Stop();
 }
