@@ -22,6 +22,8 @@ public class ElevatorTests
         Assert.True(game.Until(() => server.EntityManager.CreateEntityQuery(typeof(PlayerStats)).CalculateEntityCount() == 1));
         var player = Single<PlayerStats>(server);
         var elevator = Single<ElevatorState>(server);
+        // The character's origin stands this far above what it stands on (its capsule reaches below it).
+        float standing = Y(server, player) - Scene.Ground;
         Func<Entity[]> riders = () => server.EntityManager.GetBuffer<ElevatorPlayer>(elevator).Select(r => r.Player).ToArray();
 
         // Beside the platform while it comes down to the ground stop: not carried, not a rider.
@@ -29,7 +31,7 @@ public class ElevatorTests
         bool carried = false;
         Assert.True(game.Until(() =>
         {
-            carried |= Y(server, player) > Scene.Ground + 0.01f || riders().Length > 0;
+            carried |= Y(server, player) > Scene.Ground + standing + 0.01f || riders().Length > 0;
             return State(server).CurrentStopIndex == 0 && !State(server).IsMoving;
         }, 30f));
         Assert.False(carried);
@@ -39,9 +41,9 @@ public class ElevatorTests
         Assert.Equal(new[] { player }, riders());
         Assert.True(game.Until(() => State(server).CurrentStopIndex == 1 && !State(server).IsMoving));
         Assert.Equal(Scene.Ground + 5f, Y(server, elevator), 3);
-        Assert.Equal(Y(server, elevator), Y(server, player), 2);
+        Assert.Equal(Y(server, elevator) + standing, Y(server, player), 2);
         Assert.True(game.Until(() => Y(client, Single<ElevatorState>(client)) == Y(server, elevator)));
-        Assert.Equal(Scene.Ground + 5f, Y(client, Single<PlayerVisualData>(client)), 2);
+        Assert.Equal(Scene.Ground + 5f + standing, Y(client, Single<PlayerVisualData>(client)), 2);
     }
 
     [Fact]
