@@ -151,7 +151,7 @@ public class GameHost
         holdRemaining = FrameTime;
     }
 
-    /// <summary>What a screen would show: each active text, input field and button with its path and text, and the ghosts where they stand.</summary>
+    /// <summary>What a screen would show: each active text, input field and button with its path and text, the fog's density, the camera, the visuals, and the ghosts where they stand.</summary>
     public static string Show()
     {
         var text = new System.Text.StringBuilder();
@@ -159,12 +159,16 @@ public class GameHost
         {
             var parent = t.transform.parent;
             if (parent != null && (parent.GetComponent<Button>() != null || parent.GetComponent<TMP_InputField>() != null)) continue;
-            if (t.text != "") text.AppendLine($"  text   {Scene.PathOf(t.transform)}: {t.text}");
+            // Rich text shows without its tags (what is inside <noparse> shows as written).
+            string shown = t.richText ? System.Text.RegularExpressions.Regex.Replace(t.text, "<noparse>(.*?)</noparse>|<[^>]*>", m => m.Groups[1].Value) : t.text;
+            if (shown != "") text.AppendLine($"  text   {Scene.PathOf(t.transform)}: {shown}");
         }
         foreach (var f in UnityEngine.Object.FindObjectsByType<TMP_InputField>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
         foreach (var b in UnityEngine.Object.FindObjectsByType<Button>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  button {Scene.PathOf(b.transform)}: {b.GetComponentInChildren<TMP_Text>()?.text}{(b.interactable ? "" : "  (disabled)")}");
+        foreach (var fog in UnityEngine.Object.FindObjectsByType<VolumetricFogVolume>(FindObjectsSortMode.InstanceID))
+            text.AppendLine(FormattableString.Invariant($"  fog    {Scene.PathOf(fog.transform)}: density {fog.density:F3}"));
         var camera = Camera.main;
         if (camera != null)
             text.AppendLine(FormattableString.Invariant($"  camera ({camera.transform.position.x:F1}, {camera.transform.position.y:F1}, {camera.transform.position.z:F1}) looking {camera.transform.forward}"));
