@@ -11,15 +11,12 @@ using UnityEngine.UI;
 
 public static partial class Scene
 {
-    // North-west and north-east of the spawn, 7 m beyond the Shipwright and Jack's Father, so that
-    // their 3 m mining range and the NPCs' 3 m talking range never meet.
-    public static readonly Vector3 IronDeposit = new Vector3(367f, Ground, 310f);
-    public static readonly Vector3 GoldDeposit = new Vector3(393f, Ground, 310f);
-
     static partial void SubsceneMining(List<GameObject> subscene)
     {
-        Deposit(subscene, "IronDeposit", 1, MineralType.Iron, IronDeposit);
-        Deposit(subscene, "GoldDeposit", 2, MineralType.Gold, GoldDeposit);
+        // West of the spawn, beyond Reeya and the Shipwright (7 m or more from any NPC and away from
+        // the elevator), so that their 3 m mining range and the NPCs' 3 m talking range never meet.
+        Deposit(subscene, "IronDeposit", 1, MineralType.Iron, new Vector3(367f, Ground, 310f));
+        Deposit(subscene, "GoldDeposit", 2, MineralType.Gold, new Vector3(360f, Ground, 304f));
     }
 
     static void Deposit(List<GameObject> subscene, string name, int resourceId, MineralType type, Vector3 position)
