@@ -176,7 +176,7 @@ public class GameHost
         {
             var animator = visual.GetComponent<Animator>();
             var audio = visual.GetComponent<AudioSource>();
-            if (animator == null) continue;
+            if (animator == null || visual.GetComponent<PlayerAnimation>() == null) continue;
             text.AppendLine(FormattableString.Invariant($"  visual {visual.name}: Speed {animator.GetFloat("Speed"):F2} IsRunning {animator.GetBool("IsRunning")} IsJumping {animator.GetBool("IsJumping")} IsGrounded {animator.GetBool("IsGrounded")} Emote1 {animator.GetBool("Emote1")}; footsteps {(audio != null && audio.isPlaying ? audio.clip.name : "silent")}"));
         }
         var world = ClientServerBootstrap.ClientWorld;
@@ -198,7 +198,7 @@ public class GameHost
                     : em.HasComponent<MineralResource>(e) ? Deposit(em.GetComponentData<MineralResource>(e))
                     : em.GetName(e);
                 bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
-                text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));
+                text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 && screen.x >= 0 && screen.y >= 0 && screen.x <= Screen.width && screen.y <= Screen.height ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));
             }
         }
         return "[show]\n" + text;
