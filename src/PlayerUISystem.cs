@@ -59,7 +59,7 @@ public partial class PlayerUISystem : SystemBase
                 health.MaxHealth,
                 levelData.CurrentLevel,
                 levelData.CurrentXP,
-                levelData.XPRequiredForNextLevel
+                levelData.XPRequiredForNextLevel - LevelDefinitions.GetXPRequiredForLevel(levelData.CurrentLevel)
             );
         }
     }

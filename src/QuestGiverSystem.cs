@@ -26,7 +26,7 @@ public partial class QuestGiverSystem : SystemBase
         EntityCommandBuffer ecb = _ecbSystem.CreateCommandBuffer();
 
         // Detect new players
-        foreach (var (selection, entity) in SystemAPI.Query<RefRO<CharacterSelectionData>>().WithEntityAccess())
+        foreach (var (selection, entity) in SystemAPI.Query<RefRO<CharacterSelectionData>>().WithNone<NetworkStreamConnection>().WithEntityAccess())
         {
             string playerName = selection.ValueRO.CharacterName.ToString();
             
@@ -150,8 +150,8 @@ public partial class QuestGiverSystem : SystemBase
                 foreach (var saved in savedData.ActiveQuests)
                 {
                     // A quest saved both as completed and as active is restored only as completed,
-                    // so completion takes precedence.
-                    if (!seenQuestIds.Contains(saved.QuestId))
+                    // so completion takes precedence. A restored quest is not granted again below.
+                    if (seenQuestIds.Add(saved.QuestId))
                     {
                         RestoreQuest(ecb, entity, playerName, saved);
                     }
@@ -251,8 +251,8 @@ SendQuestSyncRpc(ecb, entity, playerName);
         Quest activeQuest = default;
         
         // Quests created earlier in this pass exist only as queued commands, so this lookup sees
-        // quest entities that already existed before the frame. GrantQuest sends its own
-        // QuestSyncRpc for the quests it creates.
+        // quest entities that already existed before the frame. GrantQuest and RestoreQuest send
+        // their own QuestSyncRpc for the quests they create.
         using var anyQuestQuery = EntityManager.CreateEntityQuery(
             ComponentType.ReadOnly<Quest>(),
             ComponentType.ReadOnly<AssignedToPlayer>());
@@ -404,6 +404,14 @@ selectionData.ActiveQuestObjectiveDesc = definition.Objectives.Length > 0
     : new FixedString128Bytes("");
 EntityManager.SetComponentData(playerEntity, selectionData);
         
+        SendQuestSync(ecb, playerEntity, playerName, definition, 0);
+        
+        Debug.Log($"[QuestGiver] ✅ Granted quest {definition.QuestName} to {playerName}");
+    }
+    
+    // Sends a granted or restored quest, with its progress, to the player's client.
+    private void SendQuestSync(EntityCommandBuffer ecb, Entity playerEntity, string playerName, QuestDefinition definition, int current)
+    {
         // Send QuestSyncRpc with XP/credits for toast
         var connectionEntity = FindConnectionForPlayer(playerEntity);
         // Without a connection the quest is still created and the sync is skipped. The client gets
@@ -418,7 +426,7 @@ ecb.AddComponent(rpcEntity, new QuestSyncRpc
                 ActiveQuestId = new FixedString128Bytes(definition.QuestId),
                 ActiveQuestName = new FixedString128Bytes(definition.QuestName),
                 QuestDescription = new FixedString128Bytes(definition.Description),
-                ActiveQuestObjectiveCurrent = 0,
+                ActiveQuestObjectiveCurrent = current,
                 ActiveQuestObjectiveRequired = definition.Objectives.Length > 0 
                     ? definition.Objectives[0].RequiredAmount : 0,
                 ActiveQuestObjectiveDesc = definition.Objectives.Length > 0 
@@ -432,8 +440,6 @@ ecb.AddComponent(rpcEntity, new QuestSyncRpc
         {
             Debug.LogWarning($"[QuestGiver] Cannot sync granted quest: no connection for {playerName}");
         }
-        
-        Debug.Log($"[QuestGiver] ✅ Granted quest {definition.QuestName} to {playerName}");
     }
     
     // Restore quest from save - reads description from definition and objective descriptions from definition
@@ -457,21 +463,23 @@ ecb.AddComponent(rpcEntity, new QuestSyncRpc
         });
 
         var objectivesBuffer = ecb.AddBuffer<QuestObjective>(questEntity);
-        // The save controls how many objectives exist and their progress. Descriptions are matched
-        // to definition objectives by index, and an index past the definition's list gets an empty
-        // description.
+        // The save controls how many objectives exist and their progress. Descriptions, event types
+        // and targets are matched to definition objectives by index, and an index past the
+        // definition's list gets empty ones.
         for (int i = 0; i < saved.Objectives.Length; i++)
         {
             var saveObj = saved.Objectives[i];
-            string objDescription = "";
+            var objDefinition = new ObjectiveDefinition { Description = "", EventType = "", TargetId = "" };
             if (definition.Objectives != null && i < definition.Objectives.Length)
             {
-                objDescription = definition.Objectives[i].Description;
+                objDefinition = definition.Objectives[i];
             }
             objectivesBuffer.Add(new QuestObjective
             {
                 ObjectiveId = new FixedString64Bytes(saveObj.ObjectiveId),
-                Description = new FixedString128Bytes(objDescription),
+                Description = new FixedString128Bytes(objDefinition.Description),
+                EventType = new FixedString32Bytes(objDefinition.EventType),
+                TargetId = new FixedString64Bytes(objDefinition.TargetId),
                 CurrentAmount = saveObj.CurrentAmount,
                 RequiredAmount = saveObj.RequiredAmount,
                 IsComplete = saveObj.IsComplete
@@ -486,6 +494,7 @@ ecb.AddComponent(rpcEntity, new QuestSyncRpc
             log.ActiveQuestCount++;
             ecb.SetComponent(playerEntity, log);
         }
+        SendQuestSync(ecb, playerEntity, playerName, definition, saved.Objectives.Length > 0 ? saved.Objectives[0].CurrentAmount : 0);
     }
     
     /// <summary>

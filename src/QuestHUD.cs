@@ -93,9 +93,9 @@ public class QuestHUD : MonoBehaviour
     {
         foreach (var world in World.All)
         {
-            // Only worlds whose flags equal WorldFlags.Game exactly are searched; the first entity
-            // whose ghost owner matches the local network id is taken.
-            if (world.IsCreated && world.Flags == WorldFlags.Game)
+            // Only client worlds are searched; the first entity whose ghost owner matches the local
+            // network id is taken.
+            if (world.IsCreated && world.IsClient())
             {
                 entityManager = world.EntityManager;
                 var query = entityManager.CreateEntityQuery(ComponentType.ReadOnly<GhostOwner>(), ComponentType.ReadOnly<CharacterSelectionData>());
@@ -121,7 +121,7 @@ public class QuestHUD : MonoBehaviour
     {
         foreach (var world in World.All)
         {
-            if (world.IsCreated && world.Flags == WorldFlags.Game)
+            if (world.IsCreated && world.IsClient())
             {
                 var em = world.EntityManager;
                 var query = em.CreateEntityQuery(typeof(NetworkId));
@@ -134,7 +134,7 @@ public class QuestHUD : MonoBehaviour
                 }
             }
         }
-        // 0 when no game world has a connection yet.
+        // 0 when no client world has a connection yet.
         return 0;
     }    /// <summary>
     /// Refresh quest display from QuestClientBuffer

@@ -253,7 +253,7 @@ public class QuestLogUI : MonoBehaviour
     {
         foreach (var world in World.All)
         {
-            if (world.IsCreated && world.Flags == WorldFlags.Game)
+            if (world.IsCreated && world.IsClient())
             {
                 var em = world.EntityManager;
                 var myNetIdQuery = em.CreateEntityQuery(ComponentType.ReadOnly<NetworkId>());
@@ -287,7 +287,7 @@ public class QuestLogUI : MonoBehaviour
             }
         }
         
-        // Empty when no game world has the local player's character yet.
+        // Empty when no client world has the local player's character yet.
         return "";
     }
 }

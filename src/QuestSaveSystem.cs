@@ -33,12 +33,13 @@ public partial class QuestSaveSystem : SystemBase
                      .WithAll<NeedsSave>()
                      .WithEntityAccess())
         {
-            // The owner is matched by name string, and the first CharacterSelectionData with that
-            // name is taken as the player.
+            // The owner is matched by name string, and the first character with that name is taken
+            // as the player (its connection carries the same CharacterSelectionData).
             string characterName = quest.ValueRO.OwnerCharacterName.ToString();
             Entity playerEntity = Entity.Null;
             foreach (var (csd, e) in
                      SystemAPI.Query<RefRO<CharacterSelectionData>>()
+                         .WithNone<Unity.NetCode.NetworkStreamConnection>()
                          .WithEntityAccess())
             {
                 if (csd.ValueRO.CharacterName.ToString() == characterName)

@@ -18,6 +18,11 @@ public partial class ZoneQuestSystem : SystemBase
     /// </summary>
     private NativeHashMap<FixedString64Bytes, float> _cooldowns;
     private float _currentTime;
+    /// <summary>
+    /// The characters inside each zone of QuestDefinitions, by zone index, so that only entering
+    /// a zone makes a REACH event.
+    /// </summary>
+    private System.Collections.Generic.HashSet<(Entity, int)> _inQuestZones = new();
 
     protected override void OnCreate()
     {
@@ -64,10 +69,20 @@ public partial class ZoneQuestSystem : SystemBase
             });
         }
 
+        var ecb = _ecbSystem.CreateCommandBuffer();
         // Check each player against each zone
         for (int p = 0; p < players.Length; p++)
         {
             var player = players[p];
+
+            // Entering a zone of QuestDefinitions (edge inclusive) is a REACH event with the zone id as target.
+            for (int z = 0; z < QuestDefinitions.ZoneIds.Length; z++)
+            {
+                if (math.distance(player.Position, QuestDefinitions.ZonePositions[z]) > QuestDefinitions.ZoneRadii[z])
+                    _inQuestZones.Remove((player.Entity, z));
+                else if (_inQuestZones.Add((player.Entity, z)))
+                    ecb.AddComponent(ecb.CreateEntity(), new QuestEvent { EventType = "REACH", TargetId = QuestDefinitions.ZoneIds[z], Amount = 1, SourceEntity = player.Entity });
+            }
 
             for (int z = 0; z < _zones.Length; z++)
             {
