@@ -19,16 +19,16 @@ public static partial class Scene
         var log = Make("Player/QuestLog").AddComponent<QuestLogUI>();
         log.questLogPanel = Make("Player/QuestLog/Panel");
         log.questListContainer = Make("Player/QuestLog/Panel/List").transform;
-        log.detailsPanel = Make("Player/QuestLog/Details");
-        log.questNameText = Text("Player/QuestLog/Details/Name");
-        log.questDescriptionText = Text("Player/QuestLog/Details/Description");
-        log.objectivesText = Text("Player/QuestLog/Details/Objectives");
-        log.rewardsText = Text("Player/QuestLog/Details/Rewards");
+        log.detailsPanel = Make("Player/QuestLog/Panel/Details");
+        log.questNameText = Text("Player/QuestLog/Panel/Details/Name");
+        log.questDescriptionText = Text("Player/QuestLog/Panel/Details/Description");
+        log.objectivesText = Text("Player/QuestLog/Panel/Details/Objectives");
+        log.rewardsText = Text("Player/QuestLog/Panel/Details/Rewards");
         var entry = EngineLoop.CreatePrefab("QuestEntry");
         var entryUI = entry.AddComponent<QuestEntryUI>();
         entryUI.clickButton = entry.AddComponent<Button>();
-        entryUI.questNameText = EntryChild(entry, "Name").AddComponent<TextMeshProUGUI>();
-        entryUI.trackedIcon = EntryChild(entry, "Tracked");
+        entryUI.questNameText = SlotChild<TextMeshProUGUI>(entry, "Name");
+        entryUI.trackedIcon = SlotChild<RectTransform>(entry, "Tracked").gameObject;
         log.questEntryPrefab = entry;
 
         var window = Make("Player/QuestWindow");
@@ -43,12 +43,5 @@ public static partial class Scene
         Set(controller, "acceptButton", Button("Player/QuestWindow/Panel/AcceptButton", "Accept"));
         Set(controller, "declineButton", Button("Player/QuestWindow/Panel/DeclineButton", "Decline"));
         Set(controller, "abandonButton", Button("Player/QuestWindow/Panel/AbandonButton", "Abandon"));
-    }
-
-    static GameObject EntryChild(GameObject entry, string name)
-    {
-        var child = EngineLoop.CreatePrefab(name);
-        child.transform.SetParent(entry.transform, false);
-        return child;
     }
 }

@@ -93,14 +93,14 @@ public class QuestTests
         Assert.True(game.Until(() => File.Exists(Path.Combine(game.DataPath, "Quests", "aria.quest"))));
         Assert.Contains("welcome_to_havenreach", File.ReadAllText(Path.Combine(game.DataPath, "Quests", "aria.quest")));
 
-        Assert.Null(Shown("Player/QuestLog/Details/Name"));
+        Assert.Null(Shown("Player/QuestLog/Panel/Details/Name"));
         game.Do("key l");
         var entry = Scene.Find("Player/QuestLog/Panel/List/QuestEntry(Clone)");
         Assert.Equal("A New Horizon", entry.GetComponentInChildren<TMP_Text>().text);
         game.Do("click Player/QuestLog/Panel/List/QuestEntry(Clone)");
-        Assert.Equal("Welcome to Havenreach. Find your way to Avelorn.", Shown("Player/QuestLog/Details/Description"));
-        Assert.Equal("○ Reach Avelorn: 0/1\n", Shown("Player/QuestLog/Details/Objectives"));
-        Assert.Equal("Rewards:\n25 XP\n2 Credits", Shown("Player/QuestLog/Details/Rewards"));
+        Assert.Equal("Welcome to Havenreach. Find your way to Avelorn.", Shown("Player/QuestLog/Panel/Details/Description"));
+        Assert.Equal("○ Reach Avelorn: 0/1\n", Shown("Player/QuestLog/Panel/Details/Objectives"));
+        Assert.Equal("Rewards:\n25 XP\n2 Credits", Shown("Player/QuestLog/Panel/Details/Rewards"));
         Assert.True(entry.transform.Find("Tracked").gameObject.activeSelf);
         game.Do("key l");
         Assert.False(Scene.Find("Player/QuestLog/Panel").activeSelf);
@@ -136,7 +136,7 @@ public class QuestTests
         entries[1].clickButton.onClick.Invoke();
         Assert.True(game.Until(() => Shown("Player/QuestHUD/Panel/Name") == "A Message for Father"));
         Assert.Equal("Deliver Jack's message to his father (0/1)", Shown("Player/QuestHUD/Panel/Objective"));
-        Assert.Equal("A Message for Father", Shown("Player/QuestLog/Details/Name"));
+        Assert.Equal("A Message for Father", Shown("Player/QuestLog/Panel/Details/Name"));
 
         // With the quest active, Jack's window offers Abandon, which only closes it.
         game.Do("key e");
