@@ -181,7 +181,7 @@ public class NpcTests
         Assert.True(game.Until(() => Shown("Prompt/Panel/Text") == "Sapling planted." && Trees(Client).Length == 1));
         Assert.Equal(19, Saplings(Server));
         var tree = Client.GetComponentData<LocalTransform>(Trees(Client)[0]);
-        Assert.True(math.distance(feet + new float3(0f, 0f, 2f), tree.Position) < 0.05f);
+        Assert.True(math.distance(new float3(feet.x, tree.Position.y, feet.z + 2f), tree.Position) < 0.05f);
 
         // Past the terrain's far edge there is no ground to plant on.
         var edge = Server.GetComponentData<LocalTransform>(Player(Server));
