@@ -75,13 +75,17 @@ public partial class ZoneQuestSystem : SystemBase
         {
             var player = players[p];
 
-            // Entering a zone of QuestDefinitions (edge inclusive) is a REACH event with the zone id as target.
+            // Entering a zone of QuestDefinitions (edge inclusive) is a REACH event with the zone id
+            // as its target.
             for (int z = 0; z < QuestDefinitions.ZoneIds.Length; z++)
             {
                 if (math.distance(player.Position, QuestDefinitions.ZonePositions[z]) > QuestDefinitions.ZoneRadii[z])
                     _inQuestZones.Remove((player.Entity, z));
                 else if (_inQuestZones.Add((player.Entity, z)))
-                    ecb.AddComponent(ecb.CreateEntity(), new QuestEvent { EventType = "REACH", TargetId = QuestDefinitions.ZoneIds[z], Amount = 1, SourceEntity = player.Entity });
+                    ecb.AddComponent(ecb.CreateEntity(), new QuestEvent
+                    {
+                        EventType = "REACH", TargetId = QuestDefinitions.ZoneIds[z], Amount = 1, SourceEntity = player.Entity
+                    });
             }
 
             for (int z = 0; z < _zones.Length; z++)
