@@ -74,6 +74,15 @@ public class MovementTests
         Assert.False(Scene.Find("Target/Panel").activeSelf);
         game.Do(FormattableStringFactory($"mouse {screen.x + 80:F0} {screen.y:F0} left"));
         Assert.False(Scene.Find("Target/Panel").activeSelf);
+
+        // An NPC is targeted the same way.
+        var em = Unity.NetCode.ClientServerBootstrap.ClientWorld.EntityManager;
+        var jack = em.CreateEntityQuery(typeof(NPCStats), typeof(LocalTransform)).ToEntityArray(Unity.Collections.Allocator.Temp).ToArray()
+            .First(e => em.GetComponentData<NPCStats>(e).NPCName.ToString() == "Jack");
+        screen = Camera.main.WorldToScreenPoint((Vector3)em.GetComponentData<LocalTransform>(jack).Position + Vector3.up);
+        game.Do(FormattableStringFactory($"mouse {screen.x:F0} {screen.y:F0} left"));
+        Assert.True(game.Until(() => Scene.Find("Target/Panel").activeSelf, 1f));
+        Assert.Equal("Jack", Game.TextAt("Target/Panel/Name"));
     }
 
     static string FormattableStringFactory(System.FormattableString s) => System.FormattableString.Invariant(s);
