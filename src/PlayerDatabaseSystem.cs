@@ -501,6 +501,22 @@ public partial class PlayerDatabaseSystem : SystemBase
         }
     }
 
+    public bool RemoveShipFromPlayer(FixedString64Bytes accountId, FixedString64Bytes shipId)
+    {
+        if (!_accountIdToIndex.TryGetValue(accountId, out int index))
+            return false;
+        var player = _playersList[index];
+        for (int i = 0; i < player.OwnedShipIds.Length; i++)
+        {
+            if (!player.OwnedShipIds[i].Equals(shipId)) continue;
+            player.OwnedShipIds.RemoveAt(i);
+            _playersList[index] = player;
+            MarkDirty(accountId);
+            return true;
+        }
+        return false;
+    }
+
     public void ForceSave()
     {
         SaveAllPlayers();

@@ -52,5 +52,13 @@ namespace Unity.Collections
             FixedList.CheckCapacity(length + 1, Capacity);
             Elements[length++] = item;
         }
+
+        /// <summary>Removes the element at index; the later elements move down one place.</summary>
+        public void RemoveAt(int index)
+        {
+            FixedList.CheckIndex(index, length);
+            Elements.Slice(index + 1, length - index - 1).CopyTo(Elements.Slice(index));
+            length--;
+        }
     }
 }

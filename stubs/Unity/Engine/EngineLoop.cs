@@ -76,8 +76,15 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Makes obj what Resources.Load(path) returns (path without extension, below a Resources folder).</summary>
-        public static void RegisterResource(string path, Object obj) => Resources.Register(path, obj);
+        /// <summary>
+        /// Makes obj what Resources.Load(path) returns (path without extension, below a Resources folder).
+        /// A ScriptableObject registered so is an asset: like a prefab, it outlives Shutdown.
+        /// </summary>
+        public static void RegisterResource(string path, Object obj)
+        {
+            if (obj is ScriptableObject so) s_ScriptableObjects.Remove(so);
+            Resources.Register(path, obj);
+        }
 
         /// <summary>
         /// A GameObject that is a prefab asset: in no scene, never active, never sent messages and not
