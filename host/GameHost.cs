@@ -40,6 +40,7 @@ public class GameHost
                 if (world.IsCreated) world.Update();
         };
         EngineLoop.RunInitializeOnLoadMethods(game, true);
+        if (ClientServerBootstrap.ServerWorld != null) Scene.BuildServer();
         if (ClientServerBootstrap.ClientWorld != null) Scene.BuildClient();
         Running = true;
     }
@@ -141,7 +142,7 @@ public class GameHost
         holdRemaining = FrameTime;
     }
 
-    /// <summary>What a screen would show: each active text, input field and button with its path and text.</summary>
+    /// <summary>What a screen would show: each active text, input field and button with its path and text, and the ghosts where they stand.</summary>
     public static string Show()
     {
         var text = new System.Text.StringBuilder();
@@ -149,7 +150,9 @@ public class GameHost
         {
             var parent = t.transform.parent;
             if (parent != null && (parent.GetComponent<Button>() != null || parent.GetComponent<TMP_InputField>() != null)) continue;
-            if (t.text != "") text.AppendLine($"  text   {Scene.PathOf(t.transform)}: {t.text}");
+            // Rich text shows without its tags (what is inside <noparse> shows as written).
+            string shown = t.richText ? System.Text.RegularExpressions.Regex.Replace(t.text, "<noparse>(.*?)</noparse>|<[^>]*>", m => m.Groups[1].Value) : t.text;
+            if (shown != "") text.AppendLine($"  text   {Scene.PathOf(t.transform)}: {shown}");
         }
         foreach (var f in UnityEngine.Object.FindObjectsByType<TMP_InputField>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
@@ -179,6 +182,8 @@ public class GameHost
                 float yaw = Unity.Mathematics.math.degrees(Unity.Mathematics.math.atan2(forward.x, forward.z));
                 var screen = camera != null ? camera.WorldToScreenPoint((Vector3)p + Vector3.up) : Vector3.zero;
                 string what = em.HasComponent<CharacterSelectionData>(e) ? "player " + em.GetComponentData<CharacterSelectionData>(e).CharacterName
+                    : em.HasComponent<NPCStats>(e) ? "npc " + em.GetComponentData<NPCStats>(e).NPCName
+                    : em.HasComponent<Forestry.TreeGrowthState>(e) ? FormattableString.Invariant($"tree, scale {em.GetComponentData<Unity.Transforms.LocalTransform>(e).Scale:F2}")
                     : em.GetName(e);
                 bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
                 text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));

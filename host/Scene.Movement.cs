@@ -25,6 +25,7 @@ public static partial class Scene
         var terrain = Authoring(subscene, "Terrain", new Vector3(0f, Ground, 0f));
         terrain.AddComponent<Terrain>().terrainData = FlatTerrain();
         terrain.AddComponent<TerrainAuthoring>();
+        terrain.AddComponent<PlantableGroundAuthoring>();
     }
 
     /// <summary>What the player visual prefab carries for movement: the animator PlayerAnimation drives and the footsteps.</summary>
