@@ -184,6 +184,7 @@ public class GameHost
                 string what = em.HasComponent<CharacterSelectionData>(e) ? "player " + em.GetComponentData<CharacterSelectionData>(e).CharacterName
                     : em.HasComponent<NPCStats>(e) ? "npc " + em.GetComponentData<NPCStats>(e).NPCName
                     : em.HasComponent<Forestry.TreeGrowthState>(e) ? FormattableString.Invariant($"tree, scale {em.GetComponentData<Unity.Transforms.LocalTransform>(e).Scale:F2}")
+                    : em.HasComponent<ShipOwner>(e) ? $"ship {em.GetComponentData<ShipOwner>(e).ShipID} of {em.GetComponentData<ShipOwner>(e).OwnerCharName}"
                     : em.GetName(e);
                 bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
                 text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));

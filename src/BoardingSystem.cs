@@ -120,7 +120,8 @@ public partial class BoardingSystem : MonoBehaviour
 
         if (player == null)
         {
-            player = GameObject.FindGameObjectWithTag("Player");
+            player = System.Array.Find(FindObjectsByType<EntityPositionFollower>(FindObjectsSortMode.None),
+                f => f.Entity == playerEntity && f.CompareTag("Player"))?.gameObject;
             return;
         }
 

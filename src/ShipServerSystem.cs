@@ -2,6 +2,7 @@ using Unity.Collections;
 using Unity.Entities;
 using Unity.Mathematics;
 using Unity.NetCode;
+using Unity.Physics;
 using Unity.Transforms;
 using UnityEngine;
 
@@ -84,41 +85,47 @@ public partial struct ShipServerSystem : ISystem
             Send(ecb, request.ValueRO.SourceConnection, response);
         }
 
-        foreach (var (rpc, request, entity) in
-            SystemAPI.Query<RefRO<RequestEnterShipRpc>, RefRO<ReceiveRpcCommandRequest>>().WithEntityAccess())
+        // Enter and exit change IsInShip at once, so a second request in the same update (F is read
+        // by both BoardingSystem and ShipController) finds the player already in or out.
+        var enters = SystemAPI.QueryBuilder().WithAll<RequestEnterShipRpc, ReceiveRpcCommandRequest>().Build().ToEntityArray(Allocator.Temp);
+        foreach (var entity in enters)
         {
-            ecb.DestroyEntity(entity);
-            var player = Sender(request.ValueRO.SourceConnection, ref state);
+            var shipID = em.GetComponentData<RequestEnterShipRpc>(entity).ShipID;
+            var connection = em.GetComponentData<ReceiveRpcCommandRequest>(entity).SourceConnection;
+            em.DestroyEntity(entity);
+            var player = Sender(connection, ref state);
             if (player == Entity.Null || em.HasComponent<IsInShip>(player)) continue;
-            var shipEntity = OwnedShip(em.GetComponentData<CharacterSelectionData>(player).CharacterName, rpc.ValueRO.ShipID, ref state);
+            var shipEntity = OwnedShip(em.GetComponentData<CharacterSelectionData>(player).CharacterName, shipID, ref state);
             if (shipEntity == Entity.Null) continue;
             var shipTransform = em.GetComponentData<LocalTransform>(shipEntity);
             var seat = shipTransform.Position + math.mul(shipTransform.Rotation, SeatOffset);
             em.SetComponentData(player, LocalTransform.FromPositionRotation(seat, shipTransform.Rotation));
-            ecb.AddComponent(player, new IsInShip { ShipEntity = shipEntity, LocalOffset = SeatOffset });
-            var connection = request.ValueRO.SourceConnection;
-            Send(ecb, connection, new ShipEnterPositionRpc { ShipID = rpc.ValueRO.ShipID });
-            Send(ecb, connection, new ConfirmEnterShipRpc { ShipID = rpc.ValueRO.ShipID, Position = seat, Entered = true });
-            Debug.Log($"[ShipServer] Player {player} entered {rpc.ValueRO.ShipID}");
+            // Seated, the player keeps no walking speed: no movement input comes while piloting.
+            if (em.HasComponent<PhysicsVelocity>(player)) em.SetComponentData(player, new PhysicsVelocity());
+            em.AddComponentData(player, new IsInShip { ShipEntity = shipEntity, LocalOffset = SeatOffset });
+            Send(ecb, connection, new ShipEnterPositionRpc { ShipID = shipID });
+            Send(ecb, connection, new ConfirmEnterShipRpc { ShipID = shipID, Position = seat, Entered = true });
+            Debug.Log($"[ShipServer] Player {player} entered {shipID}");
         }
 
-        foreach (var (rpc, request, entity) in
-            SystemAPI.Query<RefRO<RequestExitShipRpc>, RefRO<ReceiveRpcCommandRequest>>().WithEntityAccess())
+        var exits = SystemAPI.QueryBuilder().WithAll<RequestExitShipRpc, ReceiveRpcCommandRequest>().Build().ToEntityArray(Allocator.Temp);
+        foreach (var entity in exits)
         {
-            ecb.DestroyEntity(entity);
-            var player = Sender(request.ValueRO.SourceConnection, ref state);
+            var shipID = em.GetComponentData<RequestExitShipRpc>(entity).ShipID;
+            var connection = em.GetComponentData<ReceiveRpcCommandRequest>(entity).SourceConnection;
+            em.DestroyEntity(entity);
+            var player = Sender(connection, ref state);
             if (player == Entity.Null || !em.HasComponent<IsInShip>(player)) continue;
-            var shipEntity = OwnedShip(em.GetComponentData<CharacterSelectionData>(player).CharacterName, rpc.ValueRO.ShipID, ref state);
+            var shipEntity = OwnedShip(em.GetComponentData<CharacterSelectionData>(player).CharacterName, shipID, ref state);
             if (shipEntity == Entity.Null) continue;
             // The exit is the seat: the player stands up where the ship carried it.
             var shipTransform = em.GetComponentData<LocalTransform>(shipEntity);
             var exit = shipTransform.Position + math.mul(shipTransform.Rotation, em.GetComponentData<IsInShip>(player).LocalOffset);
             em.SetComponentData(player, LocalTransform.FromPosition(exit));
-            ecb.RemoveComponent<IsInShip>(player);
-            var connection = request.ValueRO.SourceConnection;
-            Send(ecb, connection, new ShipExitPositionRpc { ShipID = rpc.ValueRO.ShipID, ExitPosition = exit });
-            Send(ecb, connection, new ConfirmEnterShipRpc { ShipID = rpc.ValueRO.ShipID, Position = exit, Entered = false });
-            Debug.Log($"[ShipServer] Player {player} left {rpc.ValueRO.ShipID} at {exit}");
+            em.RemoveComponent<IsInShip>(player);
+            Send(ecb, connection, new ShipExitPositionRpc { ShipID = shipID, ExitPosition = exit });
+            Send(ecb, connection, new ConfirmEnterShipRpc { ShipID = shipID, Position = exit, Entered = false });
+            Debug.Log($"[ShipServer] Player {player} left {shipID} at {exit}");
         }
 
         foreach (var (rpc, request, entity) in
