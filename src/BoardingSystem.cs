@@ -426,14 +426,17 @@ public partial class BoardingSystem : MonoBehaviour
         var query = em.CreateEntityQuery(ComponentType.ReadOnly<ShipOwner>(), ComponentType.ReadOnly<LocalTransform>());
         var entities = query.ToEntityArray(Allocator.Temp);
         var transforms = query.ToComponentDataArray<LocalTransform>(Allocator.Temp);
+        var owners = query.ToComponentDataArray<ShipOwner>(Allocator.Temp);
+        var characterName = em.GetComponentData<CharacterSelectionData>(playerEntity).CharacterName;
         Entity nearest = Entity.Null;
         float nearestDistSq = interactionRange * interactionRange;
         for (int i = 0; i < entities.Length; i++)
         {
+            if (!owners[i].OwnerCharName.Equals(characterName)) continue;
             float distSq = math.distancesq(playerPos, transforms[i].Position);
             if (distSq <= nearestDistSq) { nearest = entities[i]; nearestDistSq = distSq; }
         }
-        entities.Dispose(); transforms.Dispose(); query.Dispose();
+        entities.Dispose(); transforms.Dispose(); owners.Dispose(); query.Dispose();
         shipEntity = nearest;
         playerInRange = nearest != Entity.Null;
     }

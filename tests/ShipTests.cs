@@ -232,13 +232,22 @@ public class ShipTests
     [Fact]
     public void NearTheShipEBoardsItWAndTheSteeringKeysFlyItCarryingThePlayerAndTabSwitchesControl()
     {
-        // Bria's visual, also tagged "Player", is made first: the controls must still be the local player's.
-        using var game = Join(true);
+        // Bria's visual, also tagged "Player", comes first in the scene (the local one is made again),
+        // and her ship stands nearer the way in than the player's own: the controls and the boarding
+        // must still be the local player's.
+        using var game = Join(true, out var other);
         Buy(game, ClientServerBootstrap.ClientWorld, "tester", "fighter_01", 5000);
+        Buy(game, other, "bria", "explorer_01", 12000);
+        Server.SetComponentData(ShipOf(Server, "bria"), LocalTransform.FromPosition(new float3(356f, -700f, 300f)));
         var ship = ShipOf(Server, "tester");
         var player = Game.ServerCharacter("tester");
+        var first = game.Visual();
+        Object.Destroy(first.gameObject);
+        ClientServerBootstrap.ClientWorld.EntityManager.RemoveComponent<PlayerVisualSpawned>(game.LocalPlayer());
+        game.Do("wait 1");
         var visual = game.Visual();
-        var otherVisual = Object.FindObjectsByType<EntityPositionFollower>(FindObjectsSortMode.None).First(f => f != visual && f.CompareTag("Player"));
+        var otherVisual = Object.FindObjectsByType<EntityPositionFollower>(FindObjectsSortMode.InstanceID).First(f => f.CompareTag("Player"));
+        Assert.NotEqual(visual, otherVisual);
 
         Board(game);
         Assert.True(math.distance(Position(Server, player), Pad + new float3(2f, 1f, 0f)) < 0.2f, $"player at {Position(Server, player)}");
