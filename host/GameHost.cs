@@ -77,6 +77,7 @@ public class GameHost
             case "click": Click(arg); break;
             case "key": Press(arg); break;
             case "mouse": Mouse(arg); break;
+            case "slide": Slide(arg); break;
             case "show": Console.Write(Show()); break;
             default: Console.WriteLine($"[host] Unknown command: {line}"); break;
         }
@@ -102,6 +103,14 @@ public class GameHost
     /// <summary>click PATH: the button's onClick, only while it is active and interactable.</summary>
     static void Click(string path) =>
         Control<Button>(path)?.OnPointerClick(new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left });
+
+    /// <summary>slide PATH VALUE: drags the slider to that value, only while it is active and interactable.</summary>
+    static void Slide(string arg)
+    {
+        var parts = arg.Split(' ', 2);
+        var slider = Control<Slider>(parts[0]);
+        if (slider != null && slider.IsActive() && slider.IsInteractable()) slider.value = float.Parse(parts[1], CultureInfo.InvariantCulture);
+    }
 
     static Key KeyNamed(string name) => name.ToLowerInvariant() switch
     {
@@ -142,7 +151,7 @@ public class GameHost
         holdRemaining = FrameTime;
     }
 
-    /// <summary>What a screen would show: each active text, input field and button with its path and text, and the ghosts where they stand.</summary>
+    /// <summary>What a screen would show: each active text, input field and button with its path and text, the fog's density, the camera, the visuals, and the ghosts where they stand.</summary>
     public static string Show()
     {
         var text = new System.Text.StringBuilder();
@@ -158,6 +167,8 @@ public class GameHost
             text.AppendLine($"  input  {Scene.PathOf(f.transform)}: {f.textComponent?.text}{(f.isFocused ? "  (focused)" : "")}");
         foreach (var b in UnityEngine.Object.FindObjectsByType<Button>(FindObjectsSortMode.InstanceID))
             text.AppendLine($"  button {Scene.PathOf(b.transform)}: {b.GetComponentInChildren<TMP_Text>()?.text}{(b.interactable ? "" : "  (disabled)")}");
+        foreach (var fog in UnityEngine.Object.FindObjectsByType<VolumetricFogVolume>(FindObjectsSortMode.InstanceID))
+            text.AppendLine(FormattableString.Invariant($"  fog    {Scene.PathOf(fog.transform)}: density {fog.density:F3}"));
         var camera = Camera.main;
         if (camera != null)
             text.AppendLine(FormattableString.Invariant($"  camera ({camera.transform.position.x:F1}, {camera.transform.position.y:F1}, {camera.transform.position.z:F1}) looking {camera.transform.forward}"));
@@ -165,7 +176,7 @@ public class GameHost
         {
             var animator = visual.GetComponent<Animator>();
             var audio = visual.GetComponent<AudioSource>();
-            if (animator == null) continue;
+            if (animator == null || visual.GetComponent<PlayerAnimation>() == null) continue;
             text.AppendLine(FormattableString.Invariant($"  visual {visual.name}: Speed {animator.GetFloat("Speed"):F2} IsRunning {animator.GetBool("IsRunning")} IsJumping {animator.GetBool("IsJumping")} IsGrounded {animator.GetBool("IsGrounded")} Emote1 {animator.GetBool("Emote1")}; footsteps {(audio != null && audio.isPlaying ? audio.clip.name : "silent")}"));
         }
         var world = ClientServerBootstrap.ClientWorld;
@@ -185,13 +196,16 @@ public class GameHost
                     : em.HasComponent<NPCStats>(e) ? "npc " + em.GetComponentData<NPCStats>(e).NPCName
                     : em.HasComponent<Forestry.TreeGrowthState>(e) ? FormattableString.Invariant($"tree, scale {em.GetComponentData<Unity.Transforms.LocalTransform>(e).Scale:F2}")
                     : em.HasComponent<ShipOwner>(e) ? $"ship {em.GetComponentData<ShipOwner>(e).ShipID} of {em.GetComponentData<ShipOwner>(e).OwnerCharName}"
+                    : em.HasComponent<MineralResource>(e) ? Deposit(em.GetComponentData<MineralResource>(e))
                     : em.GetName(e);
                 bool mine = em.HasComponent<GhostOwner>(e) && em.GetComponentData<GhostOwner>(e).NetworkId == me && em.HasComponent<CharacterSelectionData>(e);
-                text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));
+                text.AppendLine(FormattableString.Invariant($"  at     ({p.x:F1}, {p.y:F1}, {p.z:F1}) yaw {yaw:F0} {what}{(mine ? "  (you)" : "")}{(screen.z > 0 && screen.x >= 0 && screen.y >= 0 && screen.x <= Screen.width && screen.y <= Screen.height ? $"  screen ({screen.x:F0}, {screen.y:F0})" : "")}"));
             }
         }
         return "[show]\n" + text;
     }
+
+    static string Deposit(MineralResource r) => $"deposit {r.ResourceId}, {r.MineralType} {r.AvailableMinerals}/{r.MaxMinerals}";
 
     public void Stop()
     {

@@ -9,9 +9,9 @@ using UnityEngine.UI;
 
 public static partial class Scene
 {
-    // West of the spawn, over 23 m from every NPC: BoardingSystem offers boarding within 20 m of a ship,
-    // and E near an NPC must not board as well.
-    public static readonly Vector3 LandingPad = new Vector3(350f, Ground, 296f);
+    // North of the NPCs, over 23 m from each of them and from the deposits: BoardingSystem offers
+    // boarding within 20 m of a ship, and E at an NPC (3 m) or a deposit must not board as well.
+    public static readonly Vector3 LandingPad = new Vector3(380f, Ground, 333f);
 
     static partial void SubsceneShip(List<GameObject> subscene)
     {

@@ -78,10 +78,10 @@ public class ShipTests
         Scene.Find("ShipTrading/Panel/" + list).transform.Cast<Transform>().First(r => r.gameObject.activeInHierarchy)
             .Find(button).GetComponent<Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
 
-    /// <summary>Runs west from the spawn (north of Reeya) to the ship on the pad, and boards it with E.</summary>
+    /// <summary>Walks past the Shipwright and runs north-east toward the ship on the pad, and boards it with E.</summary>
     static void Board(Game game)
     {
-        game.Do("key r", "key w 0.6", "key a 0.6", "key w 2.5");
+        game.Do("key a 0.2", "key w 5.5", "key d 0.47", "key r", "key w 2");
         Assert.Equal("Press E to board ship", Game.TextAt("Prompt/Panel/Text"));
         game.Do("key e");
         Assert.True(game.Until(() => Server.HasComponent<IsInShip>(Game.ServerCharacter("tester")) && BoardingSystem.IsControllingShip));
@@ -238,7 +238,7 @@ public class ShipTests
         using var game = Join(true, out var other);
         Buy(game, ClientServerBootstrap.ClientWorld, "tester", "fighter_01", 5000);
         Buy(game, other, "bria", "explorer_01", 12000);
-        Server.SetComponentData(ShipOf(Server, "bria"), LocalTransform.FromPosition(new float3(356f, -700f, 300f)));
+        Server.SetComponentData(ShipOf(Server, "bria"), LocalTransform.FromPosition(new float3(386f, -700f, 324f)));
         var ship = ShipOf(Server, "tester");
         var player = Game.ServerCharacter("tester");
         var first = game.Visual();
