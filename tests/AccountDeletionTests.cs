@@ -31,10 +31,7 @@ public class AccountDeletionTests : IDisposable
     /// <summary>Logs in, joins with a new character and waits for its record and quest file.</summary>
     static (string record, string quests) Join(Game game, string user, string password, string name)
     {
-        Assert.True(game.Until(() => Scene.Find("Login/User").activeInHierarchy));
-        game.Login(user, password);
-        Assert.True(game.Until(() => Scene.Find("Character/PlayerName").activeInHierarchy));
-        game.Do($"type Character/PlayerName {name}", "click Character/JoinButton");
+        game.JoinAs(user, password, name);
         var record = Path.Combine(game.DataPath, "Players", user + ".dat");
         var quests = Path.Combine(game.DataPath, "Quests", name + ".quest");
         Assert.True(game.Until(() => File.Exists(record) && File.Exists(quests)));

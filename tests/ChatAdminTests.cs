@@ -8,25 +8,10 @@ using Unity.Mathematics;
 using Unity.NetCode;
 using Unity.Transforms;
 using Xunit;
+using static Game;
 
 public class ChatAdminTests
 {
-    /// <summary>Joins the logged-in UI player as that character.</summary>
-    static void Join(Game game, string name)
-    {
-        Assert.True(game.Until(() => Scene.Find("Character").activeSelf));
-        game.Do($"type Character/PlayerName {name}", "click Character/JoinButton");
-        Assert.True(game.Until(() => Player(name) != Entity.Null && Scene.Find("Player").activeSelf));
-    }
-
-    static void Send<T>(World world, T rpc) where T : unmanaged, IRpcCommand
-    {
-        var em = world.EntityManager;
-        var e = em.CreateEntity();
-        em.AddComponentData(e, rpc);
-        em.AddComponentData(e, new SendRpcCommandRequest { TargetConnection = em.CreateEntityQuery(typeof(NetworkId)).GetSingletonEntity() });
-    }
-
     static Entity Player(string name) => Game.ServerCharacter(name);
 
     static float3 At(string name) => ClientServerBootstrap.ServerWorld.EntityManager.GetComponentData<LocalTransform>(Player(name)).Position;
@@ -39,8 +24,7 @@ public class ChatAdminTests
     public void ALineReachesEveryClientWithTheSendersNameAndGameplayKeysWaitWhileTyping()
     {
         using var game = new Game();
-        game.Login("player_one", "pilot123");
-        Join(game, "pilot");
+        game.JoinAs("player_one", "pilot123", "pilot");
         var other = game.OtherPlayer("player_two", "miner123", "miner");
         // The other client's broadcasts stay in its world for the test to read (its receive system would show them
         // on the one chat box of this process).
@@ -68,8 +52,7 @@ public class ChatAdminTests
     public void AtMostMaxMessagesLinesAreKeptAndEachExpiresAfterItsLifetime()
     {
         using var game = new Game();
-        game.Login("player_one", "pilot123");
-        Join(game, "pilot");
+        game.JoinAs("player_one", "pilot123", "pilot");
         for (int i = 1; i <= 9; i++) Send(ClientServerBootstrap.ClientWorld, new ChatMessageRequest { Message = "line " + i });
 
         // Lines sent in one frame may arrive in any order; the ninth to arrive pushes out the oldest.
@@ -84,8 +67,7 @@ public class ChatAdminTests
     public void TheChordOpensTheAdminPanelOnlyForAnAdminAndClosesIt(string user, string password, bool admin)
     {
         using var game = new Game();
-        game.Login(user, password);
-        Join(game, "someone");
+        game.JoinAs(user, password, "someone");
         bool? answer = null;
         Action<bool> heard = a => answer = a;
         AdminClientSystem.AdminAccessReceived += heard;
@@ -105,8 +87,7 @@ public class ChatAdminTests
     static Game AdminWithPanel()
     {
         var game = new Game();
-        game.Login("sample_admin", "admin123");
-        Join(game, "boss");
+        game.JoinAs("sample_admin", "admin123", "boss");
         game.Do("key ctrl+shift+p");
         Assert.True(game.Until(() => Scene.Find("Admin/Panel").activeSelf));
         return game;

@@ -73,6 +73,22 @@ public sealed class Game : IDisposable
 
     public static string TextAt(string path) => Scene.Find(path).GetComponent<TMPro.TMP_Text>().text;
 
+    /// <summary>The text at path while it is on screen, else null.</summary>
+    public static string Shown(string path)
+    {
+        var go = Scene.Find(path);
+        return go != null && go.activeInHierarchy ? go.GetComponent<TMPro.TMP_Text>().text : null;
+    }
+
+    /// <summary>Sends an RPC from a client world to the server, as the game's client code does.</summary>
+    public static void Send<T>(Unity.Entities.World world, T rpc) where T : unmanaged, Unity.NetCode.IRpcCommand
+    {
+        var em = world.EntityManager;
+        var e = em.CreateEntity();
+        em.AddComponentData(e, rpc);
+        em.AddComponent<Unity.NetCode.SendRpcCommandRequest>(e);
+    }
+
     /// <summary>
     /// Another player in this process: a second client world (as another client process would have,
     /// without its UI), logged in and joined through the game's own auth and join requests.
@@ -88,11 +104,8 @@ public sealed class Game : IDisposable
         em.AddComponentData(em.CreateEntity(), new AuthCredentials { Username = user, Password = password });
         Assert(Until(() => em.CreateEntityQuery(typeof(ClientAuthState)).ToComponentDataArray<ClientAuthState>(Unity.Collections.Allocator.Temp)
             .ToArray().Any(s => s.Status == AuthStatus.Authenticated)), "other player logged in");
-        var connection = em.CreateEntityQuery(typeof(Unity.NetCode.NetworkId)).GetSingletonEntity();
-        em.AddComponent<Unity.NetCode.NetworkStreamInGame>(connection);
-        var request = em.CreateEntity();
-        em.AddComponentData(request, new GoInGameRequest { PlayerName = name, AccountId = user, VisualName = visual });
-        em.AddComponentData(request, new Unity.NetCode.SendRpcCommandRequest { TargetConnection = connection });
+        em.AddComponent<Unity.NetCode.NetworkStreamInGame>(em.CreateEntityQuery(typeof(Unity.NetCode.NetworkId)).GetSingletonEntity());
+        Send(world, new GoInGameRequest { PlayerName = name, AccountId = user, VisualName = visual });
         Assert(Until(() => ServerCharacter(name.ToLower()) != Unity.Entities.Entity.Null), "other player joined");
         return world;
     }

@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
-using TMPro;
 using Unity.Collections;
 using Unity.Entities;
 using Unity.NetCode;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 /// <summary>The mining jobs: mining a deposit, deposits refilling, trading minerals at Reeya, and the rules of a trade.</summary>
 public class MiningTests
@@ -24,13 +24,6 @@ public class MiningTests
     {
         Assert.True(ClientServerBootstrap.ServerWorld.GetExistingSystemManaged<PlayerDatabaseSystem>().TryGetPlayer("player_one", out var saved));
         return saved;
-    }
-
-    /// <summary>The text at path while it is on screen, else null.</summary>
-    static string Shown(string path)
-    {
-        var go = Scene.Find(path);
-        return go != null && go.activeInHierarchy ? go.GetComponent<TMP_Text>().text : null;
     }
 
     const string Prompt = "Prompt/Panel/Text";

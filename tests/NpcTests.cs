@@ -1,7 +1,6 @@
 using System.Linq;
 using Forestry;
 using NPCSystem;
-using TMPro;
 using Unity.Collections;
 using Unity.Entities;
 using Unity.Mathematics;
@@ -10,6 +9,7 @@ using Unity.Transforms;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 /// <summary>The NPC jobs: NPCs appear and roam, the prompt and E, saplings, the inventory window, planting and growing trees.</summary>
 public class NpcTests
@@ -24,22 +24,13 @@ public class NpcTests
     static int Saplings(EntityManager em) => em.GetComponentData<PlayerItems>(Player(em)).Saplings;
     static Entity[] Trees(EntityManager em) => All(em, typeof(TreeGrowthState), typeof(LocalTransform));
 
-    /// <summary>The text at path while it is on screen, else null.</summary>
-    static string Shown(string path)
-    {
-        var go = Scene.Find(path);
-        return go != null && go.activeInHierarchy ? go.GetComponent<TMP_Text>().text : null;
-    }
-
     /// <summary>A game with player_one's new character "tester" standing at the spawn point, facing +z, the NPC visuals there.</summary>
     static Game Join()
     {
         var game = new Game();
         try
         {
-            game.Login("player_one", "pilot123");
-            Assert.True(game.Until(() => Scene.Find("Character").activeSelf));
-            game.Do("type Character/PlayerName Tester", "click Character/JoinButton");
+            game.JoinAs("player_one", "pilot123", "Tester");
             Assert.True(game.Until(() => Player(Client) != Entity.Null && Object.FindObjectsByType<NPCInteract>(FindObjectsSortMode.None).Length == 6));
             return game;
         }

@@ -9,19 +9,13 @@ using Unity.Physics;
 using Unity.Transforms;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 /// <summary>The quest jobs: quests on join, the quest window, progress and completion, the zone grant, XP and level, saving.</summary>
 public class QuestTests
 {
     static EntityManager Server => ClientServerBootstrap.ServerWorld.EntityManager;
     static readonly float3 Avelorn = new float3(498f, -658f, 263f);
-
-    /// <summary>The text at path while it is on screen, else null.</summary>
-    static string Shown(string path)
-    {
-        var go = Scene.Find(path);
-        return go != null && go.activeInHierarchy ? go.GetComponent<TMP_Text>().text : null;
-    }
 
     /// <summary>The server's quest entities of that character with that id.</summary>
     static Entity[] Quests(string character, string questId) =>
@@ -54,10 +48,7 @@ public class QuestTests
     /// <summary>The client's accept request, as QuestAcceptClientSender sends it.</summary>
     static void Accept(string questId, string npcId)
     {
-        var client = ClientServerBootstrap.ClientWorld.EntityManager;
-        var rpc = client.CreateEntity();
-        client.AddComponentData(rpc, new QuestAcceptRpc { QuestId = questId, NPCId = npcId });
-        client.AddComponent<SendRpcCommandRequest>(rpc);
+        Send(ClientServerBootstrap.ClientWorld, new QuestAcceptRpc { QuestId = questId, NPCId = npcId });
     }
 
     /// <summary>player_one's new character "aria" at the spawn point, facing +z, with the welcome quest on the HUD.</summary>

@@ -8,6 +8,7 @@ using Unity.Transforms;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Game;
 
 /// <summary>The ship jobs: the shipyard, buying, selling, recalling, boarding and piloting, leaving; and their rules.</summary>
 public class ShipTests
@@ -26,15 +27,6 @@ public class ShipTests
     {
         var ships = ClientServerBootstrap.ServerWorld.GetExistingSystemManaged<PlayerDatabaseSystem>().GetPlayerShips(new FixedString64Bytes(account));
         return Enumerable.Range(0, ships.Length).Select(i => ships[i].ToString()).ToArray();
-    }
-
-    /// <summary>Sends an RPC from a client world, as the shipyard window and the ship controls do.</summary>
-    static void Send<T>(World world, T rpc) where T : unmanaged, IRpcCommand
-    {
-        var em = world.EntityManager;
-        var e = em.CreateEntity();
-        em.AddComponentData(e, rpc);
-        em.AddComponent<SendRpcCommandRequest>(e);
     }
 
     static void Buy(Game game, World world, string name, string shipID, int credits)
