@@ -66,13 +66,13 @@ public class MovementTests
         Assert.False(Scene.Find("Target/Panel").activeSelf);
 
         var screen = Camera.main.WorldToScreenPoint((Vector3)game.Client<LocalTransform>(other).Position + Vector3.up);
-        game.Do(FormattableStringFactory($"mouse {screen.x + 40:F0} {screen.y:F0} left"));
+        game.Do(System.FormattableString.Invariant($"mouse {screen.x + 40:F0} {screen.y:F0} left"));
         Assert.True(game.Until(() => Scene.Find("Target/Panel").activeSelf, 1f));
         Assert.Equal("bria", Game.TextAt("Target/Panel/Name"));
 
         game.Do("key escape");
         Assert.False(Scene.Find("Target/Panel").activeSelf);
-        game.Do(FormattableStringFactory($"mouse {screen.x + 80:F0} {screen.y:F0} left"));
+        game.Do(System.FormattableString.Invariant($"mouse {screen.x + 80:F0} {screen.y:F0} left"));
         Assert.False(Scene.Find("Target/Panel").activeSelf);
 
         // An NPC is targeted the same way.
@@ -80,12 +80,10 @@ public class MovementTests
         var jack = em.CreateEntityQuery(typeof(NPCStats), typeof(LocalTransform)).ToEntityArray(Unity.Collections.Allocator.Temp).ToArray()
             .First(e => em.GetComponentData<NPCStats>(e).NPCName.ToString() == "Jack");
         screen = Camera.main.WorldToScreenPoint((Vector3)em.GetComponentData<LocalTransform>(jack).Position + Vector3.up);
-        game.Do(FormattableStringFactory($"mouse {screen.x:F0} {screen.y:F0} left"));
+        game.Do(System.FormattableString.Invariant($"mouse {screen.x:F0} {screen.y:F0} left"));
         Assert.True(game.Until(() => Scene.Find("Target/Panel").activeSelf, 1f));
         Assert.Equal("Jack", Game.TextAt("Target/Panel/Name"));
     }
-
-    static string FormattableStringFactory(System.FormattableString s) => System.FormattableString.Invariant(s);
 
     static Unity.Entities.Entity ClientCharacter(string name)
     {
