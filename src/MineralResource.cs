@@ -19,7 +19,7 @@ public struct MineralResource : IComponentData
     // Helper pentru a obține MineralType ca enum
     public MineralType MineralType
     {
-        // The cast does not validate, so a byte above 3 gives a MineralType with no named member.
+        // The cast does not validate, so a byte above 7 gives a MineralType with no named member.
         get => (MineralType)MineralTypeByte;
         set => MineralTypeByte = (byte)value;
     }

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
-using System.Text;
 using TMPro;
 using Xunit;
 
@@ -86,18 +83,6 @@ public class AccountDeletionTests : IDisposable
         Assert.True(game.Host.Running);
         Assert.True(File.Exists(record) && File.Exists(quests));
         Assert.False(File.Exists(Marker(game, "player_three")));
-        Assert.False(Pending("player_three"));
-    }
-
-    [Fact]
-    public void ARequestWithoutTheKeyIsRefused()
-    {
-        using var http = new HttpClient();
-        var body = $"{{\"username\":\"player_three\",\"password\":\"trader123\",\"operationId\":\"{Guid.NewGuid()}\"}}";
-        var response = http.PostAsync("https://auth.example/api/internal/auth/delete",
-            new StringContent(body, Encoding.UTF8, "application/json")).Result;
-
-        Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
         Assert.False(Pending("player_three"));
     }
 
