@@ -194,7 +194,7 @@ public class GameHost
                 var screen = camera != null ? camera.WorldToScreenPoint((Vector3)p + Vector3.up) : Vector3.zero;
                 string what = em.HasComponent<CharacterSelectionData>(e) ? "player " + em.GetComponentData<CharacterSelectionData>(e).CharacterName
                     : em.HasComponent<NPCStats>(e) ? "npc " + em.GetComponentData<NPCStats>(e).NPCName
-                    : em.HasComponent<Forestry.TreeGrowthState>(e) ? FormattableString.Invariant($"tree, scale {em.GetComponentData<Unity.Transforms.LocalTransform>(e).Scale:F2}")
+                    : em.HasComponent<Forestry.TreeGrowthState>(e) ? FormattableString.Invariant($"tree, scale {t.Scale:F2}")
                     : em.HasComponent<ShipOwner>(e) ? $"ship {em.GetComponentData<ShipOwner>(e).ShipID} of {em.GetComponentData<ShipOwner>(e).OwnerCharName}"
                     : em.HasComponent<MineralResource>(e) ? Deposit(em.GetComponentData<MineralResource>(e))
                     : em.GetName(e);

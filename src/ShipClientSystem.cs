@@ -108,10 +108,9 @@ public partial class ShipClientSystem : SystemBase
     // The owned ship that the local character has out in the world; empty if none
     public string GetActiveShipID()
     {
-        var netQuery = EntityManager.CreateEntityQuery(ComponentType.ReadOnly<NetworkId>());
-        if (netQuery.IsEmptyIgnoreFilter)
+        int localId = ShipController.GetLocalNetworkId(EntityManager);
+        if (localId == 0)
             return "";
-        int localId = netQuery.GetSingleton<NetworkId>().Value;
 
         FixedString64Bytes charName = default;
         var playerQuery = EntityManager.CreateEntityQuery(

@@ -8,51 +8,10 @@ using UnityEngine;
 [UpdateInGroup(typeof(SimulationSystemGroup))]
 public partial class ShipExitConfirmationSystem : SystemBase
 {
+    // Nothing sends ExitShipConfirmationRpc: the server confirms an exit with ConfirmEnterShipRpc
+    // (Entered false) and ShipExitPositionRpc, which ShipEnterConfirmationSystem handles.
     protected override void OnUpdate()
     {
-        var em = EntityManager;
-        var query = em.CreateEntityQuery(
-            ComponentType.ReadOnly<ExitShipConfirmationRpc>(),
-            ComponentType.ReadOnly<ReceiveRpcCommandRequest>());
-        if (query.IsEmptyIgnoreFilter)
-            return;
-
-        using var rpcs = query.ToEntityArray(Allocator.Temp);
-        using var rpcComponents = query.ToComponentDataArray<ExitShipConfirmationRpc>(Allocator.Temp);
-
-        for (int i = 0; i < rpcs.Length; i++)
-        {
-            var rpc = rpcComponents[i];
-            var localPlayerEntity = GetLocalPlayerEntity();
-
-            // Only the confirmation for this client's own player switches the local controls back.
-            if (localPlayerEntity != Entity.Null && rpc.PlayerEntity == localPlayerEntity)
-            {
-                Vector3 exitPosition = rpc.Position;
-
-                var controller = Object.FindFirstObjectByType<ShipController>();
-                if (controller != null)
-                    controller.OnExitConfirmed(exitPosition);
-
-                var playerTransform = em.GetComponentData<LocalTransform>(localPlayerEntity);
-                playerTransform.Position = rpc.Position;
-                playerTransform.Rotation = Unity.Mathematics.quaternion.identity;
-                em.SetComponentData(localPlayerEntity, playerTransform);
-
-                if (BoardingSystem.LocalInstance != null)
-                {
-                    BoardingSystem.LocalInstance.isOnShip = false;
-                    BoardingSystem.LocalInstance.ShowShipControls(false);
-                }
-
-                if (em.HasComponent<BoardingState>(localPlayerEntity))
-                    em.RemoveComponent<BoardingState>(localPlayerEntity);
-
-                Debug.Log($"[ShipExitConfirmationSystem] ✅ Player exited to position: {exitPosition}");
-            }
-
-            em.DestroyEntity(rpcs[i]);
-        }
     }
 
     /// <summary>
