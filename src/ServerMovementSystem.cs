@@ -15,7 +15,8 @@ public partial class ServerMovementSystem : SystemBase
 {
     /// <summary>
     /// Destroys go through the BeginSimulation buffer, so they only take effect when that buffer
-    /// plays back, and RPC entities stay queryable until then.
+    /// plays back, and RPC entities stay queryable until then. Each RPC is marked consumed when it
+    /// is handled, so a further fixed step in the same frame skips it.
     /// </summary>
     private EntityCommandBufferSystem _ecbSystem;
     private EntityQuery _inputQuery;
@@ -46,10 +47,11 @@ public partial class ServerMovementSystem : SystemBase
         float currentTime = (float)SystemAPI.Time.ElapsedTime;
 
         foreach (var (inputRpc, reqSrc, rpcEntity) in
-                 SystemAPI.Query<RefRO<PlayerInputRpc>, RefRO<ReceiveRpcCommandRequest>>()
+                 SystemAPI.Query<RefRO<PlayerInputRpc>, RefRW<ReceiveRpcCommandRequest>>()
                           .WithEntityAccess())
         {
             if (reqSrc.ValueRO.IsConsumed) continue;
+            reqSrc.ValueRW.IsConsumed = true;
 
             Entity sourceConnection = reqSrc.ValueRO.SourceConnection;
 

@@ -53,6 +53,14 @@ public class MovementTests
         game.Do("key s 1");
         Assert.Equal(-PlayerStats.Default.BackwardSpeed, game.Client<PlayerAnimationState>(game.LocalPlayer()).Speed, 2);
         Assert.Equal(0, Game.Server<PlayerStats>(server).IsRunning);
+
+        // In a frame where the server's fixed step runs twice, an input is still applied once.
+        Unity.NetCode.ClientServerBootstrap.ServerWorld.GetExistingSystemManaged<Unity.Entities.FixedStepSimulationSystemGroup>().Timestep = GameHost.FrameTime / 2;
+        facing = math.forward(Game.Server<LocalTransform>(server).Rotation);
+        Game.Send(Unity.NetCode.ClientServerBootstrap.ClientWorld, new PlayerInputRpc { Horizontal = 1 });
+        game.Do("wait 0.1");
+        float3 turned = math.forward(Game.Server<LocalTransform>(server).Rotation);
+        Assert.InRange(math.degrees(math.atan2(turned.x, turned.z) - math.atan2(facing.x, facing.z)), 1f, 1.5f); // 150 degrees a second, for one 1/120 s step
     }
 
     [Fact]
