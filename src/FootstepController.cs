@@ -116,14 +116,15 @@ public class FootstepController : MonoBehaviour
 
         // 지연된 지면판정(측정)
         // 지형 또는 걷기/달리기 바뀌었는데 지연 완료했으면 AudioClip 교체)
-        if (material != currentMaterial || wasRunning != isRunning)
+        if (material != currentMaterial || wasRunning != isRunning || !audioSource.isPlaying)
         {
             // State is committed only on a successful swap. A missing clip, or a change that maps
             // to the same clip, is retried every frame. The initial 0.3 delays the first clip.
+            // A clip stopped after a halt plays again once moving.
             if (switchCooldown <= 0)
             {
                 AudioClip clip = GetClipForMaterial(material, isRunning);
-                if (clip != null && clip != audioSource.clip)
+                if (clip != null && (clip != audioSource.clip || !audioSource.isPlaying))
                 {
                     currentMaterial = material;
                     wasRunning = isRunning;

@@ -28,6 +28,12 @@ public class MovementTests
         Assert.Equal(1, game.Client<PlayerAnimationState>(player).IsJumping);
         Assert.True(game.Until(() => Game.Server<GroundedCache>(server).IsGrounded && Game.Server<LocalTransform>(server).Position.y < start.y + 0.01f, 3f));
         Assert.True(game.Until(() => game.Client<PlayerAnimationState>(player).IsGrounded == 1 && game.Client<PlayerAnimationState>(player).IsJumping == 0, 2f));
+
+        // The footsteps fade out and stop while the character stands, and play again when it walks on.
+        var footsteps = visual.GetComponent<AudioSource>();
+        Assert.True(game.Until(() => !footsteps.isPlaying, 5f));
+        game.Do("key w 0.5");
+        Assert.True(footsteps.isPlaying);
     }
 
     [Fact]
