@@ -16,6 +16,7 @@ public class TerrainRuntimeCollision : MonoBehaviour
     public float colliderVerticalOffset = 0f;
 
     private BlobAssetReference<Unity.Physics.Collider> cachedCollider;
+    private Entity terrainEntity;
 
     void Start()
     {
@@ -49,14 +50,14 @@ public class TerrainRuntimeCollision : MonoBehaviour
         }
 
         EntityManager entityManager = world.EntityManager;
-        Entity terrainEntity = entityManager.CreateEntity();
+        terrainEntity = entityManager.CreateEntity();
 
         TerrainData terrainData = terrain.terrainData;
 
         int heightmapResolution = terrainData.heightmapResolution;
-        // downSampleStep must be above zero. Resolution 513 with step 4 gives 128 samples per
-        // side, and it is clamped to at least 2 so there is at least one cell.
-        int sampledResolution = heightmapResolution / downSampleStep;
+        // downSampleStep must be above zero. Resolution 513 with step 4 gives 129 samples per
+        // side, the last on the edge, and it is clamped to at least 2 so there is at least one cell.
+        int sampledResolution = (heightmapResolution - 1) / downSampleStep + 1;
 
         if (sampledResolution < 2)
         {
@@ -78,8 +79,8 @@ public class TerrainRuntimeCollision : MonoBehaviour
         {
             for (int x = 0; x < sampledResolution; x++)
             {
-                // Takes every step-th source sample. With step 4 and 128 samples, the last one
-                // reads source index 508.
+                // Takes every step-th source sample. With step 4 and 129 samples, the last one
+                // reads source index 512.
                 int sourceX = x * downSampleStep;
                 int sourceZ = z * downSampleStep;
 
@@ -88,11 +89,12 @@ public class TerrainRuntimeCollision : MonoBehaviour
             }
         }
 
-        // Spacing follows the sampled count: 1000 / (128 - 1) ≈ 7.87 per cell.
+        // Spacing is step source cells, so each sample sits where it was read: 1000 / 512 * 4 ≈ 7.81
+        // per cell.
         float3 terrainSize = new float3(
-            terrainData.size.x / (sampledResolution - 1),
+            terrainData.size.x * downSampleStep / (heightmapResolution - 1),
             terrainData.size.y,
-            terrainData.size.z / (sampledResolution - 1));
+            terrainData.size.z * downSampleStep / (heightmapResolution - 1));
 
         // No filter is passed, so the collider uses the library's default collision filter.
         cachedCollider = Unity.Physics.TerrainCollider.Create(
@@ -125,6 +127,13 @@ public class TerrainRuntimeCollision : MonoBehaviour
 
     void OnDestroy()
     {
+        // The entity goes first, so that no physics step reads the released blob.
+        World world = World.DefaultGameObjectInjectionWorld;
+        if (world != null && world.IsCreated && world.EntityManager.Exists(terrainEntity))
+        {
+            world.EntityManager.DestroyEntity(terrainEntity);
+        }
+
         // This component created the blob, so it releases it here.
         if (cachedCollider.IsCreated)
         {
