@@ -59,6 +59,9 @@ public class TerrainAuthoring : MonoBehaviour
                 return;
             }
 
+            // The baker owns the blob: it is released and deduplicated with the baked data.
+            AddBlobAsset(ref terrainCollider.Value, out Unity.Entities.Hash128 colliderHash);
+
             Entity entity = GetEntity(TransformUsageFlags.Dynamic);
 
             AddComponent(entity, terrainCollider);
