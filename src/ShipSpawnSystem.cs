@@ -11,7 +11,7 @@ public partial class ShipSpawnSystem : SystemBase
 {
     /// <summary>
     /// Maps each ShipID to its ghost prefab. It is filled once, from the first frame that has a
-    /// spawn request.
+    /// spawn request and finds the spawners.
     /// </summary>
     private NativeHashMap<FixedString64Bytes, Entity> _prefabMap;
     private bool _prefabsLoaded = false;
@@ -55,12 +55,12 @@ public partial class ShipSpawnSystem : SystemBase
 
             allPrefabs.Dispose();
             prefabData.Dispose();
-            // Set even when no spawner was found, so spawners that appear later are never read.
-            _prefabsLoaded = true;
+            // Set only once a spawner was found, so spawners that load later are still read.
+            _prefabsLoaded = _prefabMap.Count > 0;
         }
 
         // With no prefabs the requests are not destroyed, so they stay queued and this error
-        // repeats every frame.
+        // repeats every frame until the spawners load.
         if (_prefabMap.Count == 0)
         {
             Debug.LogError("[ShipSpawnSystem] ❌ Niciun prefab! Adaugă ShipPrefabBaker în scenă!");
