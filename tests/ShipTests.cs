@@ -100,14 +100,15 @@ public class ShipTests
     public void BuyingTakesThePriceSpawnsTheShipAtThePadOnEveryClientAndTheSellTabListsIt()
     {
         using var game = Join(true, out var other);
-        SetCredits("tester", 6000);
+        SetCredits("tester", 10000);
         OpenShipyard(game);
-        Assert.True(game.Until(() => game.Client<PlayerInventoryData>(game.LocalPlayer()).Credits == 6000));
+        Assert.True(game.Until(() => game.Client<PlayerInventoryData>(game.LocalPlayer()).Credits == 10000));
 
         game.Do("click ShipTrading/Panel/Buy/List/ShipListing(Clone)/BuyButton");
         Assert.Equal("Price: 5,000 Credits", Game.TextAt("ShipTrading/Panel/Transaction/Price"));
-        game.Do("click ShipTrading/Panel/Transaction/ConfirmButton", "wait 1");
-        Assert.Equal("1000", Game.TextAt("ShipTrading/Panel/Credits"));
+        // Confirm pressed twice while the window waits for the ship data buys one ship.
+        game.Do("click ShipTrading/Panel/Transaction/ConfirmButton", "click ShipTrading/Panel/Transaction/ConfirmButton", "wait 1");
+        Assert.Equal("5000", Game.TextAt("ShipTrading/Panel/Credits"));
         Assert.Equal(new[] { "fighter_01" }, Owned("player_one"));
         foreach (var em in new[] { Server, ClientServerBootstrap.ClientWorld.EntityManager, other.EntityManager })
         {
@@ -145,6 +146,26 @@ public class ShipTests
         Assert.Equal(70000, Credits("tester"));
         Assert.Equal(4, Owned("player_one").Length);
         Assert.Equal(4, Ships(Server).Length);
+    }
+
+    [Fact]
+    public void AShipBoughtBeforeTheShipSpawnersAreLoadedSpawnsOnceTheyAre()
+    {
+        // The server's ship spawners are taken out before the purchase and come back after it, as
+        // a subscene still loading would bring them.
+        using var game = Join();
+        var spawners = Server.CreateEntityQuery(typeof(ShipSpawnerData)).ToComponentDataArray<ShipSpawnerData>(Allocator.Temp).ToArray();
+        Server.DestroyEntity(Server.CreateEntityQuery(typeof(ShipSpawnerData)));
+        SetCredits("tester", 5000);
+        Send(ClientServerBootstrap.ClientWorld, new PurchaseShipRequest { ShipID = "fighter_01" });
+        Assert.True(game.Until(() => Credits("tester") == 0));
+        game.Do("wait 0.5");
+        Assert.Empty(Ships(Server));
+
+        foreach (var spawner in spawners)
+            Server.AddComponentData(Server.CreateEntity(), spawner);
+        Assert.True(game.Until(() => ShipOf(Server, "tester") != Entity.Null));
+        Assert.Equal(Pad, Position(Server, ShipOf(Server, "tester")));
     }
 
     [Fact]
