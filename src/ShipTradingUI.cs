@@ -58,6 +58,7 @@ public class ShipTradingUI : MonoBehaviour
     private NPCInteract currentTrader;
     private ShipDefinition selectedShip;
     private float selectedPrice;
+    private bool isBuyCheckPending = false;
     private World cachedClientWorld;
     private bool isClientWorldCached = false;
 
@@ -159,7 +160,11 @@ public class ShipTradingUI : MonoBehaviour
         if (!IsEntityManagerValid(em)) return Entity.Null;
 
         var networkIdQuery = em.CreateEntityQuery(typeof(NetworkId));
-        if (networkIdQuery.IsEmptyIgnoreFilter) return Entity.Null;
+        if (networkIdQuery.IsEmptyIgnoreFilter)
+        {
+            networkIdQuery.Dispose();
+            return Entity.Null;
+        }
 
         // GetSingleton expects exactly one NetworkId entity in this world.
         int localNetworkId = networkIdQuery.GetSingleton<NetworkId>().Value;
@@ -274,9 +279,10 @@ public class ShipTradingUI : MonoBehaviour
 
     private void SwitchToBuyTab()
     {
-        // ConfirmTransaction branches on this flag. The open transaction methods set it again, so
-        // the last action decides.
+        // ConfirmTransaction branches on this flag. The open transaction methods set it again, and
+        // a tab switch closes an open transaction, so Confirm never acts in the other tab's mode.
         isBuyMode = true;
+        CloseTransactionPanel();
 
         if (buyTabHighlight != null) buyTabHighlight.SetActive(true);
         if (sellTabHighlight != null) sellTabHighlight.SetActive(false);
@@ -292,6 +298,7 @@ public class ShipTradingUI : MonoBehaviour
     private void SwitchToSellTab()
     {
         isBuyMode = false;
+        CloseTransactionPanel();
 
         if (buyTabHighlight != null) buyTabHighlight.SetActive(false);
         if (sellTabHighlight != null) sellTabHighlight.SetActive(true);
@@ -308,6 +315,7 @@ public class ShipTradingUI : MonoBehaviour
     {
         // The Recall tab never opens the transaction panel; its buttons send the request directly.
         isBuyMode = false;
+        CloseTransactionPanel();
 
         if (buyTabHighlight != null) buyTabHighlight.SetActive(false);
         if (sellTabHighlight != null) sellTabHighlight.SetActive(false);
@@ -780,9 +788,11 @@ public class ShipTradingUI : MonoBehaviour
         var inventory = em.GetComponentData<PlayerInventoryData>(entity);
 
         // Without ship data, the check is postponed: data is requested and CheckShipCountThenBuy
-        // repeats the checks after 0.3 s.
+        // repeats the checks after 0.3 s. A press during that wait is ignored.
         if (isBuyMode)
         {
+            if (isBuyCheckPending) return;
+
             // Get shipCount from ShipClientSystem (data received via RPC)
             int shipCount = 0;
             
@@ -794,6 +804,7 @@ public class ShipTradingUI : MonoBehaviour
             }
             else
             {
+                isBuyCheckPending = true;
                 // Request ship data first, then try
                 RequestShipDataFromServer();
                 StartCoroutine(CheckShipCountThenBuy());
@@ -837,6 +848,7 @@ public class ShipTradingUI : MonoBehaviour
     private System.Collections.IEnumerator CheckShipCountThenBuy()
     {
         yield return new WaitForSeconds(0.3f);
+        isBuyCheckPending = false;
         
         var shipSystem = GetShipClientSystem();
         int shipCount = 0;
