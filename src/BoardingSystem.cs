@@ -166,7 +166,7 @@ public partial class BoardingSystem : MonoBehaviour
 
         var em = clientWorld.EntityManager;
         var networkIdQuery = em.CreateEntityQuery(ComponentType.ReadOnly<NetworkId>());
-        if (networkIdQuery.IsEmptyIgnoreFilter) return;
+        if (networkIdQuery.IsEmptyIgnoreFilter) { networkIdQuery.Dispose(); return; }
 
         int currentNetworkId = networkIdQuery.GetSingleton<NetworkId>().Value;
         networkIdQuery.Dispose();
@@ -444,7 +444,7 @@ public partial class BoardingSystem : MonoBehaviour
     int GetLocalNetworkId(EntityManager em)
     {
         var networkIdQuery = em.CreateEntityQuery(ComponentType.ReadOnly<NetworkId>());
-        if (networkIdQuery.IsEmptyIgnoreFilter) return 0;
+        if (networkIdQuery.IsEmptyIgnoreFilter) { networkIdQuery.Dispose(); return 0; }
         int networkId = networkIdQuery.GetSingleton<NetworkId>().Value;
         networkIdQuery.Dispose();
         return networkId;

@@ -16,7 +16,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
     {
         var em = EntityManager;
 
-        var query = em.CreateEntityQuery(
+        using var query = em.CreateEntityQuery(
             ComponentType.ReadWrite<ConfirmEnterShipRpc>());
 
         if (query.IsEmptyIgnoreFilter)
@@ -38,7 +38,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                 Entity targetPositionEntity = Entity.Null;
                 // Only the first ShipEnterPositionRpc with this ShipID is destroyed; its data is
                 // not read.
-                var prevQuery = em.CreateEntityQuery(ComponentType.ReadOnly<ShipEnterPositionRpc>());
+                using var prevQuery = em.CreateEntityQuery(ComponentType.ReadOnly<ShipEnterPositionRpc>());
                 using (var prevPosEntities = prevQuery.ToEntityArray(Allocator.Temp))
                 using (var prevPosData = prevQuery.ToComponentDataArray<ShipEnterPositionRpc>(Allocator.Temp))
                 {
@@ -59,12 +59,11 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                 
                 Debug.Log($"[ShipEnterConfirmationSystem] ✅ Server confirmed enter ShipID: {rpc.ShipID}");
                 
-                // Lookups below use the first client world, while GetLocalPlayerEntity uses this
-                // system's own world.
-                var clientWorld = ClientServerBootstrap.ClientWorlds[0];
+                // Lookups below use this system's own world, as GetLocalPlayerEntity does.
+                var clientWorld = World;
                 var entityManager = clientWorld.EntityManager;
 
-                var clientQuery = entityManager.CreateEntityQuery(
+                using var clientQuery = entityManager.CreateEntityQuery(
                     ComponentType.ReadOnly<ShipOwner>());
 
                 using var entities = clientQuery.ToEntityArray(Allocator.Temp);
@@ -142,7 +141,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
             {
                 Debug.Log($"[ShipEnterConfirmationSystem] ✅ Server confirmed exit ShipID: {rpc.ShipID}");
                 
-                var clientWorld = ClientServerBootstrap.ClientWorlds[0];
+                var clientWorld = World;
                 var entityManager = clientWorld.EntityManager;
                 
                 // ✅ CĂUTĂ POZIȚIA DE LA SERVER (dacă există)
@@ -151,7 +150,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                 // placed there.
                 Vector3 exactPosition = Vector3.zero;
                 
-                var positionQuery = entityManager.CreateEntityQuery(
+                using var positionQuery = entityManager.CreateEntityQuery(
                     ComponentType.ReadOnly<ShipExitPositionRpc>());
                 
                 using var positionEntities = positionQuery.ToEntityArray(Allocator.Temp);
@@ -239,7 +238,11 @@ public partial class ShipEnterConfirmationSystem : SystemBase
         var entityManager = EntityManager;
 
         var networkIdQuery = entityManager.CreateEntityQuery(typeof(NetworkId));
-        if (networkIdQuery.IsEmptyIgnoreFilter) return Entity.Null;
+        if (networkIdQuery.IsEmptyIgnoreFilter)
+        {
+            networkIdQuery.Dispose();
+            return Entity.Null;
+        }
 
         var localNetworkId = networkIdQuery.GetSingleton<NetworkId>().Value;
         networkIdQuery.Dispose();

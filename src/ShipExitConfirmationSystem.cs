@@ -23,7 +23,10 @@ public partial class ShipExitConfirmationSystem : SystemBase
         var em = EntityManager;
         var qLocal = em.CreateEntityQuery(new ComponentType[] { typeof(NetworkId) });
         if (qLocal.IsEmptyIgnoreFilter)
+        {
+            qLocal.Dispose();
             return Entity.Null;
+        }
 
         // Throws unless exactly one NetworkId entity exists.
         int localNetId = qLocal.GetSingleton<NetworkId>().Value;
