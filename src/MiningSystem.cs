@@ -2,6 +2,7 @@ using Unity.Collections;
 using Unity.Entities;
 using Unity.NetCode;
 using Unity.Mathematics;
+using Unity.Transforms;
 using UnityEngine;
 
 [WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation)]
@@ -95,6 +96,19 @@ public partial struct MiningSystem : ISystem
             }
 
             if(!state.EntityManager.HasComponent<PlayerMinerals>(playerEntity))
+            {
+                ecb.DestroyEntity(entity);
+                continue;
+            }
+
+            // Only a player within the deposit's detection radius mines it
+            float3 playerPosition =
+                state.EntityManager.GetComponentData<LocalTransform>(playerEntity).Position;
+
+            MineralPosition depositPosition =
+                state.EntityManager.GetComponentData<MineralPosition>(resourceEntity);
+
+            if(math.distance(playerPosition, depositPosition.Value) > trigger.DetectionRadius)
             {
                 ecb.DestroyEntity(entity);
                 continue;
