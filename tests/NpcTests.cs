@@ -124,12 +124,23 @@ public class NpcTests
     }
 
     [Fact]
-    public void YesAtTheForesterGivesTwentySaplingsAndNoOnlyCloses()
+    public void YesAtTheForesterGivesTwentySaplingsToAPlayerWithNoneAndNoOnlyCloses()
     {
         using var game = Join();
+        // A claim from the spawn, 6 m from the Forester, gives none.
+        Send(ClientServerBootstrap.ClientWorld, new ClaimItemRpc { ItemType = ItemType.Saplings });
+        game.Do("wait 0.5");
+        Assert.Equal(0, Saplings(Server));
+
         ClaimSaplings(game);
         Assert.Equal(20, Saplings(Server));
         Assert.Null(Shown("Interaction/Panel/Title"));
+
+        // YES again while the player still has saplings gives none.
+        game.Do("key e");
+        Assert.True(game.Until(() => Shown("Interaction/Panel/Message") == "Would you like 20 saplings to plant?"));
+        game.Do("click Interaction/Panel/Button1", "wait 0.5");
+        Assert.Equal(20, Saplings(Server));
 
         game.Do("key e");
         Assert.True(game.Until(() => Shown("Interaction/Panel/Message") == "Would you like 20 saplings to plant?"));
