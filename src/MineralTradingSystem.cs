@@ -85,7 +85,9 @@ public partial class MineralTradingSystem : SystemBase
     private Entity FindPlayerByNetworkId(int networkId)
     {
         // Check cached lookup first (O(1))
-        if (_playerNetworkIdMap.TryGetValue(networkId, out Entity cachedEntity))
+        // A cached player that no longer exists (its connection closed and the id went to a new
+        // one) is looked up again
+        if (_playerNetworkIdMap.TryGetValue(networkId, out Entity cachedEntity) && EntityManager.Exists(cachedEntity))
             return cachedEntity;
         
         // Fallback to linear search and update cache (shouldn't happen often)
@@ -192,6 +194,14 @@ public partial class MineralTradingSystem : SystemBase
             var inventory = entityManager.GetComponentData<PlayerInventoryData>(playerEntity);
             var minerals = entityManager.GetComponentData<PlayerMinerals>(playerEntity);
 
+            // Validate mineral type (the price tables hold the eight known types)
+            if ((int)mineralType < 0 || (int)mineralType >= MaxTradeAmounts.Length)
+            {
+                SendErrorResponse(ecb, connection, "Invalid mineral type", inventory.Credits, 0);
+                ecb.DestroyEntity(entity);
+                continue;
+            }
+
             // Get mineral amount
             int availableMinerals = GetMineralAmount(minerals, mineralType);
 
@@ -220,9 +230,9 @@ public partial class MineralTradingSystem : SystemBase
             RemoveMineral(ref minerals, mineralType, amount);
             inventory.Credits += serverTotalPrice;
 
-            // Update components
-            ecb.SetComponent(playerEntity, inventory);
-            ecb.SetComponent(playerEntity, minerals);
+            // Update components now, so a later request in this update sees them
+            entityManager.SetComponentData(playerEntity, inventory);
+            entityManager.SetComponentData(playerEntity, minerals);
 
             // CRITICAL: Save to database (prevents reset on reconnect)
             UpdatePlayerDatabase(playerEntity, inventory, minerals);
@@ -271,6 +281,14 @@ public partial class MineralTradingSystem : SystemBase
             var inventory = entityManager.GetComponentData<PlayerInventoryData>(playerEntity);
             var minerals = entityManager.GetComponentData<PlayerMinerals>(playerEntity);
 
+            // Validate mineral type (the price tables hold the eight known types)
+            if ((int)mineralType < 0 || (int)mineralType >= MaxTradeAmounts.Length)
+            {
+                SendErrorResponse(ecb, connection, "Invalid mineral type", inventory.Credits, 0);
+                ecb.DestroyEntity(entity);
+                continue;
+            }
+
             // Validate amount
             int maxAmount = MaxTradeAmounts[(int)mineralType];
             if (amount <= 0 || amount > maxAmount)
@@ -304,9 +322,9 @@ public partial class MineralTradingSystem : SystemBase
             AddMineral(ref minerals, mineralType, amount);
             inventory.Credits -= serverTotalPrice;
 
-            // Update components
-            ecb.SetComponent(playerEntity, inventory);
-            ecb.SetComponent(playerEntity, minerals);
+            // Update components now, so a later request in this update sees them
+            entityManager.SetComponentData(playerEntity, inventory);
+            entityManager.SetComponentData(playerEntity, minerals);
 
             // CRITICAL: Save to database (prevents reset on reconnect)
             UpdatePlayerDatabase(playerEntity, inventory, minerals);
