@@ -280,19 +280,24 @@ public class PlayerInventoryUI : MonoBehaviour
         // Alternative method: search by PlayerVisualData component
         if (!hasInventory)
         {
-            // Fallback: takes the first ghost with PlayerVisualData. With several players present,
-            // query order decides which one is picked.
+            // Fallback: takes the ghost with PlayerVisualData whose owner is this connection, so
+            // another player's ghost is never picked.
+            var idQuery = entityManager.CreateEntityQuery(typeof(NetworkId));
+            int localId = idQuery.IsEmptyIgnoreFilter ? 0 : idQuery.GetSingleton<NetworkId>().Value;
+            idQuery.Dispose();
+
             var query2 = entityManager.CreateEntityQuery(
                 ComponentType.ReadOnly<PlayerVisualData>(),
-                ComponentType.ReadOnly<GhostInstance>()
+                ComponentType.ReadOnly<GhostInstance>(),
+                ComponentType.ReadOnly<GhostOwner>()
             );
 
             var players = query2.ToEntityArray(Unity.Collections.Allocator.Temp);
 
             foreach (var player in players)
             {
-                // The first player found is probably ours (in single-player or host)
-                if (!hasInventory)
+                // The local player is the ghost whose owner is this connection
+                if (!hasInventory && entityManager.GetComponentData<GhostOwner>(player).NetworkId == localId)
                 {
                     playerEntity = player;
                     hasInventory = true;

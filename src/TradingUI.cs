@@ -232,17 +232,22 @@ public class TradingUI : MonoBehaviour
 
         var em = clientWorld.EntityManager;
 
-        // Find player (first ghost entity with player visual data)
+        // Find player (the ghost with player visual data whose owner is this connection)
         var query = em.CreateEntityQuery(
             ComponentType.ReadOnly<GhostInstance>(),
-            ComponentType.ReadOnly<PlayerVisualData>()
+            ComponentType.ReadOnly<PlayerVisualData>(),
+            ComponentType.ReadOnly<GhostOwner>()
         );
 
+        int localId = GetLocalNetworkId();
         var entities = query.ToEntityArray(Allocator.Temp);
-        if (entities.Length > 0)
+        foreach (var entity in entities)
         {
-            // Use first found player (in single player or local client context)
-            playerEntity = entities[0];
+            if (em.GetComponentData<GhostOwner>(entity).NetworkId == localId)
+            {
+                playerEntity = entity;
+                break;
+            }
         }
         query.Dispose();
     }
@@ -535,7 +540,7 @@ public class TradingUI : MonoBehaviour
         if (clientWorld == null) return 0;
 
         var em = clientWorld.EntityManager;
-        var query = em.CreateEntityQuery(typeof(NetworkId));
+        using var query = em.CreateEntityQuery(typeof(NetworkId));
         if (query.IsEmptyIgnoreFilter) return 0;
 
         return query.GetSingleton<NetworkId>().Value;

@@ -77,6 +77,10 @@ public class MiningTests
         Assert.True(game.Until(() => Shown(Prompt) == null, 1.5f));
         game.Do("key e", "wait 4");
         Assert.Equal(iron, Minerals.Iron);
+        // Nor does a mining request sent from out of range.
+        Send(ClientServerBootstrap.ClientWorld, new MiningRequestRpc { ResourceId = 1 });
+        game.Do("wait 0.5");
+        Assert.Equal((iron, 15000L - iron), (Minerals.Iron, Left(Server, 1)));
     }
 
     [Fact]
@@ -169,6 +173,31 @@ public class MiningTests
         Assert.Equal((false, "Invalid amount"), Trade(game, new SellMineralRequest { MineralType = iron, Amount = 1, TotalPrice = 5 }));
         // The server's price (10 per iron bought), not the client's.
         Assert.Equal((false, "Price mismatch - potential cheat"), Trade(game, new BuyMineralRequest { MineralType = iron, Amount = 1, TotalPrice = 0 }));
+        // A type past the eight known ones is refused, and later trades are still answered.
+        Assert.Equal((false, "Invalid mineral type"), Trade(game, new SellMineralRequest { MineralType = (MineralType)8, Amount = 1, TotalPrice = 5 }));
+        Assert.Equal((false, "Invalid mineral type"), Trade(game, new BuyMineralRequest { MineralType = (MineralType)8, Amount = 1, TotalPrice = 10 }));
         Assert.Equal((0, 0), (Credits, Minerals.Iron));
+
+        // Two sells that arrive in one tick: the second is checked against, and adds to, what the first left.
+        Server.SetComponentData(ServerCharacter("tester"), new PlayerMinerals { Iron = 4 });
+        Send(ClientServerBootstrap.ClientWorld, new SellMineralRequest { MineralType = iron, Amount = 1, TotalPrice = 5 });
+        Send(ClientServerBootstrap.ClientWorld, new SellMineralRequest { MineralType = iron, Amount = 1, TotalPrice = 5 });
+        game.Do("wait 1");
+        Assert.Equal((10, 2), (Credits, Minerals.Iron));
+        Assert.Equal((10, 2), (Saved().Credits, Saved().Iron));
+    }
+
+    [Fact]
+    public void ReeyasWindowShowsTheLocalPlayersCreditsWhenAnotherPlayerJoinedFirst()
+    {
+        using var game = new Game();
+        game.OtherPlayer("player_two", "miner123", "Miner");
+        game.JoinAs("player_one", "pilot123", "Tester");
+        Server.SetComponentData(ServerCharacter("tester"), new PlayerInventoryData { Credits = 50 });
+        // Turn 90° left, towards Reeya, 6 m away.
+        game.Do("key a 0.6", "key w 2.5");
+        Assert.True(game.Until(() => Shown(Prompt) == "Press E to trade with Reeya"));
+        game.Do("key e");
+        Assert.Equal("50", Shown("Trading/Panel/Credits"));
     }
 }
