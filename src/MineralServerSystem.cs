@@ -38,6 +38,7 @@ public partial class MineralServerSystem : SystemBase
                 }
             }
             entities.Dispose();
+            query.Dispose();
         }
 
         float deltaTime = SystemAPI.Time.DeltaTime;
