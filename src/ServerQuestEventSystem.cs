@@ -1,6 +1,8 @@
 using Unity.Entities;
 using Unity.Collections;
 using Unity.NetCode;
+using Unity.Mathematics;
+using Unity.Transforms;
 using UnityEngine;
 
 /// <summary>
@@ -11,6 +13,7 @@ using UnityEngine;
 public partial class ServerQuestEventSystem : SystemBase
 {
     private EntityCommandBufferSystem _ecbSystem;
+    private const float MaxTalkDistance = 5f;
 
     protected override void OnCreate()
     {
@@ -38,7 +41,7 @@ public partial class ServerQuestEventSystem : SystemBase
             }
 
             var playerEntity = em.GetComponentData<CommandTarget>(src).targetEntity;
-            if (playerEntity == Entity.Null || !em.Exists(playerEntity))
+            if (playerEntity == Entity.Null || !em.Exists(playerEntity) || !em.HasComponent<LocalTransform>(playerEntity))
             {
                 Debug.LogWarning("[QUEST RPC] Rejected: Connection has no valid player entity.");
                 ecb.DestroyEntity(entity);
@@ -49,7 +52,20 @@ public partial class ServerQuestEventSystem : SystemBase
 
             string typeStr = e.EventType.ToString();
             string targetStr = e.TargetId.ToString();
-            int amount = e.Amount;
+
+            // A client reports only a talk, one at a time, with an NPC that the player stands near.
+            float3 playerPosition = em.GetComponentData<LocalTransform>(playerEntity).Position;
+            bool nearNpc = false;
+            foreach (var (npcData, transform) in SystemAPI.Query<RefRO<NPCQuestData>, RefRO<LocalTransform>>())
+                nearNpc |= npcData.ValueRO.NPCId.ToString() == targetStr &&
+                           math.distancesq(playerPosition, transform.ValueRO.Position) <= MaxTalkDistance * MaxTalkDistance;
+            if (typeStr != "TALK" || !nearNpc)
+            {
+                Debug.LogWarning($"[QUEST RPC] Rejected: {typeStr} {targetStr} is no talk with an NPC in reach.");
+                ecb.DestroyEntity(entity);
+                continue;
+            }
+            int amount = 1;
 
             // --- Spawn ECS QuestEvent entity ---
             var newEntity = ecb.CreateEntity();
