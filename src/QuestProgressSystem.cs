@@ -22,8 +22,8 @@ public partial class QuestProgressSystem : SystemBase
     protected override void OnCreate()
     {
         _saveSystem = World.GetExistingSystemManaged<QuestSaveSystem>();
-        // Writes go through the end-of-simulation buffer, so rewards, the save flag and quest
-        // destruction all land together after this system.
+        // Writes go through the end-of-simulation buffer, so the XP reward, the save flag and quest
+        // destruction all land together after this system; the log and credits are written at once.
         _ecbSystem = World.GetOrCreateSystemManaged<EndSimulationEntityCommandBufferSystem>();
         _questGiver = World.GetExistingSystemManaged<QuestGiverSystem>();
     }
@@ -100,13 +100,12 @@ public partial class QuestProgressSystem : SystemBase
         // Update quest log stats
         if (EntityManager.HasComponent<QuestLog>(playerEntity))
         {
-            // The log is read now but written back only at buffer playback, so this read does not
-            // see other writes still queued for this frame.
+            // Written at once, so another quest completed in this frame reads these counts.
             var log = EntityManager.GetComponentData<QuestLog>(playerEntity);
             log.ActiveQuestCount--;
             log.CompletedQuestCount++;
             log.TotalXPFromQuests += quest.RewardXP;
-            ecb.SetComponent(playerEntity, log);
+            EntityManager.SetComponentData(playerEntity, log);
         }
 
         // Apply XP reward
@@ -120,7 +119,7 @@ public partial class QuestProgressSystem : SystemBase
             {
                 var inv = EntityManager.GetComponentData<PlayerInventoryData>(playerEntity);
                 inv.Credits += quest.RewardCredits;
-                ecb.SetComponent(playerEntity, inv);
+                EntityManager.SetComponentData(playerEntity, inv);
             }
         }
 
@@ -135,8 +134,8 @@ public partial class QuestProgressSystem : SystemBase
             {
                 TargetConnection = targetConnection
             });
-            // Only PlayerName and RemovedQuestId carry values; the active-quest fields are left
-            // empty.
+            // PlayerName, RemovedQuestId and the rewards carry values; the active-quest fields are
+            // left empty.
             ecb.AddComponent(rpcEntity, new QuestSyncRpc
             {
                 PlayerName = new FixedString64Bytes(playerName),
@@ -146,8 +145,8 @@ public partial class QuestProgressSystem : SystemBase
                 ActiveQuestObjectiveCurrent = 0,
                 ActiveQuestObjectiveRequired = 0,
                 ActiveQuestObjectiveDesc = new FixedString128Bytes(""),
-                RewardXP = 0,
-                RewardCredits = 0,
+                RewardXP = quest.RewardXP,
+                RewardCredits = quest.RewardCredits,
             });
         }
 

@@ -162,12 +162,22 @@ public class QuestTests
         game.Do("click Player/QuestWindow/Panel/AcceptButton");
         Assert.True(game.Until(() => Quests("aria", "a_message_for_father").Length == 1));
 
-        // E at Jack again is a TALK event for npc_jack: neither quest moves.
+        // E at Jack again is a TALK event for npc_jack, and a talk with his father sent from here, 10 m
+        // away, counts for nothing: neither quest moves.
+        Send(ClientServerBootstrap.ClientWorld, new QuestEventRpc { EventType = "TALK", TargetId = "npc_jack_father", Amount = 1 });
         game.Do("key e", "wait 0.5");
         Assert.Equal(0, Objective("aria", "a_message_for_father").CurrentAmount);
         Assert.Equal(0, Objective("aria", "welcome_to_havenreach").CurrentAmount);
 
+        // The client's sync system is held back to read the completion's sync: it carries the rewards.
+        var sync = ClientServerBootstrap.ClientWorld.GetExistingSystemManaged<QuestClientSyncSystem>();
+        sync.Enabled = false;
         TalkToJacksFather(game);
+        var client = ClientServerBootstrap.ClientWorld.EntityManager;
+        QuestSyncRpc[] synced = null;
+        Assert.True(game.Until(() => (synced = client.CreateEntityQuery(typeof(QuestSyncRpc)).ToComponentDataArray<QuestSyncRpc>(Allocator.Temp).ToArray()).Length > 0));
+        Assert.Equal(("a_message_for_father", 20, 5), (synced[0].RemovedQuestId.ToString(), synced[0].RewardXP, synced[0].RewardCredits));
+        sync.Enabled = true;
         Assert.True(game.Until(() => Completed("aria", "a_message_for_father") && Game.Server<PlayerExperience>(Game.ServerCharacter("aria")).TotalXP == 20));
         var player = Game.ServerCharacter("aria");
         Assert.Empty(Quests("aria", "a_message_for_father"));
