@@ -143,7 +143,8 @@ public partial class QuestGiverSystem : SystemBase
                     // The completed count is the number of distinct IDs, not the number of saved
                     // entries.
                     log.CompletedQuestCount = seenQuestIds.Count;
-                    ecb.SetComponent(entity, log);
+                    // Written at once, so the quests restored and granted below count on from it.
+                    EntityManager.SetComponentData(entity, log);
                 }
                 
                 // Restore active quests (skip duplicates)
@@ -386,7 +387,7 @@ SendQuestSyncRpc(ecb, entity, playerName);
         {
             var log = EntityManager.GetComponentData<QuestLog>(playerEntity);
             log.ActiveQuestCount++;
-            ecb.SetComponent(playerEntity, log);
+            EntityManager.SetComponentData(playerEntity, log);
         }
 
         // Written immediately, so the most recently granted quest becomes the player's active
@@ -492,7 +493,7 @@ ecb.AddComponent(rpcEntity, new QuestSyncRpc
         {
             var log = EntityManager.GetComponentData<QuestLog>(playerEntity);
             log.ActiveQuestCount++;
-            ecb.SetComponent(playerEntity, log);
+            EntityManager.SetComponentData(playerEntity, log);
         }
         SendQuestSync(ecb, playerEntity, playerName, definition, saved.Objectives.Length > 0 ? saved.Objectives[0].CurrentAmount : 0);
     }
