@@ -3,13 +3,15 @@ using Unity.NetCode;
 using Unity.Collections;
 using UnityEngine;
 using Unity.Transforms;
+using System.Collections.Generic;
 
 namespace NPCSystem
 {
     /// <summary>
     /// Client-side MonoBehaviour. Once a client world is in game and one second has passed, it
-    /// creates a GameObject for each replicated NPC. Each NPC name is matched to a prefab in
-    /// Resources/NPC, and the GameObject is bound to its entity through EntityPositionFollower.
+    /// creates a GameObject for each replicated NPC, also for NPCs that replicate later. Each NPC
+    /// name is matched to a prefab in Resources/NPC, and the GameObject is bound to its entity
+    /// through EntityPositionFollower.
     /// </summary>
     public class NPCVisualSpawnSystem : MonoBehaviour
     {
@@ -17,7 +19,8 @@ namespace NPCSystem
 
         private World clientWorld;
         private float timer;
-        private bool spawned;
+        // The NPC entities already handled, each once.
+        private readonly HashSet<Entity> spawned = new HashSet<Entity>();
 
         void Awake()
         {
@@ -28,8 +31,6 @@ namespace NPCSystem
 
         void Update()
         {
-            if (spawned) return;
-
             if (clientWorld == null)
             {
                 if (ClientServerBootstrap.ClientWorlds != null &&
@@ -70,7 +71,7 @@ namespace NPCSystem
             if (timer < 1f)
                 return;
 
-            var query = em.CreateEntityQuery(
+            using var query = em.CreateEntityQuery(
                 typeof(NPCData),
                 typeof(NPCStats),
                 typeof(LocalTransform)
@@ -80,9 +81,10 @@ namespace NPCSystem
                 return;
 
             var entities = query.ToEntityArray(Allocator.Temp);
-            int spawnedCount = 0;
             foreach (var entity in entities)
             {
+                if (!spawned.Add(entity))
+                    continue;
                 var transform = em.GetComponentData<LocalTransform>(entity);
                 var stats = em.GetComponentData<NPCStats>(entity);
 
@@ -113,16 +115,9 @@ namespace NPCSystem
                 var follower = go.AddComponent<EntityPositionFollower>();
                 follower.Entity = entity;
                 follower.world = clientWorld;
-                spawnedCount++;
             }
 
             entities.Dispose();
-            // If no visual was created, the next frame tries again. Once any is created, Update
-            // does nothing further.
-            if (spawnedCount > 0)
-            {
-                spawned = true;
-            }
         }
     }
 }
