@@ -155,7 +155,10 @@ public class NPCInteract : MonoBehaviour
         var networkIdQuery = em.CreateEntityQuery(typeof(NetworkId));
         
         if (networkIdQuery.IsEmptyIgnoreFilter)
+        {
+            networkIdQuery.Dispose();
             return;
+        }
         
         int currentNetworkId = networkIdQuery.GetSingleton<NetworkId>().Value;
         networkIdQuery.Dispose();
@@ -205,7 +208,10 @@ public class NPCInteract : MonoBehaviour
         var networkIdQuery = em.CreateEntityQuery(typeof(NetworkId));
         
         if (networkIdQuery.IsEmptyIgnoreFilter)
+        {
+            networkIdQuery.Dispose();
             return;
+        }
         
         int myNetworkId = networkIdQuery.GetSingleton<NetworkId>().Value;
         networkIdQuery.Dispose();

@@ -132,6 +132,7 @@ public class QuestHUD : MonoBehaviour
                     query.Dispose();
                     return networkId.Value;
                 }
+                query.Dispose();
             }
         }
         // 0 when no client world has a connection yet.
