@@ -89,7 +89,8 @@ public partial class ServerAuthSystem : SystemBase
             SendResult(ecb, connection, false, "Invalid account identity");
             return;
         }
-        var authenticatedUsername = new FixedString64Bytes(username);
+        // Verification ignores case, so the account is keyed in lowercase, as its player record is.
+        var authenticatedUsername = new FixedString64Bytes(username.ToLowerInvariant());
 
         var playerDatabase = World.GetExistingSystemManaged<PlayerDatabaseSystem>();
         // If PlayerDatabaseSystem is not in this world, this check is skipped.

@@ -1,3 +1,4 @@
+using System.Linq;
 using TMPro;
 using Xunit;
 
@@ -15,5 +16,12 @@ public class LoginTests
         game.Do("type Login/Password pilot123", "click Login/LoginButton");
         Assert.True(game.Until(() => Scene.Find("Character").activeSelf));
         Assert.False(Scene.Find("Login").activeSelf);
+
+        // A second client logging in to that account in other letter case is refused.
+        var other = Unity.NetCode.ClientServerBootstrap.CreateClientWorld("ClientWorld1");
+        var em = other.EntityManager;
+        em.AddComponentData(em.CreateEntity(), new AuthCredentials { Username = "Player_One", Password = "pilot123" });
+        Assert.True(game.Until(() => em.CreateEntityQuery(typeof(AuthFailureEvent)).ToComponentDataArray<AuthFailureEvent>(Unity.Collections.Allocator.Temp)
+            .ToArray().Any(f => f.ErrorMessage.ToString() == "Account already logged in")));
     }
 }
