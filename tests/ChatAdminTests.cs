@@ -46,6 +46,10 @@ public class ChatAdminTests
 
         Send(other, new ChatMessageRequest { Message = "hi pilot" });
         Assert.True(game.Until(() => Lines("miner: hi pilot") == 1));
+
+        // A line past the 61 UTF-8 bytes a message holds is cut on a whole character, not lost.
+        game.Do("key enter", "type Player/Chat/Input " + string.Concat(Enumerable.Repeat("こんにちは", 5)), "key enter");
+        Assert.True(game.Until(() => Lines("pilot: " + string.Concat(Enumerable.Repeat("こんにちは", 4))) == 1));
     }
 
     [Fact]
