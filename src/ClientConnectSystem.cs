@@ -69,7 +69,8 @@ public partial struct ClientConnectSystem : ISystem
             var endpoint = NetworkEndpoint.Parse(
                 resolvedAddress.ToString(),
                 port,
-                NetworkFamily.Ipv4
+                resolvedAddress.AddressFamily == AddressFamily.InterNetworkV6
+                    ? NetworkFamily.Ipv6 : NetworkFamily.Ipv4
             );
 
             Debug.Log($"[ClientConnect] Connecting to {resolvedAddress}:{port}");
