@@ -204,11 +204,11 @@ public partial class ServerAccountDeletionSystem : SystemBase
 
         // Periodically ask the Node service for deletions that are still pending.
         // A new poll starts only after the previous one has completed.
-        if (_recoveryTask == null && Time.realtimeSinceStartup >= _nextRecoveryTime)
+        if (_recoveryTask == null && UnityEngine.Time.realtimeSinceStartup >= _nextRecoveryTime)
         {
             // The next poll time is counted from the start of this poll, so after a slow poll the
             // next one may start at once.
-            _nextRecoveryTime = Time.realtimeSinceStartup + RecoveryPollSeconds;
+            _nextRecoveryTime = UnityEngine.Time.realtimeSinceStartup + RecoveryPollSeconds;
             _recoveryTask = NodeAuthService.GetPendingDeletionsAsync();
         }
         if (_recoveryTask != null && _recoveryTask.IsCompleted)
@@ -231,7 +231,7 @@ public partial class ServerAccountDeletionSystem : SystemBase
                     if (pending == null
                         || string.IsNullOrWhiteSpace(pending.accountId)
                         || !System.Guid.TryParse(pending.operationId, out _)
-                        || System.Text.Encoding.UTF8.GetByteCount(pending.accountId) > 63)
+                        || System.Text.Encoding.UTF8.GetByteCount(pending.accountId) > 61)
                     {
                         continue;
                     }
@@ -275,12 +275,12 @@ public partial class ServerAccountDeletionSystem : SystemBase
                     else if (!_ackTasks.ContainsKey(accountId)
                         && (!_nextAckRetryTime.TryGetValue(
                                 accountId, out var retryAfter)
-                            || Time.realtimeSinceStartup >= retryAfter))
+                            || UnityEngine.Time.realtimeSinceStartup >= retryAfter))
                     {
                         // The retry time is set when the ACK starts. A failed ACK waits until 30 s
                         // after that start, e.g. started at t=100, no new ACK before t=130.
                         _nextAckRetryTime[accountId] =
-                            Time.realtimeSinceStartup + RecoveryPollSeconds;
+                            UnityEngine.Time.realtimeSinceStartup + RecoveryPollSeconds;
                         _ackTasks[accountId] = NodeAuthService.AcknowledgeDeletionAsync(
                             accountId, recovered.Value);
                         Debug.Log($"[AccountDeletion] ACK started: {accountId}");
