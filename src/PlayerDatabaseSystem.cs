@@ -360,7 +360,7 @@ public partial class PlayerDatabaseSystem : SystemBase
                 continue;
 
             SavePlayerToFile(player);
-            _lastSaveTime[accountId] = currentTime + GetSaveInterval(player);
+            _lastSaveTime[accountId] = currentTime;
             _isDirty[accountId] = false;
             savedThisFrame++;
         }
@@ -488,17 +488,20 @@ public partial class PlayerDatabaseSystem : SystemBase
         return new FixedList512Bytes<FixedString64Bytes>();
     }
 
-    public void AddShipToPlayer(FixedString64Bytes accountId, FixedString64Bytes shipId)
+    public bool AddShipToPlayer(FixedString64Bytes accountId, FixedString64Bytes shipId)
     {
         if (_accountIdToIndex.TryGetValue(accountId, out int index))
         {
             var player = _playersList[index];
-            // The fixed list holds only a handful of 64-byte ids, and Add past its capacity
-            // throws.
+            // The fixed list holds only seven 64-byte ids; a full list refuses the ship.
+            if (player.OwnedShipIds.Length >= player.OwnedShipIds.Capacity)
+                return false;
             player.OwnedShipIds.Add(shipId);
             _playersList[index] = player;
             MarkDirty(accountId);
+            return true;
         }
+        return false;
     }
 
     public bool RemoveShipFromPlayer(FixedString64Bytes accountId, FixedString64Bytes shipId)
