@@ -64,7 +64,7 @@ public partial class AdminClientSystem : SystemBase
         }
 
         // A null targetName throws here; the default is empty.
-        if (targetName.Length > 64)
+        if (System.Text.Encoding.UTF8.GetByteCount(targetName) > 61)
         {
             Debug.LogWarning("[ADMIN] Target name is too long.");
             return;

@@ -52,8 +52,8 @@ public class AdminConsoleUI : MonoBehaviour
     }
 
     /// <summary>
-    /// AdminAccessReceived is static, so the handler must be removed before this object is
-    /// destroyed, or the event keeps calling into it.
+    /// AdminAccessReceived is static, so the handler is added on enable and removed on disable and
+    /// destroy, or the event keeps calling into a disabled or destroyed object.
     /// </summary>
     private void OnEnable()
     {
@@ -156,6 +156,10 @@ public class AdminConsoleUI : MonoBehaviour
 
     private void OpenPanel()
     {
+        // A second grant while open keeps the saved cursor state.
+        if (isOpen)
+            return;
+
         Debug.Log("[ADMIN UI] Opening Admin Panel.");
 
         // Saved before the cursor is unlocked, so closing or disabling restores whatever mode the
@@ -190,6 +194,9 @@ public class AdminConsoleUI : MonoBehaviour
     private void OnDisable()
     {
         Debug.Log("[ADMIN UI] OnDisable called.");
+
+        AdminClientSystem.AdminAccessReceived -=
+            OnAdminAccessReceived;
 
         if (isOpen)
         {

@@ -104,9 +104,12 @@ public class CharSelectionUI : MonoBehaviour
         if (_isQuitting) return;
 
         // isReady gates ShowCharacter. Clearing _waitingForResponse stops polling for a request
-        // made before the last disable.
+        // made before the last disable, so isJoining and the button are reset with it.
         isReady = true;
         _waitingForResponse = false;
+        isJoining = false;
+        if (joinButton != null)
+            joinButton.interactable = true;
 
         if (preview != null)
         {
@@ -197,7 +200,7 @@ public class CharSelectionUI : MonoBehaviour
             errorText.text = "";
 
         // Lowercased before sending, so "Bob" and "bob" produce the same request.
-        string playerName = playerNameInput.text.ToLower();
+        string playerName = playerNameInput.text.ToLowerInvariant();
         string accountId = LoginCache.Username;
 
         if (string.IsNullOrEmpty(playerName))

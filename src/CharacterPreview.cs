@@ -18,6 +18,7 @@ public class CharacterPreview : MonoBehaviour
     private GameObject currentCharacter;
     private bool isDragging = false;
     private float lastMouseX;
+    private RenderTexture createdTexture;
 
     void Start()
     {
@@ -25,7 +26,7 @@ public class CharacterPreview : MonoBehaviour
         {
             // 512x512 with a 16-bit depth buffer. It is created only when the camera has no
             // target. OnEnable runs the same check, so whichever runs first creates it.
-            previewCamera.targetTexture = new UnityEngine.RenderTexture(512, 512, 16);
+            previewCamera.targetTexture = createdTexture = new UnityEngine.RenderTexture(512, 512, 16);
         }
 
         if (previewImage != null && previewCamera != null)
@@ -133,7 +134,8 @@ public class CharacterPreview : MonoBehaviour
 
     void Update()
     {
-        if (isDragging)
+        // Smoothing goes on after the drag ends, until the model reaches the target rotation.
+        if (isDragging || currentRotation != targetRotation)
         {
             // Yumuşatma (smoothening) uygular
             currentRotation = Quaternion.Slerp(currentRotation, targetRotation, 
@@ -149,6 +151,9 @@ public class CharacterPreview : MonoBehaviour
     private void OnDestroy()
     {
         ClearPreview();
+        // Only the texture made here is released; one set on the camera belongs to the scene.
+        if (createdTexture != null)
+            Destroy(createdTexture);
     }
 
     /// <summary>
@@ -169,7 +174,7 @@ public class CharacterPreview : MonoBehaviour
         // Canvas aktifleştiğinde kamerayı ve RawImage'ı yeniden ayarla
         if (previewCamera != null && previewCamera.targetTexture == null)
         {
-            previewCamera.targetTexture = new RenderTexture(512, 512, 16);
+            previewCamera.targetTexture = createdTexture = new RenderTexture(512, 512, 16);
         }
 
         if (previewImage != null && previewCamera != null)

@@ -35,6 +35,8 @@ public partial class GoInGameRequestSystem : SystemBase
         // Commands recorded here play back at the start of the next simulation frame. The
         // EntityManager checks below therefore see state from before this update.
         var commandBuffer = _ecbSystem.CreateCommandBuffer();
+        // Selection data added in this update is not visible yet, so joins are tracked here too.
+        var joinedThisUpdate = new System.Collections.Generic.HashSet<Entity>();
         
         // Process requests
         foreach (var (requestSource, request, entity) in 
@@ -47,7 +49,8 @@ public partial class GoInGameRequestSystem : SystemBase
                 var sourceConnection = requestSource.ValueRO.SourceConnection;
                 
                 // Check if already in game
-                if (EntityManager.HasComponent<CharacterSelectionData>(sourceConnection))
+                if (EntityManager.HasComponent<CharacterSelectionData>(sourceConnection)
+                    || joinedThisUpdate.Contains(sourceConnection))
                 {
                     // A connection that already has selection data gets no reply; its request is
                     // just dropped.
@@ -66,11 +69,11 @@ public partial class GoInGameRequestSystem : SystemBase
                 
                 var authenticatedAccount = EntityManager.GetComponentData<AuthenticatedAccount>(sourceConnection);
                 // Accounts are keyed in lowercase, so "Bob" and "bob" share one stored record.
-                string accountKey = authenticatedAccount.Username.ToString().ToLower();
+                string accountKey = authenticatedAccount.Username.ToString().ToLowerInvariant();
                 
                 FixedString64Bytes playerName = request.ValueRO.PlayerName;
                 // The character name is checked and stored in lowercase too.
-                string playerNameStr = playerName.ToString().ToLower();
+                string playerNameStr = playerName.ToString().ToLowerInvariant();
                 FixedString64Bytes playerNameKey = playerNameStr;
                 FixedString64Bytes accountId = accountKey;
                 
@@ -150,6 +153,7 @@ public partial class GoInGameRequestSystem : SystemBase
                 }
                 
                 // Store character selection data
+                joinedThisUpdate.Add(sourceConnection);
                 commandBuffer.AddComponent(sourceConnection, new CharacterSelectionData
                 {
                     CharacterName = playerNameKey,

@@ -157,6 +157,7 @@ public class LoginUIBridge : MonoBehaviour
         // Guard against empty accountId
         if (string.IsNullOrEmpty(accountId))
         {
+            if (loginCanvas != null) loginCanvas.SetActive(true);
             _isProcessing = false;
             yield break;
         }
@@ -182,6 +183,7 @@ public class LoginUIBridge : MonoBehaviour
         {
             if (connectionQuery.IsEmptyIgnoreFilter)
             {
+                if (loginCanvas != null) loginCanvas.SetActive(true);
                 _isProcessing = false;
                 yield break;
             }
@@ -291,7 +293,7 @@ public class LoginUIBridge : MonoBehaviour
 
         if (errorText != null) errorText.text = "Logging in...";
 
-        string cleanUser = user.text.ToLower();
+        string cleanUser = user.text.ToLowerInvariant();
         string inputPassword = password.text;
         LoginCache.Username = cleanUser;
         LoginCache.Password = inputPassword;
