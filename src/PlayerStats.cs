@@ -10,11 +10,11 @@ using Unity.Collections;
 [GhostComponent]
 public struct PlayerStats : IComponentData
 {
-    public float MoveSpeed;
-    public float RunSpeed;
-    public float BackwardSpeed;
-    public float RotateSpeed;
-    public float JumpForce;
+    [GhostField] public float MoveSpeed;
+    [GhostField] public float RunSpeed;
+    [GhostField] public float BackwardSpeed;
+    [GhostField] public float RotateSpeed;
+    [GhostField] public float JumpForce;
     [GhostField] public byte IsRunning;
     public byte RunToggle;
 

@@ -95,6 +95,12 @@ public class ShipTradingUI : MonoBehaviour
             transactionPanel.SetActive(false);
     }
 
+    // Turning the object off stops a delayed buy check, so Confirm may start one again.
+    void OnDisable()
+    {
+        isBuyCheckPending = false;
+    }
+
     /// <summary>
     /// Prefers the first Netcode client world. If none is registered, it takes the first world
     /// whose name has "Client" but not "Server". When nothing matches, nothing is cached, so the
