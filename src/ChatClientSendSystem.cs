@@ -62,21 +62,19 @@ public partial class ChatClientSendSystem : SystemBase
 
         while (_pendingMessages.TryDequeue(out string msg))
         {
-            // A message holds 61 UTF-8 bytes; longer text is cut there, back to a whole character.
-            var utf8 = System.Text.Encoding.UTF8.GetBytes(msg);
-            int cut = System.Math.Min(utf8.Length, 61);
-            while (cut < utf8.Length && (utf8[cut] & 0xC0) == 0x80) cut--;
-            msg = System.Text.Encoding.UTF8.GetString(utf8, 0, cut);
+            // A message holds 61 UTF-8 bytes; longer text is cut there, at a whole character.
+            var message = new FixedString64Bytes();
+            message.CopyFromTruncated(msg);
             var entity = _ecb.CreateEntity();
             _ecb.AddComponent(entity, new ChatMessageRequest
             {
-                Message = new FixedString64Bytes(msg)
+                Message = message
             });
             _ecb.AddComponent(entity, new SendRpcCommandRequest
             {
                 TargetConnection = connectionEntity
             });
-            Debug.Log($"[Chat] Sent: {msg}");
+            Debug.Log($"[Chat] Sent: {message}");
         }
 
         if (!_ecb.IsEmpty)

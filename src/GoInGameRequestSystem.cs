@@ -15,6 +15,8 @@ public partial class GoInGameRequestSystem : SystemBase
     /// </summary>
     private BeginSimulationEntityCommandBufferSystem _ecbSystem;
     private PlayerDatabaseSystem _playerDb;
+    // Connections that joined in this update: their selection data is not visible until playback.
+    private readonly System.Collections.Generic.HashSet<Entity> _joinedThisUpdate = new System.Collections.Generic.HashSet<Entity>();
     
     protected override void OnCreate()
     {
@@ -35,8 +37,7 @@ public partial class GoInGameRequestSystem : SystemBase
         // Commands recorded here play back at the start of the next simulation frame. The
         // EntityManager checks below therefore see state from before this update.
         var commandBuffer = _ecbSystem.CreateCommandBuffer();
-        // Selection data added in this update is not visible yet, so joins are tracked here too.
-        var joinedThisUpdate = new System.Collections.Generic.HashSet<Entity>();
+        _joinedThisUpdate.Clear();
         
         // Process requests
         foreach (var (requestSource, request, entity) in 
@@ -50,7 +51,7 @@ public partial class GoInGameRequestSystem : SystemBase
                 
                 // Check if already in game
                 if (EntityManager.HasComponent<CharacterSelectionData>(sourceConnection)
-                    || joinedThisUpdate.Contains(sourceConnection))
+                    || _joinedThisUpdate.Contains(sourceConnection))
                 {
                     // A connection that already has selection data gets no reply; its request is
                     // just dropped.
@@ -153,7 +154,7 @@ public partial class GoInGameRequestSystem : SystemBase
                 }
                 
                 // Store character selection data
-                joinedThisUpdate.Add(sourceConnection);
+                _joinedThisUpdate.Add(sourceConnection);
                 commandBuffer.AddComponent(sourceConnection, new CharacterSelectionData
                 {
                     CharacterName = playerNameKey,

@@ -282,9 +282,7 @@ public class PlayerInventoryUI : MonoBehaviour
         {
             // Fallback: takes the ghost with PlayerVisualData whose owner is this connection, so
             // another player's ghost is never picked.
-            var idQuery = entityManager.CreateEntityQuery(typeof(NetworkId));
-            int localId = idQuery.IsEmptyIgnoreFilter ? 0 : idQuery.GetSingleton<NetworkId>().Value;
-            idQuery.Dispose();
+            int localId = ShipController.GetLocalNetworkId(entityManager);
 
             var query2 = entityManager.CreateEntityQuery(
                 ComponentType.ReadOnly<PlayerVisualData>(),

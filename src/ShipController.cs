@@ -256,7 +256,7 @@ public class ShipController : MonoBehaviour
     public static int GetLocalNetworkId(EntityManager em)
     {
         // GetSingleton below throws if more than one NetworkId exists in the world.
-        var query = em.CreateEntityQuery(typeof(NetworkId));
+        using var query = em.CreateEntityQuery(typeof(NetworkId));
 
         if (query.IsEmptyIgnoreFilter)
             return 0;

@@ -45,8 +45,10 @@ namespace NPCSystem
 
             var em = clientWorld.EntityManager;
 
-            bool hasNetwork = false;
+            // Once the connection has been in game for a second, the scan below is not repeated.
+            bool hasNetwork = timer >= 1f;
 
+            if (!hasNetwork)
             {
                 // Spawning waits until some entity carries NetworkStreamInGame, meaning the
                 // connection is in game.
