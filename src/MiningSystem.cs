@@ -139,17 +139,11 @@ public partial struct MiningSystem : ISystem
                 resourceEntity,
                 resource);
 
-            PlayerMinerals oldMinerals =
-                state.EntityManager.GetComponentData<PlayerMinerals>(playerEntity);
-
             AddMineralToPlayer(
                 playerEntity,
                 resourceType,
                 mined,
                 ref state);
-
-            PlayerMinerals updated =
-                state.EntityManager.GetComponentData<PlayerMinerals>(playerEntity);
 
             Entity successResult = ecb.CreateEntity();
 

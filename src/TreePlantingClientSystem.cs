@@ -12,8 +12,7 @@ public partial struct TreePlantingClientSystem : ISystem
         // missing chat manager counts as unfocused.
         if (ChatUIManager.Instance == null || !ChatUIManager.Instance.IsChatFocused())
         {
-            if (Keyboard.current != null && Keyboard.current.pKey.wasPressedThisFrame ||
-                Keyboard.current != null && Keyboard.current.pKey.wasPressedThisFrame)
+            if (Keyboard.current != null && Keyboard.current.pKey.wasPressedThisFrame)
             {
                 var entity = state.EntityManager.CreateEntity();
                 state.EntityManager.AddComponentData(entity, new PlantTreeRequestRpc());
