@@ -55,7 +55,7 @@ public partial struct ClientMiningSystem : ISystem
         }
 
         // Process response
-        var ecb2 = new EntityCommandBuffer(Unity.Collections.Allocator.Temp);
+        var responseEcb = new EntityCommandBuffer(Unity.Collections.Allocator.Temp);
 
         // If several responses arrive in one frame, they are handled in order and the last one
         // decides the state.
@@ -111,8 +111,8 @@ public partial struct ClientMiningSystem : ISystem
             }
 
             // Response entities cannot be destroyed during the query, so they are deferred to
-            // ecb2.
-            ecb2.DestroyEntity(entity);
+            // responseEcb.
+            responseEcb.DestroyEntity(entity);
         }
 
         foreach (var (result, entity) in SystemAPI
@@ -122,11 +122,11 @@ public partial struct ClientMiningSystem : ISystem
             InteractionPrompt.Instance?.ShowPrompt(result.ValueRO.Success
                 ? $"Mined {result.ValueRO.MineralsMined} {result.ValueRO.MineralType}"
                 : $"No {result.ValueRO.MineralType} left");
-            ecb2.DestroyEntity(entity);
+            responseEcb.DestroyEntity(entity);
         }
 
-        ecb2.Playback(state.EntityManager);
-        ecb2.Dispose();
+        responseEcb.Playback(state.EntityManager);
+        responseEcb.Dispose();
 
         // Afișează prompt-ul mining pentru resursa SPECIFICĂ
         if (isInRange && !promptShown && !isMining && targetResourceId != -1)

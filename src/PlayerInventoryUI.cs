@@ -284,13 +284,13 @@ public class PlayerInventoryUI : MonoBehaviour
             // another player's ghost is never picked.
             int localId = ShipController.GetLocalNetworkId(entityManager);
 
-            var query2 = entityManager.CreateEntityQuery(
+            var playerQuery = entityManager.CreateEntityQuery(
                 ComponentType.ReadOnly<PlayerVisualData>(),
                 ComponentType.ReadOnly<GhostInstance>(),
                 ComponentType.ReadOnly<GhostOwner>()
             );
 
-            var players = query2.ToEntityArray(Unity.Collections.Allocator.Temp);
+            var players = playerQuery.ToEntityArray(Unity.Collections.Allocator.Temp);
 
             foreach (var player in players)
             {
@@ -304,7 +304,7 @@ public class PlayerInventoryUI : MonoBehaviour
                 }
             }
 
-            query2.Dispose();
+            playerQuery.Dispose();
         }
     }
 
