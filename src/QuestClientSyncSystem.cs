@@ -7,8 +7,6 @@ using Unity.Collections;
 [WorldSystemFilter(WorldSystemFilterFlags.ClientSimulation)]
 public partial class QuestClientSyncSystem : SystemBase
 {
-    private bool _hasLogged = false;
-
     [UnityEngine.Scripting.Preserve]
     protected override void OnCreate()
     {
@@ -20,11 +18,6 @@ public partial class QuestClientSyncSystem : SystemBase
     [UnityEngine.Scripting.Preserve]
     protected override void OnUpdate()
     {
-        if (!_hasLogged)
-        {
-            _hasLogged = true;
-        }
-
         // RPC entities cannot be destroyed while the query iterates them, so destruction is queued
         // here and played back after the loop.
         var ecb = new EntityCommandBuffer(Unity.Collections.Allocator.Temp);
@@ -74,7 +67,7 @@ public partial class QuestClientSyncSystem : SystemBase
                 });
                 Debug.Log($"[QUEST CLIENT] Synced {questName} | XP: {xp} | Credits: {credits}");
                 // Write the active quest onto the matching character entity
-                foreach (var (data, entity1) in
+                foreach (var (data, characterEntity) in
                     SystemAPI.Query<RefRO<CharacterSelectionData>>()
                         .WithEntityAccess())
                 {
@@ -88,7 +81,7 @@ public partial class QuestClientSyncSystem : SystemBase
                     updated.ActiveQuestObjectiveCurrent = current;
                     updated.ActiveQuestObjectiveRequired = required;
                     updated.ActiveQuestObjectiveDesc = new FixedString128Bytes(objDesc);
-                    EntityManager.SetComponentData(entity1, updated);
+                    EntityManager.SetComponentData(characterEntity, updated);
                     break;
                 }
 

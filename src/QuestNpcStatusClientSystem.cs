@@ -17,12 +17,12 @@ public partial class QuestNpcStatusClientSystem : SystemBase
         // and played back after the loop.
         var ecb = new EntityCommandBuffer(Unity.Collections.Allocator.Temp);
 
-        foreach (var (req, entity) in SystemAPI
+        foreach (var (response, entity) in SystemAPI
                 .Query<RefRO<QuestNpcStatusResponseRpc>>()
                 .WithAll<ReceiveRpcCommandRequest, QuestNpcStatusResponseRpc>()
                 .WithEntityAccess())
         {
-            var rpc = req.ValueRO;
+            var rpc = response.ValueRO;
             string npcId = rpc.NPCId.ToString();
             string questId = rpc.QuestId.ToString();
             NPCQuestStatus status = rpc.Status;

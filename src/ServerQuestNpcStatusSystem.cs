@@ -91,14 +91,14 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
             
             // Determine task status for this player
             NPCQuestStatus taskStatus = NPCQuestStatus.Available;
-            string activeQuestId = npcData.QuestId.ToString();
+            string npcQuestId = npcData.QuestId.ToString();
 
             // Quests the player has finished are kept in the CompletedQuest buffer
             if (em.HasBuffer<CompletedQuest>(playerEntity))
             {
                 foreach (var completed in em.GetBuffer<CompletedQuest>(playerEntity))
                 {
-                    if (completed.QuestId.ToString() == activeQuestId)
+                    if (completed.QuestId.ToString() == npcQuestId)
                         taskStatus = NPCQuestStatus.Completed;
                 }
             }
@@ -108,10 +108,10 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
                 SystemAPI.Query<RefRO<Quest>, RefRO<AssignedToPlayer>>()
                     .WithEntityAccess())
             {
-                var questDef = questRef.ValueRO;
-                string questId = questDef.QuestId.ToString();
+                var quest = questRef.ValueRO;
+                string questId = quest.QuestId.ToString();
 
-                if (assigned.ValueRO.PlayerEntity != playerEntity || questId != activeQuestId) continue;
+                if (assigned.ValueRO.PlayerEntity != playerEntity || questId != npcQuestId) continue;
 
                 // Check if player completed this quest
                 if (AreAllQuestObjectivesComplete(em, playerEntity, questId))
@@ -120,7 +120,7 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
 
                     Debug.Log($"[QUEST NPC STATUS] NPC={npcIdStr}, Player={playerEntity.Index}, Quest={questId}, TaskComplete=true");
                 }
-                else if (questDef.State == QuestState.Active)
+                else if (quest.State == QuestState.Active)
                 {
                     taskStatus = NPCQuestStatus.Active;
                     Debug.Log($"[QUEST NPC STATUS] NPC={npcIdStr}, Player={playerEntity.Index}, Quest={questId} not all objectives complete");
@@ -131,7 +131,7 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
             var responseRpc = new QuestNpcStatusResponseRpc
             {
                 NPCId = npcIdStr,
-                QuestId = activeQuestId,
+                QuestId = npcQuestId,
                 Status = taskStatus
             };
 
@@ -146,7 +146,7 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
 
     private bool AreAllQuestObjectivesComplete(EntityManager em, Entity playerEntity, string questId)
     {
-        Quest questDef = default;
+        Quest quest = default;
         Entity questEntity = Entity.Null;
         bool found = false;
 
@@ -155,7 +155,7 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
         {
             if (assigned.ValueRO.PlayerEntity == playerEntity && q.ValueRO.QuestId.ToString() == questId)
             {
-                questDef = q.ValueRO;
+                quest = q.ValueRO;
                 questEntity = qEntity;
                 found = true;
                 break;
@@ -164,7 +164,7 @@ public partial class ServerQuestNpcStatusSystem : SystemBase
 
         if (!found) return false; // Quest missing
 
-        if (questDef.State != QuestState.Active)
+        if (quest.State != QuestState.Active)
             return false;
 
         if (!em.HasBuffer<QuestObjective>(questEntity)) return false;
