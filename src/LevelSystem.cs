@@ -44,8 +44,7 @@ public partial class LevelSystem : SystemBase
             int oldLevel = levelData.CurrentLevel;
 
             // Add to total experience
-            int previousTotalXP = expData.TotalXP;
-            expData.TotalXP = previousTotalXP + request.Amount;
+            expData.TotalXP += request.Amount;
 
             // Track XP source
             if (request.Source.ToString() == "QUEST")

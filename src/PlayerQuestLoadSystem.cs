@@ -44,11 +44,10 @@ public partial class PlayerQuestLoadSystem : SystemBase
             var buffer = EntityManager.AddBuffer<QuestObjective>(questEntity);
             foreach (var obj in questSave.Objectives)
             {
-                string description = "";
                 buffer.Add(new QuestObjective
                 {
                     ObjectiveId = obj.ObjectiveId,
-                    Description = description,
+                    Description = "",
                     CurrentAmount = obj.CurrentAmount,
                     RequiredAmount = obj.RequiredAmount,
                     IsComplete = obj.IsComplete

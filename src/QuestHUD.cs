@@ -76,7 +76,9 @@ public class QuestHUD : MonoBehaviour
             refreshTimer = 0f;
             RefreshQuestDisplay();
         }
-    }    /// <summary>
+    }
+
+    /// <summary>
     /// Show the quest HUD
     /// </summary>
     public void ShowHUD()
@@ -117,7 +119,9 @@ public class QuestHUD : MonoBehaviour
                 query.Dispose();
             }
         }
-    }    private int GetLocalNetworkId()
+    }
+
+    private int GetLocalNetworkId()
     {
         foreach (var world in World.All)
         {
@@ -137,7 +141,9 @@ public class QuestHUD : MonoBehaviour
         }
         // 0 when no client world has a connection yet.
         return 0;
-    }    /// <summary>
+    }
+
+    /// <summary>
     /// Refresh quest display from QuestClientBuffer
     /// PURE BUFFER DRIVEN - No local tracking
     /// </summary>
@@ -252,8 +258,7 @@ public class QuestHUD : MonoBehaviour
             if (entityManager.HasComponent<CharacterSelectionData>(playerEntity))
             {
                 var selectionData = entityManager.GetComponentData<CharacterSelectionData>(playerEntity);
-                string playerName = selectionData.CharacterName.ToString();
-                return playerName;
+                return selectionData.CharacterName.ToString();
             }
         }
         

@@ -13,7 +13,6 @@ namespace NPCSystem
         private Animator animator;
         private EntityManager entityManager;
         private EntityPositionFollower follower;
-        private bool hasLogged = false;
 
         void Start()
         {
@@ -39,11 +38,6 @@ namespace NPCSystem
                 var state = entityManager.GetComponentData<NPCAnimationState>(follower.Entity);
                 // The state is stored as a byte: 1 means moving, and any other value plays idle.
                 bool isMoving = state.IsMoving == 1;
-
-                if (!hasLogged)
-                {
-                    hasLogged = true;
-                }
 
                 if (animator != null && animator.runtimeAnimatorController != null)
                 {

@@ -41,13 +41,11 @@ public class NPCStatsAuthoring : MonoBehaviour
             // not read.
             AddBlobAsset(ref capsule, out colliderHash);
             
-            Entity colliderEntity = entity;
-            
-            AddComponent(colliderEntity, new PhysicsCollider
+            AddComponent(entity, new PhysicsCollider
             {
                 Value = capsule
             });
-            AddSharedComponent(colliderEntity, new PhysicsWorldIndex());
+            AddSharedComponent(entity, new PhysicsWorldIndex());
         }
     }
 }
