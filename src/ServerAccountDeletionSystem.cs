@@ -256,9 +256,9 @@ public partial class ServerAccountDeletionSystem : SystemBase
         {
             // Nothing in this loop may add to or remove from _deletionOperations, because the loop
             // enumerates it directly.
-            foreach (var recovered in _deletionOperations)
+            foreach (var operation in _deletionOperations)
             {
-                var accountId = recovered.Key;
+                var accountId = operation.Key;
                 var account = new FixedString64Bytes(accountId);
 
                 // Accounts already cleaned locally are acknowledged to the
@@ -282,7 +282,7 @@ public partial class ServerAccountDeletionSystem : SystemBase
                         _nextAckRetryTime[accountId] =
                             UnityEngine.Time.realtimeSinceStartup + RecoveryPollSeconds;
                         _ackTasks[accountId] = NodeAuthService.AcknowledgeDeletionAsync(
-                            accountId, recovered.Value);
+                            accountId, operation.Value);
                         Debug.Log($"[AccountDeletion] ACK started: {accountId}");
                     }
                     continue;
