@@ -154,13 +154,10 @@ public partial class AdminCommandSystem : SystemBase
             Debug.Log(
                 "[ADMIN SERVER] Admin player ownership verified.");
 
-            FixedString64Bytes targetNameFixed =
-                rpc.ValueRO.TargetName;
-
             // Surrounding whitespace is removed. A name that is empty after trimming finds no
             // player.
             string targetName =
-                targetNameFixed
+                rpc.ValueRO.TargetName
                     .ToString()
                     .Trim();
 

@@ -72,9 +72,8 @@ public partial class GoInGameRequestSystem : SystemBase
                 // Accounts are keyed in lowercase, so "Bob" and "bob" share one stored record.
                 string accountKey = authenticatedAccount.Username.ToString().ToLowerInvariant();
                 
-                FixedString64Bytes playerName = request.ValueRO.PlayerName;
                 // The character name is checked and stored in lowercase too.
-                string playerNameStr = playerName.ToString().ToLowerInvariant();
+                string playerNameStr = request.ValueRO.PlayerName.ToString().ToLowerInvariant();
                 FixedString64Bytes playerNameKey = playerNameStr;
                 FixedString64Bytes accountId = accountKey;
                 
