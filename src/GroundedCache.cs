@@ -1,7 +1,0 @@
-using Unity.Entities;
-using Unity.NetCode;
-
-using Unity.Collections;
-
-using System.Runtime.CompilerServices;
-
