@@ -41,9 +41,7 @@ public class PlayerHealthAuthoring : MonoBehaviour
             // The blob's lifetime follows the baked data. The hash is unused.
             AddBlobAsset(ref capsule, out colliderHash);
             
-            Entity colliderEntity = entity;
-            
-            AddComponent(colliderEntity, new PhysicsCollider
+            AddComponent(entity, new PhysicsCollider
             {
                 Value = capsule
             });
