@@ -86,7 +86,7 @@ public partial class SpawnSystem : SystemBase
 
         // Only in-game connections that are ready and not yet tagged PlayerSpawned match. The tag
         // added at the end excludes them afterwards.
-        foreach (var (networkId, selectionData, requestEntity) in
+        foreach (var (networkId, selectionData, connectionEntity) in
             SystemAPI.Query<RefRO<NetworkId>, RefRO<CharacterSelectionData>>()
             .WithAll<PlayerReadyToSpawn, NetworkStreamInGame>()
             .WithNone<PlayerSpawned>()
@@ -219,8 +219,8 @@ public partial class SpawnSystem : SystemBase
             ecb.AddComponent(characterEntity, new PhysicsCollider { Value = _capsuleCollider });
             ecb.AddSharedComponent(characterEntity, new PhysicsWorldIndex());
             // Points the connection's commands at the new character.
-            ecb.SetComponent(requestEntity, new CommandTarget { targetEntity = characterEntity });
-            ecb.AddComponent<PlayerSpawned>(requestEntity);
+            ecb.SetComponent(connectionEntity, new CommandTarget { targetEntity = characterEntity });
+            ecb.AddComponent<PlayerSpawned>(connectionEntity);
         }
 
         ecb.Playback(EntityManager);

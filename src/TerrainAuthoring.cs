@@ -80,7 +80,7 @@ public class TerrainAuthoring : MonoBehaviour
             // X and Z are the spacing between samples: N samples span N - 1 cells. A 1000-wide
             // terrain at resolution 513 gives 1000 / 512 ≈ 1.95 per cell. Y is the full height
             // because GetHeights returns values from 0 to 1.
-            float3 size = new float3(
+            float3 scale = new float3(
                 terrainData.size.x / (heightmapResolution - 1),
                 terrainData.size.y,
                 terrainData.size.z / (heightmapResolution - 1));
@@ -113,7 +113,7 @@ public class TerrainAuthoring : MonoBehaviour
             physicsCollider.Value = Unity.Physics.TerrainCollider.Create(
                 flatHeights,
                 resolution,
-                size,
+                scale,
                 method,
                 filter);
 

@@ -91,7 +91,7 @@ public class TerrainRuntimeCollision : MonoBehaviour
 
         // Spacing is step source cells, so each sample sits where it was read: 1000 / 512 * 4 ≈ 7.81
         // per cell.
-        float3 terrainSize = new float3(
+        float3 terrainScale = new float3(
             terrainData.size.x * downSampleStep / (heightmapResolution - 1),
             terrainData.size.y,
             terrainData.size.z * downSampleStep / (heightmapResolution - 1));
@@ -100,7 +100,7 @@ public class TerrainRuntimeCollision : MonoBehaviour
         cachedCollider = Unity.Physics.TerrainCollider.Create(
             sampledHeights,
             new int2(sampledResolution, sampledResolution),
-            terrainSize,
+            terrainScale,
             Unity.Physics.TerrainCollider.CollisionMethod.Triangles);
 
         sampledHeights.Dispose();
