@@ -33,16 +33,16 @@ public partial struct ShipMovementSystem : ISystem
                 forwardSpeed = SystemAPI.GetComponent<ShipSpeed>(entity).Value;
 
             // Throttle applies acceleration; no throttle → exponential decay
-            float targetThrottle = 0f;
+            float targetSpeed = 0f;
             // Forward tops out at 15 units/s and reverse at 10.
-            if (throttle > 0f) targetThrottle = throttle * 15f;
-            else if (throttle < 0f) targetThrottle = throttle * 10f;
+            if (throttle > 0f) targetSpeed = throttle * 15f;
+            else if (throttle < 0f) targetSpeed = throttle * 10f;
 
-            if (math.abs(targetThrottle) > 0.1f)
+            if (math.abs(targetSpeed) > 0.1f)
             {
                 // Each update closes a dt share of the gap: at dt 0.02, speed 0 toward 15 becomes
                 // 0.3.
-                forwardSpeed = math.lerp(forwardSpeed, targetThrottle, dt * 1f);
+                forwardSpeed = math.lerp(forwardSpeed, targetSpeed, dt * 1f);
             }
             else
             {

@@ -906,10 +906,10 @@ public class ShipTradingUI : MonoBehaviour
         var clientEm = GetEntityManager();
         if (!IsEntityManagerValid(clientEm)) return;
 
-        Entity ecb = clientEm.CreateEntity();
-        clientEm.AddComponent<SendRpcCommandRequest>(ecb);
+        Entity rpcEntity = clientEm.CreateEntity();
+        clientEm.AddComponent<SendRpcCommandRequest>(rpcEntity);
 
-        clientEm.AddComponentData(ecb, new PurchaseShipRequest
+        clientEm.AddComponentData(rpcEntity, new PurchaseShipRequest
         {
             PlayerEntity = playerEntity,
             ShipID = new FixedString64Bytes(ship.shipID),
@@ -929,10 +929,10 @@ public class ShipTradingUI : MonoBehaviour
         var clientEm = GetEntityManager();
         if (!IsEntityManagerValid(clientEm)) return;
 
-        Entity ecb = clientEm.CreateEntity();
-        clientEm.AddComponent<SendRpcCommandRequest>(ecb);
+        Entity rpcEntity = clientEm.CreateEntity();
+        clientEm.AddComponent<SendRpcCommandRequest>(rpcEntity);
 
-        clientEm.AddComponentData(ecb, new SellShipRequest
+        clientEm.AddComponentData(rpcEntity, new SellShipRequest
         {
             PlayerEntity = playerEntity,
             ShipID = new FixedString64Bytes(ship.shipID)
