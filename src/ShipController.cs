@@ -261,7 +261,6 @@ public class ShipController : MonoBehaviour
         if (query.IsEmptyIgnoreFilter)
             return 0;
 
-        var networkId = query.GetSingleton<NetworkId>();
-        return networkId.Value;
+        return query.GetSingleton<NetworkId>().Value;
     }
 }

@@ -60,8 +60,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                 Debug.Log($"[ShipEnterConfirmationSystem] ✅ Server confirmed enter ShipID: {rpc.ShipID}");
                 
                 // Lookups below use this system's own world, as GetLocalPlayerEntity does.
-                var clientWorld = World;
-                var entityManager = clientWorld.EntityManager;
+                var entityManager = World.EntityManager;
 
                 using var clientQuery = entityManager.CreateEntityQuery(
                     ComponentType.ReadOnly<ShipOwner>());
@@ -97,7 +96,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                         // The offset turns with the ship: ship at (10,0,5) with no rotation puts
                         // the player at (12,1,5); after a 90° turn about Y the offset becomes
                         // (0,1,-2).
-                        var offset = new Unity.Mathematics.float3(2f, 1f, 0f);
+                        var offset = ShipServerSystem.SeatOffset;
                         var shipTransform = entityManager.GetComponentData<LocalTransform>(entities[j]);
                         var rotatedOffset = math.mul(shipTransform.Rotation, offset);
                         playerTransform.Position = shipTransform.Position + rotatedOffset;
@@ -124,10 +123,10 @@ public partial class ShipEnterConfirmationSystem : SystemBase
                     if (playerEntity != Entity.Null && 
                         entityManager.HasComponent<BoardingState>(playerEntity))
                     {
-                        var state2 = entityManager.GetComponentData<BoardingState>(playerEntity);
-                        state2.IsControlling = 1;
-                        state2.ShipEntity = entities[j];
-                        entityManager.SetComponentData(playerEntity, state2);
+                        var boardingState = entityManager.GetComponentData<BoardingState>(playerEntity);
+                        boardingState.IsControlling = 1;
+                        boardingState.ShipEntity = entities[j];
+                        entityManager.SetComponentData(playerEntity, boardingState);
                         
                         Debug.Log($"[ShipEnterConfirmationSystem] ✅ BoardingState updated for local player");
                     }
@@ -141,8 +140,7 @@ public partial class ShipEnterConfirmationSystem : SystemBase
             {
                 Debug.Log($"[ShipEnterConfirmationSystem] ✅ Server confirmed exit ShipID: {rpc.ShipID}");
                 
-                var clientWorld = World;
-                var entityManager = clientWorld.EntityManager;
+                var entityManager = World.EntityManager;
                 
                 // ✅ CĂUTĂ POZIȚIA DE LA SERVER (dacă există)
                 bool positionFound = false;

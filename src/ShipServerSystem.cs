@@ -17,7 +17,7 @@ public partial struct ShipServerSystem : ISystem
 {
     const int MaxShips = 4;
     // Where a boarded player sits in the ship's space, as ShipEnterConfirmationSystem places it.
-    static readonly float3 SeatOffset = new float3(2f, 1f, 0f);
+    internal static readonly float3 SeatOffset = new float3(2f, 1f, 0f);
 
     public void OnUpdate(ref SystemState state)
     {
