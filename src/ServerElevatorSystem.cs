@@ -62,9 +62,8 @@ public partial struct ServerElevatorSystem : ISystem
 
     private void SetCollisionWithPlayer(RefRW<PhysicsCollider> collider, bool enable)
     {
-        PhysicsCollider physicsCollider = collider.ValueRO;
         // A collider without a blob has no filter to edit.
-        if (!physicsCollider.IsValid)
+        if (!collider.ValueRO.IsValid)
             return;
 
         var playerLayer = LayerMask.NameToLayer("Player");
