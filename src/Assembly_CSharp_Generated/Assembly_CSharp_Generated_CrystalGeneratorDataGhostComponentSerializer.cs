@@ -493,11 +493,11 @@ namespace Assembly_CSharp_Generated
             // Returns false unless the world flags hold bit 0 together with at least one of 256,
             // 512 or 1024. For example, Flags = 257 passes the first test, while Flags = 256 fails
             // all three because bit 0 is missing.
-            if (((int)systemState.WorldUnmanaged.Flags & 257) != 257)
+            if ((systemState.WorldUnmanaged.Flags & WorldFlags.GameServer) != WorldFlags.GameServer)
             {
-                if (((int)systemState.WorldUnmanaged.Flags & 513) != 513)
+                if ((systemState.WorldUnmanaged.Flags & WorldFlags.GameClient) != WorldFlags.GameClient)
             {
-                if (((int)systemState.WorldUnmanaged.Flags & 1025) != 1025)
+                if ((systemState.WorldUnmanaged.Flags & WorldFlags.GameThinClient) != WorldFlags.GameThinClient)
                 return false;
             }
             }

@@ -35,7 +35,7 @@ namespace Assembly_CSharp_Generated
 
         private static bool s_StateInitialized;
         private static GhostComponentSerializer.State s_State;
-        public int ChangeMaskSizeInBits => 5;
+        public int ChangeMaskSizeInBits => ChangeMaskBits;
         public bool HasGhostFields => true;
         /// <summary>
         /// With sequential layout this is 4 bytes for ResourceId, 4 bytes of padding, 8, 8, 4 and
@@ -161,10 +161,9 @@ namespace Assembly_CSharp_Generated
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private static void DeserializeGenerated(ref DataStreamReader reader, in StreamCompressionModel compressionModel, (IntPtr, int) changeMask, ref Snapshot snapshot, ref Snapshot baseline)
         {
-            var changeMaskArray = changeMask;
             // Item1 is the mask buffer and Item2 is the bit offset of this component's five bits
             // within it.
-            uint changeMaskBits = GhostComponentSerializer.CopyFromChangeMask(changeMaskArray.Item1, changeMaskArray.Item2, ChangeMaskBits);
+            uint changeMaskBits = GhostComponentSerializer.CopyFromChangeMask(changeMask.Item1, changeMask.Item2, ChangeMaskBits);
             if ((changeMaskBits & (1u << 0)) != 0)
                 snapshot.ResourceId = reader.ReadPackedIntDelta(baseline.ResourceId, compressionModel);
             else

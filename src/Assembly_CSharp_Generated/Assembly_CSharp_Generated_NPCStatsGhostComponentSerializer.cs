@@ -78,7 +78,6 @@ namespace Assembly_CSharp_Generated
             // is repeated in ChangeMaskBits, ChangeMaskSizeInBits and the state, so all of these
             // must change together. Example: if only CurrentHealth and IsDead differ, the mask is
             // 2 | 8 = 10, and only those two fields are written.
-            const int changeMaskBits = 4;
             uint changeMask = 0;
             // Plain float inequality: a NaN always counts as changed, and 0 against -0 counts as
             // unchanged.
@@ -86,7 +85,7 @@ namespace Assembly_CSharp_Generated
             changeMask |= (snapshot.CurrentHealth != baseline.CurrentHealth)? 2u : 0;
             changeMask |= (!snapshot.NPCName.Equals(baseline.NPCName))? 4u : 0;
             changeMask |= (snapshot.IsDead != baseline.IsDead)? 8u : 0;
-            GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, changeMaskBits);
+            GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, ChangeMaskBits);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -95,7 +94,7 @@ namespace Assembly_CSharp_Generated
             // Relies on CalculateChangeMask having stored the mask for this same snapshot and
             // baseline. Fields are written in bit order, and DeserializeGenerated must read them
             // in that same order.
-            var changeMask = GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, 4);
+            var changeMask = GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, ChangeMaskBits);
             if ((changeMask & 1u) != 0)
                 writer.WritePackedFloatDelta(snapshot.MaxHealth, baseline.MaxHealth, compressionModel);
             if ((changeMask & 2u) != 0)
@@ -126,7 +125,7 @@ namespace Assembly_CSharp_Generated
             changeMask |= (snapshot.IsDead != baseline.IsDead)? 8u : 0;
             if ((changeMask & 8u) != 0)
                 writer.WritePackedUIntDelta(snapshot.IsDead, baseline.IsDead, compressionModel);
-            GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, 4);
+            GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, ChangeMaskBits);
         }
 
         /// <summary>
@@ -137,7 +136,7 @@ namespace Assembly_CSharp_Generated
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         private static void DeserializeGenerated(ref DataStreamReader reader, in StreamCompressionModel compressionModel, IntPtr changeMaskData, int startOffset, ref Snapshot snapshot, ref Snapshot baseline)
         {
-            var changeMask = GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, 4);
+            var changeMask = GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, ChangeMaskBits);
             if ((changeMask & 1u) != 0)
                 snapshot.MaxHealth = reader.ReadPackedFloatDelta(baseline.MaxHealth, compressionModel);
             else
@@ -228,7 +227,7 @@ namespace Assembly_CSharp_Generated
         /// <summary>
         /// Must equal the 4 used by the change-mask functions and by ChangeMaskBits in the state.
         /// </summary>
-        public int ChangeMaskSizeInBits => 4;
+        public int ChangeMaskSizeInBits => ChangeMaskBits;
         public bool HasGhostFields => true;
         public int SizeInSnapshot => UnsafeUtility.SizeOf<Snapshot>();
 
@@ -250,7 +249,7 @@ namespace Assembly_CSharp_Generated
                     ComponentType = ComponentType.ReadWrite<NPCStats>(),
                     ComponentSize = UnsafeUtility.SizeOf<NPCStats>(),
                     SnapshotSize = UnsafeUtility.SizeOf<Snapshot>(),
-                    ChangeMaskBits = 4,
+                    ChangeMaskBits = ChangeMaskBits,
                     PrefabType = GhostPrefabType.All,
                     SendMask = GhostSendType.AllClients | GhostSendType.OnlyInterpolatedClients,
                     SendToOwner = SendToOwnerType.All,
@@ -270,12 +269,12 @@ namespace Assembly_CSharp_Generated
 
         private static bool SetupFunctionPointers(ref GhostComponentSerializer.State state, ref SystemState systemState)
         {
-            var worldFlags = (int)systemState.WorldUnmanaged.Flags;
+            var worldFlags = systemState.WorldUnmanaged.Flags;
             // Setup only proceeds when the world flags contain every bit of at least one of these
             // three masks. On false, s_StateInitialized stays false, so the next GetState call
             // rebuilds the state and tries again, and this call returns a state with no function
             // pointers set.
-            if ((worldFlags & 257) != 257 && (worldFlags & 513) != 513 && (worldFlags & 1025) != 1025)
+            if ((worldFlags & WorldFlags.GameServer) != WorldFlags.GameServer && (worldFlags & WorldFlags.GameClient) != WorldFlags.GameClient && (worldFlags & WorldFlags.GameThinClient) != WorldFlags.GameThinClient)
                 return false;
             // Each pointer refers to a Burst-compiled static below. DisableDirectCall keeps these
             // methods off Burst's direct-call path, so they are reached through these pointers.

@@ -257,17 +257,17 @@ public struct Assembly_CSharp_Generated_PlayerAnimationStateGhostComponentSerial
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    void IGhostSerializer.SerializeCombined(IntPtr snapshot, IntPtr baseline, IntPtr changeMaskData, int startOffset, ref DataStreamWriter tempWriter, in StreamCompressionModel compressionModel)
+    void IGhostSerializer.SerializeCombined(IntPtr snapshot, IntPtr baseline, IntPtr changeMaskData, int startOffset, ref DataStreamWriter writer, in StreamCompressionModel compressionModel)
     {
-        SerializeCombined(snapshot, baseline, changeMaskData, startOffset, ref tempWriter, compressionModel);
+        SerializeCombined(snapshot, baseline, changeMaskData, startOffset, ref writer, compressionModel);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     void IGhostSerializer.SerializeWithPredictedBaseline(IntPtr snapshot, IntPtr baselineData0,
         IntPtr baselineData1, IntPtr baselineData2, ref GhostDeltaPredictor predictor, IntPtr changeMaskData,
-        int startOffset, ref DataStreamWriter tempWriter, in StreamCompressionModel compressionModel)
+        int startOffset, ref DataStreamWriter writer, in StreamCompressionModel compressionModel)
     {
-        SerializeWithPredictedBaseline(snapshot, baselineData0, baselineData1, baselineData2, ref predictor, changeMaskData, startOffset, ref tempWriter, compressionModel);
+        SerializeWithPredictedBaseline(snapshot, baselineData0, baselineData1, baselineData2, ref predictor, changeMaskData, startOffset, ref writer, compressionModel);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -277,9 +277,9 @@ public struct Assembly_CSharp_Generated_PlayerAnimationStateGhostComponentSerial
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    void IGhostSerializer.Serialize(IntPtr snapshot, IntPtr baseline, IntPtr changeMaskData, int startOffset, ref DataStreamWriter tempWriter, in StreamCompressionModel compressionModel)
+    void IGhostSerializer.Serialize(IntPtr snapshot, IntPtr baseline, IntPtr changeMaskData, int startOffset, ref DataStreamWriter writer, in StreamCompressionModel compressionModel)
     {
-        Serialize(snapshot, baseline, changeMaskData, startOffset, ref tempWriter, compressionModel);
+        Serialize(snapshot, baseline, changeMaskData, startOffset, ref writer, compressionModel);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -338,10 +338,10 @@ public struct Assembly_CSharp_Generated_PlayerAnimationStateGhostComponentSerial
     {
         // True when the world carries none of the GameServer, GameClient or GameThinClient flags.
         // In that case no function pointers are assigned.
-        bool burstDisabled = (systemState.WorldUnmanaged.Flags & WorldFlags.GameServer) != WorldFlags.GameServer
+        bool notClientOrServerWorld = (systemState.WorldUnmanaged.Flags & WorldFlags.GameServer) != WorldFlags.GameServer
                              && (systemState.WorldUnmanaged.Flags & WorldFlags.GameClient) != WorldFlags.GameClient
                              && (systemState.WorldUnmanaged.Flags & WorldFlags.GameThinClient) != WorldFlags.GameThinClient;
-        if(burstDisabled)
+        if(notClientOrServerWorld)
             return false;
         // Every pointer targets a static AOT_ method. The MonoPInvokeCallback attribute lets
         // AOT-compiled platforms call these through a native function pointer.

@@ -234,9 +234,9 @@ namespace Assembly_CSharp_Generated
         }
         private static bool SetupFunctionPointers(ref GhostComponentSerializer.State state, ref SystemState systemState)
         {
-            if(((int)systemState.WorldUnmanaged.Flags & (int)WorldFlags.GameServer) != (int)WorldFlags.GameServer &&
-                ((int)systemState.WorldUnmanaged.Flags & (int)WorldFlags.GameClient) != (int)WorldFlags.GameClient &&
-                ((int)systemState.WorldUnmanaged.Flags & (int)WorldFlags.GameThinClient) != (int)WorldFlags.GameThinClient)
+            if((systemState.WorldUnmanaged.Flags & WorldFlags.GameServer) != WorldFlags.GameServer &&
+                (systemState.WorldUnmanaged.Flags & WorldFlags.GameClient) != WorldFlags.GameClient &&
+                (systemState.WorldUnmanaged.Flags & WorldFlags.GameThinClient) != WorldFlags.GameThinClient)
                 return false;
             state.PostSerialize = new PortableFunctionPointer<GhostComponentSerializer.PostSerializeDelegate>(AOT_PostSerialize);
             state.Serialize = new PortableFunctionPointer<GhostComponentSerializer.SerializeDelegate>(AOT_Serialize);

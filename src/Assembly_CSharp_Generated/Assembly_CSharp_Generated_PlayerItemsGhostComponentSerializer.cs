@@ -66,14 +66,14 @@ namespace Assembly_CSharp_Generated
             changeMask = (uint)(snapshot.Saplings != baseline.Saplings ? 1 : 0);
             // Writes exactly one bit at startOffset. This count must match ChangeMaskBits, or the
             // next component's bits shift.
-            CopyToChangeMask(changeMaskData, changeMask, startOffset,1);
+            CopyToChangeMask(changeMaskData, changeMask, startOffset, ChangeMaskBits);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         private static void SerializeGenerated(ref Snapshot snapshot, ref Snapshot baseline, [global::Unity.Burst.NoAlias] global::System.IntPtr changeMaskData, int startOffset, ref global::Unity.Collections.DataStreamWriter writer, in global::Unity.Collections.StreamCompressionModel compressionModel)
         {
             // Depends on a mask already filled in by CalculateChangeMask for the same snapshot and
             // baseline. When the bit is clear, no bytes are written for this field.
-            if ((CopyFromChangeMask(changeMaskData, startOffset, 1) & 1u) != 0)
+            if ((CopyFromChangeMask(changeMaskData, startOffset, ChangeMaskBits) & 1u) != 0)
                 writer.WritePackedIntDelta(snapshot.Saplings, baseline.Saplings, compressionModel);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
@@ -89,7 +89,7 @@ namespace Assembly_CSharp_Generated
 
             // The mask is stored after writing so the bit recorded for this entity matches what
             // went on the wire.
-            CopyToChangeMask(changeMaskData, changeMask, startOffset, 1);
+            CopyToChangeMask(changeMaskData, changeMask, startOffset, ChangeMaskBits);
         }
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         private static void DeserializeGenerated(ref global::Unity.Collections.DataStreamReader reader, in global::Unity.Collections.StreamCompressionModel compressionModel, global::System.IntPtr changeMaskData, int startOffset, ref Snapshot snapshot, ref Snapshot baseline)
@@ -97,7 +97,7 @@ namespace Assembly_CSharp_Generated
             // Must mirror the writer exactly: read the delta only when the bit is set. Otherwise
             // take the baseline value, so the snapshot is always complete even when nothing was
             // sent.
-            if ((CopyFromChangeMask(changeMaskData, startOffset, 1) & 1u) != 0)
+            if ((CopyFromChangeMask(changeMaskData, startOffset, ChangeMaskBits) & 1u) != 0)
                 snapshot.Saplings = (int)reader.ReadPackedIntDelta(baseline.Saplings, compressionModel);
             else
                 snapshot.Saplings = baseline.Saplings;

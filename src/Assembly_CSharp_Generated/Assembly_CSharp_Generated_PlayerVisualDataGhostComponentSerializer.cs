@@ -42,13 +42,13 @@ namespace Assembly_CSharp_Generated
         {
             uint changeMask = (uint) 0;
             changeMask = (uint) (snapshot.VisualName.Equals(baseline.VisualName) ? 0 : 1);
-            global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, 1);
+            global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, ChangeMaskBits);
         }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         private static void SerializeGenerated(ref Snapshot snapshot, ref Snapshot baseline, [global::Unity.Burst.NoAliasAttribute] global::System.IntPtr changeMaskData, int startOffset, ref global::Unity.Collections.DataStreamWriter writer, in global::Unity.Collections.StreamCompressionModel compressionModel)
         {
-            if ((global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, 1) & 1) != 0)
+            if ((global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, ChangeMaskBits) & 1) != 0)
                 writer.WritePackedFixedString64Delta(snapshot.VisualName, baseline.VisualName, ref compressionModel);
         }
 
@@ -59,13 +59,13 @@ namespace Assembly_CSharp_Generated
             changeMask = (uint) (snapshot.VisualName.Equals(baseline.VisualName) ? 0 : 1);
             if ((changeMask & 1) != 0)
                 writer.WritePackedFixedString64Delta(snapshot.VisualName, baseline.VisualName, ref compressionModel);
-            global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, 1);
+            global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyToChangeMask(changeMaskData, changeMask, startOffset, ChangeMaskBits);
         }
 
         [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
         private static void DeserializeGenerated(ref global::Unity.Collections.DataStreamReader reader, in global::Unity.Collections.StreamCompressionModel compressionModel, global::System.IntPtr changeMaskData, int startOffset, ref Snapshot snapshot, ref Snapshot baseline)
         {
-            if ((global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, 1) & 1) != 0)
+            if ((global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.CopyFromChangeMask(changeMaskData, startOffset, ChangeMaskBits) & 1) != 0)
                 snapshot.VisualName = reader.ReadPackedFixedString64Delta(baseline.VisualName, ref compressionModel);
             else
                 snapshot.VisualName = baseline.VisualName;
@@ -144,11 +144,11 @@ namespace Assembly_CSharp_Generated
 
         static private bool SetupFunctionPointers(ref global::Unity.NetCode.LowLevel.Unsafe.GhostComponentSerializer.State state, ref global::Unity.Entities.SystemState systemState)
         {
-            if (((int)systemState.WorldUnmanaged.Flags & 257) != 257)
+            if ((systemState.WorldUnmanaged.Flags & global::Unity.Entities.WorldFlags.GameServer) != global::Unity.Entities.WorldFlags.GameServer)
             {
-                if (((int)systemState.WorldUnmanaged.Flags & 513) != 513)
+                if ((systemState.WorldUnmanaged.Flags & global::Unity.Entities.WorldFlags.GameClient) != global::Unity.Entities.WorldFlags.GameClient)
                 {
-                    if (((int)systemState.WorldUnmanaged.Flags & 1025) != 1025)
+                    if ((systemState.WorldUnmanaged.Flags & global::Unity.Entities.WorldFlags.GameThinClient) != global::Unity.Entities.WorldFlags.GameThinClient)
                         return false;
                 }
             }
