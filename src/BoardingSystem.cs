@@ -405,7 +405,7 @@ public partial class BoardingSystem : MonoBehaviour
     {
         if (clientWorld == null) return;
         var em = clientWorld.EntityManager;
-        int localNetworkId = GetLocalNetworkId(em);
+        int localNetworkId = ShipController.GetLocalNetworkId(em);
         if (localNetworkId == 0) return;
         var query = em.CreateEntityQuery(ComponentType.ReadOnly<GhostOwner>(), ComponentType.ReadOnly<LocalTransform>());
         var entities = query.ToEntityArray(Allocator.Temp);
@@ -439,14 +439,5 @@ public partial class BoardingSystem : MonoBehaviour
         entities.Dispose(); transforms.Dispose(); owners.Dispose(); query.Dispose();
         shipEntity = nearest;
         playerInRange = nearest != Entity.Null;
-    }
-
-    int GetLocalNetworkId(EntityManager em)
-    {
-        var networkIdQuery = em.CreateEntityQuery(ComponentType.ReadOnly<NetworkId>());
-        if (networkIdQuery.IsEmptyIgnoreFilter) { networkIdQuery.Dispose(); return 0; }
-        int networkId = networkIdQuery.GetSingleton<NetworkId>().Value;
-        networkIdQuery.Dispose();
-        return networkId;
     }
 }

@@ -539,11 +539,7 @@ public class TradingUI : MonoBehaviour
     {
         if (clientWorld == null) return 0;
 
-        var em = clientWorld.EntityManager;
-        using var query = em.CreateEntityQuery(typeof(NetworkId));
-        if (query.IsEmptyIgnoreFilter) return 0;
-
-        return query.GetSingleton<NetworkId>().Value;
+        return ShipController.GetLocalNetworkId(clientWorld.EntityManager);
     }
 
     /// <summary>
